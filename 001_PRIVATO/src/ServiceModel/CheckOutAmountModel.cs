@@ -1,0 +1,16 @@
+using EVMETOR.Core.MvcSerivce;
+using PRIVATO.OrderDish;
+
+namespace PRIVATO.ServiceModel
+{
+    /// <summary>
+    /// Extends the table state with the discount type used when computing the checkout amount.
+    /// </summary>
+    public class CheckOutAmountModel : TableManageTable
+    {
+        /// <summary>
+        /// 折扣类型
+        /// </summary>
+        public string DiscountsType { get; set; }
+    }
+}
