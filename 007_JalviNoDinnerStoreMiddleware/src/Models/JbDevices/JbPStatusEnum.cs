@@ -1,13 +1,8 @@
-using Dapper;
 using Dapper.Contrib.Extensions;
-using JALVINO.DBHelper;
-using JALVINO.LogHelper;
 using JalviNo.Dinner.Store;
 using JalviNo.Dinner.Store.Middleware;
 using JalviNo.Dinner.Store.Middleware.Models.JbDevices;
 using JalviNo.Dinner.Store.Middleware.Repository;
-using JalviNo.Dinner.Store.Middleware.Utils;
-using JalviNo.Dinner.Store.Middleware.Vo;
 using System.Data.Common;
 
 namespace JalviNo.Dinner.Store.Middleware.Models.JbDevices

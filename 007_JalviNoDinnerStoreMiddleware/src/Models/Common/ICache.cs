@@ -1,0 +1,9 @@
+namespace JalviNo.Dinner.Store.Middleware.Models.Common
+{
+    /// <summary>
+    /// The cache a store service holds (BaseService.cache).
+    /// </summary>
+    public interface ICache
+    {
+    }
+}
