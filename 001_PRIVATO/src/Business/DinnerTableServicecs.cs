@@ -266,35 +266,35 @@ namespace PRIVATO.Business
                     ErrMessage = "转台失败，转入餐桌已锁！"
                 };
             }
-            var QTables = _dbHelper.ExecuteQueryAsDataTable(string.Format(@"SELECT  a.[ch_tableno] AS Tableno ,
+            var QTables = _dbHelper.ExecuteQueryAsDataTable(string.Format(@"SELECT  a.ch_tableno AS Tableno ,
                     coalesce(e.int_print,0) as Int_print,
-                    a.[ch_temp] AS Temp ,
-                    a.[int_id] AS Id ,
-                    case when coalesce(e.ch_payno,'') != '' then a.[vch_tablename] || '(' || '反' || ')'
-                    else a.[vch_tablename] end as Tablename,
-                    --a.[vch_tablename] AS Tablename ,
-                    a.[ch_typeno] AS Typeno ,
-                    a.[ch_areano] AS Areano ,
-                    a.[int_person] AS Person ,
-                    a.[ch_billno] AS Billno ,
-                    a.[ch_lockflag] AS Lockflag ,
-                    a.[ch_state] AS State ,
+                    a.ch_temp AS Temp ,
+                    a.int_id AS Id ,
+                    case when coalesce(e.ch_payno,'') != '' then a.vch_tablename || '(' || '反' || ')'
+                    else a.vch_tablename end as Tablename,
+                    --a.vch_tablename AS Tablename ,
+                    a.ch_typeno AS Typeno ,
+                    a.ch_areano AS Areano ,
+                    a.int_person AS Person ,
+                    a.ch_billno AS Billno ,
+                    a.ch_lockflag AS Lockflag ,
+                    a.ch_state AS State ,
                     a.dt_opertime as OperTime,
-                    [ch_kind] AS Kind ,
-                    coalesce(e.[ch_wayno],'') AS WayNo ,
+                    ch_kind AS Kind ,
+                    coalesce(e.ch_wayno,'') AS WayNo ,
                     '' as WayName,
-                    [ch_lockman] AS Lockman ,
+                    ch_lockman AS Lockman ,
                     b.vch_areaname AS AreaName ,
                     c.vch_typename AS TypeName ,
                     c.vch_picname AS Picname,
-		            coalesce(e.int_person,a.[int_person]) AS CurrentPerson,
+		            coalesce(e.int_person,a.int_person) AS CurrentPerson,
 		            coalesce(e.num_cost,0) * 1.00 AS Cost,
                     coalesce(d.int_flowNo,0) as  FlowNo 
-            FROM    [cybr_bt_table] AS a
+            FROM    cybr_bt_table AS a
                     LEFT JOIN cybr_bt_table_area b ON a.ch_areano = b.ch_areano
                     LEFT JOIN cybr_bt_table_type c ON a.ch_typeno = c.ch_typeno
 		            LEFT JOIN cybr_u_tmp_master d ON  a.ch_billno = d.ch_billno 
-		            LEFT JOIN cybr_u_tmp_table e ON e.ch_billno = a.ch_billno  AND a.ch_tableno = e.ch_tableno AND  coalesce(e.[ch_wayno] ,'') = '' 
+		            LEFT JOIN cybr_u_tmp_table e ON e.ch_billno = a.ch_billno  AND a.ch_tableno = e.ch_tableno AND  coalesce(e.ch_wayno ,'') = '' 
             WHERE trim(a.ch_tableno) IN( '{0}', '{1}')", EscapeSql(table.OriginalTableNo.Trim()), EscapeSql(table.NewTableNo.Trim())));
 
             var from = QTables.Select(string.Format("Tableno='{0}'", EscapeSql(table.OriginalTableNo.Trim()))).CopyToDataTable();
@@ -338,35 +338,35 @@ namespace PRIVATO.Business
                     ErrMessage = "并台失败，桌号不能相同！"
                 };
             }
-            var dTableInfoList = _dbHelper.ExecuteQueryAsDataTable(string.Format(@"SELECT  a.[ch_tableno] AS Tableno ,
+            var dTableInfoList = _dbHelper.ExecuteQueryAsDataTable(string.Format(@"SELECT  a.ch_tableno AS Tableno ,
                     coalesce(e.int_print,0) as Int_print,
-                    a.[ch_temp] AS Temp ,
-                    a.[int_id] AS Id ,
-                    case when coalesce(e.ch_payno,'') != '' then a.[vch_tablename] || '(' || '反' || ')'
-                    else a.[vch_tablename] end as Tablename,
-                    --a.[vch_tablename] AS Tablename ,
-                    a.[ch_typeno] AS Typeno ,
-                    a.[ch_areano] AS Areano ,
-                    a.[int_person] AS Person ,
-                    a.[ch_billno] AS Billno ,
-                    a.[ch_lockflag] AS Lockflag ,
-                    a.[ch_state] AS State ,
+                    a.ch_temp AS Temp ,
+                    a.int_id AS Id ,
+                    case when coalesce(e.ch_payno,'') != '' then a.vch_tablename || '(' || '反' || ')'
+                    else a.vch_tablename end as Tablename,
+                    --a.vch_tablename AS Tablename ,
+                    a.ch_typeno AS Typeno ,
+                    a.ch_areano AS Areano ,
+                    a.int_person AS Person ,
+                    a.ch_billno AS Billno ,
+                    a.ch_lockflag AS Lockflag ,
+                    a.ch_state AS State ,
                     a.dt_opertime as OperTime,
-                    [ch_kind] AS Kind ,
-                    coalesce(e.[ch_wayno],'') AS WayNo ,
+                    ch_kind AS Kind ,
+                    coalesce(e.ch_wayno,'') AS WayNo ,
                     '' as WayName,
-                    [ch_lockman] AS Lockman ,
+                    ch_lockman AS Lockman ,
                     b.vch_areaname AS AreaName ,
                     c.vch_typename AS TypeName ,
                     c.vch_picname AS Picname,
-		            coalesce(e.int_person,a.[int_person]) AS CurrentPerson,
+		            coalesce(e.int_person,a.int_person) AS CurrentPerson,
 		            coalesce(e.num_cost,0) * 1.00 AS Cost,
                     coalesce(d.int_flowNo,0) as  FlowNo 
-            FROM    [cybr_bt_table] AS a
+            FROM    cybr_bt_table AS a
                     LEFT JOIN cybr_bt_table_area b ON a.ch_areano = b.ch_areano
                     LEFT JOIN cybr_bt_table_type c ON a.ch_typeno = c.ch_typeno
 		            LEFT JOIN cybr_u_tmp_master d ON  a.ch_billno = d.ch_billno 
-		            LEFT JOIN cybr_u_tmp_table e ON e.ch_billno = a.ch_billno  AND a.ch_tableno = e.ch_tableno AND  coalesce(e.[ch_wayno] ,'') = '' 
+		            LEFT JOIN cybr_u_tmp_table e ON e.ch_billno = a.ch_billno  AND a.ch_tableno = e.ch_tableno AND  coalesce(e.ch_wayno ,'') = '' 
             WHERE trim(a.ch_tableno) IN( '{0}', '{1}')", EscapeSql(table.MainTableNo.Trim()), EscapeSql(table.SubTableNo.Trim())));
 
             var main = dTableInfoList.Select(string.Format("Tableno='{0}'", EscapeSql(table.MainTableNo.Trim())));

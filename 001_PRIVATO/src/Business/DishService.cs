@@ -5,7 +5,6 @@ using System.Linq;
 using EVMETOR.Core.Data;
 using EVMETOR.Core;
 using EVMETOR.Middleware;
-using EVMETOR.Core.Extensions;
 using System.Data;
 using EVMETOR.Middleware.Data;
 using EVMETOR.Client.Common;

@@ -10,9 +10,6 @@ using EVMETOR.Core;
 using EVMETOR.Core.Utils;
 using EVMETOR.Middleware;
 using EVMETOR.Middleware.Entities.Sys;
-using EVMETOR.Middleware.Entities.Sys.Query;
-using EVMETOR.Middleware.Entities.Sys.Request;
-using EVMETOR.Middleware.Entities.Sys.Response;
 using EVMETOR.Mobile.Common.Business;
 using System;
 using System.Collections.Generic;
@@ -673,7 +670,7 @@ namespace PRIVATO.Serivce
                     {
                         try
                         {
-                            string _TXTLogin = m_TXTPath + "\\Login.txt";
+                            string _TXTLogin = m_TXTPath + "\\login.txt";
                             string _dcbJsn = JsonConvert.SerializeObject(m_dcbList);
                             Microsoft.Common.IO.WriteStrToFile(_TXTLogin, _dcbJsn);
                         }

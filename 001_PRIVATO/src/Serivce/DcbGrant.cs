@@ -1,8 +1,5 @@
 using EVMETOR.Core;
-using PRIVATO.CashCheck;
 using System.Windows.Forms;
-using PRIVATO.OrderDish;
-using PRIVATO.DishReturn;
 using PRIVATO.ServiceModel;
 using PRIVATO.Model;
 using EVMETOR.Client.Common;

@@ -9,7 +9,6 @@ using PRIVATO.Model;
 using System.Data;
 using EVMETOR.Client.Common;
 using EVMETOR.Middleware;
-using PRIVATO.OrderDish;
 using PRIVATO.Business;
 
 namespace PRIVATO.Serivce

@@ -1,4 +1,3 @@
-using EVMETOR.Core.MvcSerivce;
 
 namespace PRIVATO.ServiceModel
 {

@@ -1,5 +1,3 @@
-using EVMETOR.Core.MvcSerivce;
-using PRIVATO.OrderDish;
 
 namespace PRIVATO.ServiceModel
 {
