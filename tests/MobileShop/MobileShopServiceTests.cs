@@ -1,0 +1,91 @@
+using JalviNo.Dinner.MobileShop.ClientService;
+using Newtonsoft.Json.Linq;
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Enterprise.Tests.MobileShop
+{
+    /// <summary>The mobile-shop service as the program starts it, on the port of its App.config.</summary>
+    public class MobileShopServiceFixture : IDisposable
+    {
+        public WebApiHost Host { get; } = Program.Start();
+        public HttpClient Client { get; } = new HttpClient();
+
+        public async Task<JObject> Get(string pathAndQuery) =>
+            JObject.Parse(await Client.GetStringAsync(Host.Address + pathAndQuery));
+
+        public void Dispose()
+        {
+            Client.Dispose();
+            Host.Dispose();
+        }
+    }
+
+    /// <summary>The jobs of the service that need no store database, called over HTTP as a handheld calls them.</summary>
+    public class MobileShopServiceTests : IClassFixture<MobileShopServiceFixture>
+    {
+        private const string Cloud = "http://127.0.0.1:8700/";
+        private readonly MobileShopServiceFixture service;
+
+        public MobileShopServiceTests(MobileShopServiceFixture service)
+        {
+            this.service = service;
+        }
+
+        [Fact]
+        public async Task GetAppEposConfig_AnswersTheClientIdInCode()
+        {
+            var result = await service.Get("api/Config/GetAppEposConfig");
+
+            Assert.True((bool)result["State"]);
+            Assert.Equal("10000001888", (string)result["Code"]);
+        }
+
+        [Fact]
+        public async Task GetClientData_EchoesTheParameter()
+        {
+            var result = await service.Get("api/Order/GetClientData?strParam=ping");
+
+            Assert.StartsWith("ServerDate:ping and ClientDate:", (string)result["Data"]);
+        }
+
+        [Fact]
+        public async Task GetAnnouncementInfoByCondition_AnswersWhatTheCloudPublishedForThatDevice()
+        {
+            var version = Guid.NewGuid().ToString("N");
+            var published = await service.Client.PostAsync(Cloud + "api/ServerInfo/GetAnnouncementInfoByCondition?deviceType=2&productId=issmsj3&productVersion=" + version,
+                new StringContent("[{\"Title\":\"新菜\",\"Content\":\"本周特价\"}]", Encoding.UTF8, "application/json"));
+            Assert.True(published.IsSuccessStatusCode);
+
+            var forPad = await service.Get("api/Config/GetAnnouncementInfoByCondition?deviceType=2&productId=issmsj3&productVersion=" + version);
+            var forPhone = await service.Get("api/Config/GetAnnouncementInfoByCondition?deviceType=1&productId=issmsj3&productVersion=" + version);
+
+            Assert.True((bool)forPad["State"]);
+            Assert.Equal("新菜", (string)forPad["Data"][0]["Title"]);
+            Assert.Equal("本周特价", (string)forPad["Data"][0]["Content"]);
+            Assert.Equal(JTokenType.Null, forPhone["Data"].Type);
+        }
+
+        [Fact]
+        public async Task GetDishImageByNo_AnswersTheImageFileOrNotFound()
+        {
+            var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DishImages");
+            Directory.CreateDirectory(folder);
+            var image = new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3 };
+            File.WriteAllBytes(Path.Combine(folder, "D1001.png"), image);
+
+            var found = await service.Client.GetAsync(service.Host.Address + "api/PadDishImage/GetDishImageByNo?uuid=pad1&dishNo=D1001");
+            var missing = await service.Client.GetAsync(service.Host.Address + "api/PadDishImage/GetDishImageByNo?uuid=pad1&dishNo=D9999");
+
+            Assert.Equal(HttpStatusCode.OK, found.StatusCode);
+            Assert.Equal("image/png", found.Content.Headers.ContentType.MediaType);
+            Assert.Equal(image, await found.Content.ReadAsByteArrayAsync());
+            Assert.Equal(HttpStatusCode.NotFound, missing.StatusCode);
+        }
+    }
+}
