@@ -18,7 +18,7 @@ namespace JalviNo.Dinner.MobileShop.ClientMiddleware.Common
         }
 
         /// <summary>True: the cloud calls go to Config.TestServer, else to Config.PublishServer.</summary>
-        public static bool IsTest => Setting("IsTest") == "true";
+        public static bool IsTest => bool.TryParse(Setting("IsTest"), out var isTest) && isTest;
 
         public static CloudConfig Config { get; } = new CloudConfig
         {
