@@ -18,7 +18,7 @@ namespace SqlServerStandIn
     public static class Program
     {
         public static string PgSettings = "Host=127.0.0.1;Port=5432;Username=standin;Password=standin;Pooling=false";
-        static readonly HashSet<string> Prepared = new HashSet<string>();
+        static readonly object Lock = new object();
         static int nextSpid = 51;
 
         public static void Main(string[] args)
@@ -42,22 +42,38 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>Opens a PostgreSQL connection to the named database; the first one creates the T-SQL functions there.</summary>
+        /// <summary>Opens a PostgreSQL connection to the named database, and makes the T-SQL functions there if they are missing.</summary>
         public static NpgsqlConnection Open(string database)
         {
             var b = new NpgsqlConnectionStringBuilder(PgSettings);
             if (!string.IsNullOrEmpty(database)) b.Database = database;
             var conn = new NpgsqlConnection(b.ConnectionString);
             conn.Open();
-            lock (Prepared)
+            lock (Lock)
             {
-                if (Prepared.Add(conn.Database))
-                {
-                    string file = Path.Combine(AppContext.BaseDirectory, "tsql.sql");
-                    using (var cmd = new NpgsqlCommand(File.ReadAllText(file), conn)) cmd.ExecuteNonQuery();
-                }
+                using (var check = new NpgsqlCommand("select to_regprocedure('tsql_convert_str(text,int)') is null", conn))
+                    if ((bool)check.ExecuteScalar())
+                    {
+                        string file = Path.Combine(AppContext.BaseDirectory, "tsql.sql");
+                        using (var cmd = new NpgsqlCommand(File.ReadAllText(file), conn)) cmd.ExecuteNonQuery();
+                    }
             }
             return conn;
+        }
+
+        /// <summary>The tables and columns whose names were written in mixed case (quoted), by their lower case.
+        /// A name spelled in more than one way is left out.</summary>
+        public static Dictionary<string, string> Spellings(NpgsqlConnection conn)
+        {
+            var names = new Dictionary<string, string>();
+            const string sql = @"with x as (select relname::text n from pg_class where relnamespace = 'public'::regnamespace and relkind in ('r', 'v', 'm', 'p')
+                union select attname::text from pg_attribute a join pg_class c on c.oid = a.attrelid
+                where c.relnamespace = 'public'::regnamespace and c.relkind in ('r', 'v', 'm', 'p') and a.attnum > 0 and not a.attisdropped)
+                select min(n) from x group by lower(n) having count(*) = 1 and min(n) <> lower(min(n))";
+            using (var cmd = new NpgsqlCommand(sql, conn))
+            using (var r = cmd.ExecuteReader())
+                while (r.Read()) names[r.GetString(0).ToLowerInvariant()] = r.GetString(0);
+            return names;
         }
     }
 
@@ -70,6 +86,7 @@ namespace SqlServerStandIn
         int packetSize = 4096;
         NpgsqlConnection pg;
         bool inTransaction;
+        Dictionary<string, string> spellings;
         int resetFlags;
 
         public Session(TcpClient client, int spid)
@@ -192,6 +209,7 @@ namespace SqlServerStandIn
             try
             {
                 pg = Program.Open(database);
+                spellings = Program.Spellings(pg);
             }
             catch (Exception e)
             {
@@ -294,10 +312,10 @@ namespace SqlServerStandIn
             {
                 bool isProc = ps.ContainsKey("");
                 ps.Remove("");
-                var statements = isProc ? new List<TSql.Statement> { new TSql.Statement { Sql = sql, Kind = 0xC1 } } : TSql.Parse(sql);
+                var statements = isProc ? new List<TSql.Statement> { new TSql.Statement { Sql = sql, Kind = 0xC1 } } : TSql.Parse(sql, spellings);
                 RunList(statements, ps, o, done, isProc);
             }
-            catch (Exception e) when (e is NpgsqlException || e is NotSupportedException || e is FormatException)
+            catch (Exception e)
             {
                 string message = e is PostgresException pe ? pe.MessageText : e.Message;
                 Console.WriteLine("error: " + message + "\n  in: " + sql);
@@ -318,7 +336,8 @@ namespace SqlServerStandIn
         {
             foreach (var s in list)
             {
-                if (s.Condition != null)
+                if (s.Sql == null && s.Condition == null) RunList(s.Then, ps, o, done, isProc);
+                else if (s.Condition != null)
                 {
                     object c = Query("select case when " + s.Condition + " then 1 else 0 end", ps, null, null, isProc);
                     RunList(Convert.ToInt32(c) == 1 ? s.Then : s.Else, ps, o, done, isProc);

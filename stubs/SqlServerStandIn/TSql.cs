@@ -33,8 +33,12 @@ namespace SqlServerStandIn
         static readonly string[] Starters = { "SELECT", "INSERT", "UPDATE", "DELETE", "IF", "ELSE", "BEGIN", "END", "DECLARE", "SET", "EXEC", "EXECUTE", "RETURN", "PRINT", "TRUNCATE", "WHILE", "WITH" };
         static readonly string[] Hints = { "NOLOCK", "READPAST", "ROWLOCK", "UPDLOCK", "READUNCOMMITTED", "HOLDLOCK", "PAGLOCK", "TABLOCK" };
 
-        public static List<Statement> Parse(string sql)
+        [ThreadStatic] static Dictionary<string, string> spellings;
+
+        /// <summary>The batch as statements. spellings: the database's mixed-case names by their lower case, quoted wherever the text names them.</summary>
+        public static List<Statement> Parse(string sql, Dictionary<string, string> names)
         {
+            spellings = names;
             var toks = Rewrite(Lex(sql));
             int pos = 0;
             var list = ParseList(toks, ref pos, false);
@@ -66,8 +70,7 @@ namespace SqlServerStandIn
                     int e = s.IndexOf(']', i);
                     string name = s.Substring(i + 1, e - i - 1);
                     i = e + 1;
-                    bool plain = name.Length > 0 && name.All(ch => char.IsLetterOrDigit(ch) || ch == '_') && !char.IsDigit(name[0]);
-                    toks.Add(plain ? new Tok(name, true) : new Tok("\"" + name + "\""));
+                    toks.Add(Name(name));
                 }
                 else if (c == '"')
                 {
@@ -95,6 +98,13 @@ namespace SqlServerStandIn
                 }
             }
             return toks;
+        }
+
+        /// <summary>A name written as [name] or 'name': plain when it can be, else quoted.</summary>
+        static Tok Name(string name)
+        {
+            bool plain = name.Length > 0 && name.All(ch => char.IsLetterOrDigit(ch) || ch == '_') && !char.IsDigit(name[0]);
+            return plain ? new Tok(name, true) : new Tok("\"" + name + "\"");
         }
 
         static bool At(List<Tok> t, int i, string text) => i < t.Count && (t[i].Word ? t[i].Is(text) : t[i].Text == text);
@@ -133,20 +143,28 @@ namespace SqlServerStandIn
                     if (type.StartsWith("varchar") || type.StartsWith("char") || type == "text")
                     {
                         int p = type.IndexOf('(');
-                        if (p > 0) o.Add(new Tok("left(", true));
-                        o.Add(new Tok("tsql_convert_str", true)); o.Add(new Tok("("));
+                        if (p > 0) o.Add(new Tok("left("));
+                        o.Add(new Tok("tsql_convert_str")); o.Add(new Tok("("));
                         o.AddRange(expr); o.Add(new Tok(","));
-                        if (args.Count > 2) o.AddRange(args[2]); else o.Add(new Tok("NULL", true));
+                        if (args.Count > 2) o.AddRange(args[2]); else o.Add(new Tok("NULL"));
                         o.Add(new Tok(")"));
                         if (p > 0) { o.Add(new Tok(",")); o.Add(new Tok(type.Substring(p + 1).TrimEnd(')'))); o.Add(new Tok(")")); }
                     }
                     else
                     {
-                        o.Add(new Tok("CAST", true)); o.Add(new Tok("("));
+                        o.Add(new Tok("CAST")); o.Add(new Tok("("));
                         o.AddRange(expr);
-                        o.Add(new Tok("AS", true)); o.Add(new Tok(type, true)); o.Add(new Tok(")"));
+                        o.Add(new Tok("AS")); o.Add(new Tok(type)); o.Add(new Tok(")"));
                     }
                     i = close;
+                    continue;
+                }
+                if (k.Is("AS") && i + 1 < t.Count && t[i + 1].Str)
+                {
+                    string alias = t[i + 1].Text.Trim('\'');
+                    o.Add(k);
+                    o.Add(Name(alias));
+                    i++;
                     continue;
                 }
                 if (k.Is("AS") && i + 1 < t.Count && t[i + 1].Word)
@@ -156,7 +174,7 @@ namespace SqlServerStandIn
                     string mapped = At(t, after, ")") ? MapType(t.GetRange(i + 1, after - i - 1)) : null;
                     if (mapped != null)
                     {
-                        o.Add(k); o.Add(new Tok(mapped, true));
+                        o.Add(k); o.Add(new Tok(mapped));
                         i = after - 1;
                         continue;
                     }
@@ -299,8 +317,10 @@ namespace SqlServerStandIn
                     string key = k.Text.ToLowerInvariant();
                     if (!names.ContainsKey(key) || (i > 0 && t[i - 1].Is("AS"))) names[key] = k.Text;
                 }
+                string text = k.Text;
+                if (k.Word && (!At(t, i + 1, "(") || (i > 0 && t[i - 1].Is("INTO"))) && spellings != null && spellings.TryGetValue(text.ToLowerInvariant(), out string spelled)) text = "\"" + spelled + "\"";
                 if (sb.Length > 0 && k.Text != "." && !(i > 0 && t[i - 1].Text == ".")) sb.Append(' ');
-                sb.Append(k.Text);
+                sb.Append(text);
                 if (i == 0 && k.Is("DELETE") && !At(t, 1, "FROM")) sb.Append(" FROM");
             }
             if (limits.TryGetValue(0, out string last)) sb.Append(" LIMIT ").Append(last);

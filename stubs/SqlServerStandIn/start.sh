@@ -1,4 +1,4 @@
-#!/bin/sh
+#!/bin/bash
 # Builds and starts the SQL Server stand-in (see Program.cs) in the background, and waits until it listens.
 # Usage: stubs/SqlServerStandIn/start.sh [port]   (default 1433; PostgreSQL settings from SQLSTANDIN_PG,
 # default Host=127.0.0.1;Port=5432;Username=standin;Password=standin). Its process id goes to

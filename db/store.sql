@@ -1,0 +1,5 @@
+-- Store database (PostgreSQL; SQL Server in the product, reached through stubs/SqlServerStandIn by 008, 009,
+-- 010 and 004, directly by 001). Only the tables and columns that the jobs use; the issues that reach a table
+-- or a stored procedure (a PostgreSQL function of the same name) add it here.
+create table cybr_sys_parameter (vch_parameter varchar(50) primary key, vch_value varchar(500));
+create table t_hq_dish_mtq_use (id serial primary key, memo varchar(500));
