@@ -143,7 +143,7 @@ namespace SqlServerStandIn
                     if (type.StartsWith("varchar") || type.StartsWith("char") || type == "text")
                     {
                         int p = type.IndexOf('(');
-                        if (p > 0) o.Add(new Tok("left("));
+                        if (p > 0) { o.Add(new Tok("left")); o.Add(new Tok("(")); }
                         o.Add(new Tok("tsql_convert_str")); o.Add(new Tok("("));
                         o.AddRange(expr); o.Add(new Tok(","));
                         if (args.Count > 2) o.AddRange(args[2]); else o.Add(new Tok("NULL"));
