@@ -2,6 +2,9 @@
 -- calls, made in each PostgreSQL database on the stand-in's first connection to it.
 create or replace function isnull(anycompatible, anycompatible) returns anycompatible
   language sql immutable as 'select coalesce($1, $2)';
+-- ISNULL(int, '') is 0, as SQL Server turns '' into int.
+create or replace function isnull(integer, text) returns integer language sql immutable as
+  $$select case when $2 = '' then coalesce($1, 0) else coalesce($1, $2::integer) end$$;
 create or replace function getdate() returns timestamp language sql stable as 'select localtimestamp';
 create or replace function len(text) returns int language sql immutable as 'select length(rtrim($1))';
 create or replace function charindex(text, text) returns int language sql immutable as 'select position($1 in $2)';
