@@ -3,3 +3,6 @@
 -- or a stored procedure (a PostgreSQL function of the same name) add it here.
 create table cybr_sys_parameter (vch_parameter varchar(50) primary key, vch_value varchar(500));
 create table t_hq_dish_mtq_use (id serial primary key, memo varchar(500));
+create table t_sys_system (sys_var_id varchar(50) primary key, sys_var_name varchar(100), sys_var_value varchar(500),
+  is_changed varchar(10), sys_var_desc varchar(200), sys_ver_flag varchar(10), sys_inited varchar(10), memo varchar(200),
+  branch_no varchar(20));
