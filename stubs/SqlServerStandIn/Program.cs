@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -88,6 +89,7 @@ namespace SqlServerStandIn
         bool inTransaction;
         Dictionary<string, string> spellings;
         int resetFlags;
+        string database;
 
         public Session(TcpClient client, int spid)
         {
@@ -205,7 +207,8 @@ namespace SqlServerStandIn
         void Login(byte[] m, TdsOut o)
         {
             packetSize = Math.Max(512, BitConverter.ToInt32(m, 8));
-            string user = LoginString(m, 40), database = LoginString(m, 68);
+            string user = LoginString(m, 40);
+            database = LoginString(m, 68);
             try
             {
                 pg = Program.Open(database);
@@ -266,9 +269,8 @@ namespace SqlServerStandIn
                 var args = new List<string>();
                 for (int i = 0; i < values.Count; i++) { ps[names[i]] = values[i]; args.Add(names[i] + " => @" + names[i]); }
                 sql = "select * from " + proc + "(" + string.Join(", ", args) + ")";
-                ps[""] = proc;
             }
-            Run(sql, ps, o, true);
+            Run(sql, ps, o, true, !proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase));
         }
 
         void TransactionRequest(byte[] m, TdsOut o)
@@ -299,24 +301,45 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>After a failure before any result: reopens a broken PostgreSQL connection (the database
+        /// was made anew), or reloads the names when a table or column was missing. True when it is worth a retry.</summary>
+        bool Refresh(Exception e)
+        {
+            bool reopen = pg.FullState.HasFlag(System.Data.ConnectionState.Broken) || pg.State == System.Data.ConnectionState.Closed;
+            if (reopen)
+            {
+                pg.Dispose();
+                pg = Program.Open(database);
+            }
+            else if (!(e is PostgresException pe && (pe.SqlState == "42P01" || pe.SqlState == "42703"))) return false;
+            var fresh = Program.Spellings(pg);
+            bool changed = fresh.Count != spellings.Count || fresh.Any(kv => !spellings.TryGetValue(kv.Key, out string v) || v != kv.Value);
+            spellings = fresh;
+            return reopen || changed;
+        }
+
         void Exec(string sql)
         {
             using (var cmd = new NpgsqlCommand(sql, pg)) cmd.ExecuteNonQuery();
         }
 
         /// <summary>Runs a T-SQL batch: every statement goes to PostgreSQL, its results go back as TDS tokens.</summary>
-        void Run(string sql, Dictionary<string, object> ps, TdsOut o, bool rpc)
+        void Run(string sql, Dictionary<string, object> ps, TdsOut o, bool rpc, bool isProc = false, bool retried = false)
         {
             byte done = rpc ? (byte)0xFF : (byte)0xFD;
+            int mark = o.Length;
             try
             {
-                bool isProc = ps.ContainsKey("");
-                ps.Remove("");
                 var statements = isProc ? new List<TSql.Statement> { new TSql.Statement { Sql = sql, Kind = 0xC1 } } : TSql.Parse(sql, spellings);
-                RunList(statements, ps, o, done, isProc);
+                RunList(statements, ps, o, done);
             }
             catch (Exception e)
             {
+                if (!retried && o.Length == mark && !inTransaction && Refresh(e))
+                {
+                    Run(sql, ps, o, rpc, isProc, true);
+                    return;
+                }
                 string message = e is PostgresException pe ? pe.MessageText : e.Message;
                 Console.WriteLine("error: " + message + "\n  in: " + sql);
                 o.Error(e is PostgresException p2 && p2.SqlState == "23505" ? 2627 : 50000, message, 16);
@@ -332,22 +355,22 @@ namespace SqlServerStandIn
             else o.Done(0xFD, 0, 0, 0);
         }
 
-        void RunList(List<TSql.Statement> list, Dictionary<string, object> ps, TdsOut o, byte done, bool isProc)
+        void RunList(List<TSql.Statement> list, Dictionary<string, object> ps, TdsOut o, byte done)
         {
             foreach (var s in list)
             {
-                if (s.Sql == null && s.Condition == null) RunList(s.Then, ps, o, done, isProc);
+                if (s.Sql == null && s.Condition == null) RunList(s.Then, ps, o, done);
                 else if (s.Condition != null)
                 {
-                    object c = Query("select case when " + s.Condition + " then 1 else 0 end", ps, null, null, isProc);
-                    RunList(Convert.ToInt32(c) == 1 ? s.Then : s.Else, ps, o, done, isProc);
+                    object c = Query("select case when " + s.Condition + " then 1 else 0 end", ps, null, null);
+                    RunList(Convert.ToInt32(c) == 1 ? s.Then : s.Else, ps, o, done);
                 }
-                else Query(s.Sql, ps, o, s, isProc, done);
+                else Query(s.Sql, ps, o, s, done);
             }
         }
 
         /// <summary>Runs one statement; with no output it returns the first value, else it writes the result and DONE.</summary>
-        object Query(string sql, Dictionary<string, object> ps, TdsOut o, TSql.Statement s, bool isProc, byte done = 0xFD)
+        object Query(string sql, Dictionary<string, object> ps, TdsOut o, TSql.Statement s, byte done = 0xFD)
         {
             if (inTransaction) Exec("SAVEPOINT standin");
             try
