@@ -23,7 +23,7 @@ namespace SqlServerStandIn
 
         class Tok
         {
-            public bool Word, Str;
+            public bool Word, Str, Bracket;
             public string Text;
             public Tok(string text, bool word = false) { Text = text; Word = word; }
             public bool Is(params string[] words) => Word && words.Any(w => w.Equals(Text, StringComparison.OrdinalIgnoreCase));
@@ -31,6 +31,10 @@ namespace SqlServerStandIn
         }
 
         static readonly string[] Starters = { "SELECT", "INSERT", "UPDATE", "DELETE", "IF", "ELSE", "BEGIN", "END", "DECLARE", "SET", "EXEC", "EXECUTE", "RETURN", "PRINT", "TRUNCATE", "WHILE", "WITH" };
+        static readonly HashSet<string> Keywords = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "SELECT", "FROM", "WHERE", "AND", "OR",
+            "NOT", "IN", "IS", "NULL", "AS", "ON", "JOIN", "INNER", "LEFT", "RIGHT", "OUTER", "FULL", "CROSS", "GROUP", "BY", "ORDER", "ASC", "DESC",
+            "HAVING", "UNION", "ALL", "DISTINCT", "CASE", "WHEN", "THEN", "ELSE", "END", "INSERT", "INTO", "VALUES", "UPDATE", "SET", "DELETE",
+            "BETWEEN", "LIKE", "EXISTS", "OVER", "PARTITION", "CAST", "WITH", "IF", "BEGIN", "LIMIT" };
         static readonly string[] Hints = { "NOLOCK", "READPAST", "ROWLOCK", "UPDLOCK", "READUNCOMMITTED", "HOLDLOCK", "PAGLOCK", "TABLOCK" };
 
         [ThreadStatic] static Dictionary<string, string> spellings;
@@ -104,7 +108,7 @@ namespace SqlServerStandIn
         static Tok Name(string name)
         {
             bool plain = name.Length > 0 && name.All(ch => char.IsLetterOrDigit(ch) || ch == '_') && !char.IsDigit(name[0]);
-            return plain ? new Tok(name, true) : new Tok("\"" + name + "\"");
+            return plain ? new Tok(name, true) { Bracket = true } : new Tok("\"" + name + "\"");
         }
 
         static bool At(List<Tok> t, int i, string text) => i < t.Count && (t[i].Word ? t[i].Is(text) : t[i].Text == text);
@@ -138,7 +142,7 @@ namespace SqlServerStandIn
                 if (k.Is("CONVERT") && At(t, i + 1, "("))
                 {
                     var args = Args(t, i + 1, out int close);
-                    string type = MapType(args[0]);
+                    string type = MapType(args[0]) ?? throw new NotSupportedException("CONVERT to " + string.Concat(args[0]));
                     var expr = Rewrite(args[1]);
                     if (type.StartsWith("varchar") || type.StartsWith("char") || type == "text")
                     {
@@ -172,7 +176,7 @@ namespace SqlServerStandIn
                     int after = i + 2;
                     if (At(t, after, "(")) { Args(t, after, out int shut); after = shut + 1; }
                     string mapped = At(t, after, ")") ? MapType(t.GetRange(i + 1, after - i - 1)) : null;
-                    if (mapped != null)
+                    if (mapped != null && mapped != string.Concat(t.GetRange(i + 1, after - i - 1)).ToLowerInvariant())
                     {
                         o.Add(k); o.Add(new Tok(mapped));
                         i = after - 1;
@@ -318,7 +322,7 @@ namespace SqlServerStandIn
                     if (!names.ContainsKey(key) || (i > 0 && t[i - 1].Is("AS"))) names[key] = k.Text;
                 }
                 string text = k.Text;
-                if (k.Word && (!At(t, i + 1, "(") || (i > 0 && t[i - 1].Is("INTO"))) && spellings != null && spellings.TryGetValue(text.ToLowerInvariant(), out string spelled)) text = "\"" + spelled + "\"";
+                if (k.Word && (k.Bracket || !Keywords.Contains(k.Text)) && (!At(t, i + 1, "(") || (i > 0 && t[i - 1].Is("INTO"))) && spellings != null && spellings.TryGetValue(text.ToLowerInvariant(), out string spelled)) text = "\"" + spelled + "\"";
                 if (sb.Length > 0 && k.Text != "." && !(i > 0 && t[i - 1].Text == ".")) sb.Append(' ');
                 sb.Append(text);
                 if (i == 0 && k.Is("DELETE") && !At(t, 1, "FROM")) sb.Append(" FROM");
