@@ -377,8 +377,11 @@ namespace SqlServerStandIn
             {
                 using (var cmd = new NpgsqlCommand(sql, pg))
                 {
+                    // Fractional numbers go typed; every other value goes as text of no type, so that PostgreSQL reads it
+                    // as the type its place needs, as SQL Server converts a parameter to the column's type.
                     foreach (var p in ps)
-                        cmd.Parameters.Add(new NpgsqlParameter(p.Key, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = (object)TdsIn.ToText(p.Value) ?? DBNull.Value });
+                        cmd.Parameters.Add(p.Value is decimal || p.Value is double || p.Value is float ? new NpgsqlParameter(p.Key, p.Value)
+                            : new NpgsqlParameter(p.Key, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = (object)TdsIn.ToText(p.Value) ?? DBNull.Value });
                     using (var r = cmd.ExecuteReader())
                     {
                         if (o == null) return r.Read() ? r.GetValue(0) : null;

@@ -14,7 +14,7 @@ namespace SqlServerStandIn
     {
         // Chinese_PRC_CI_AS: code page 936 for varchar values.
         public static readonly byte[] Collation = { 0x04, 0x08, 0xD0, 0x00, 0x00 };
-        static readonly DateTime Day1900 = new DateTime(1900, 1, 1), Day1 = new DateTime(1, 1, 1);
+        static readonly DateTime Day1 = new DateTime(1, 1, 1);
         readonly MemoryStream ms = new MemoryStream();
 
         public int Length => (int)ms.Length;
@@ -98,7 +98,7 @@ namespace SqlServerStandIn
                     case Kind.Int: Byte(0x26); Byte((byte)size); break;
                     case Kind.Float: Byte(0x6D); Byte((byte)size); break;
                     case Kind.Decimal: Byte(0x6A); Byte(17); Byte(38); Byte((byte)size); break;
-                    case Kind.DateTime: Byte(0x6F); Byte(8); break;
+                    case Kind.DateTime: Byte(0x2A); Byte(7); break;
                     case Kind.Date: Byte(0x28); break;
                     case Kind.Guid: Byte(0x24); Byte(16); break;
                     case Kind.Binary: Byte(0xA5); UShort(0xFFFF); break;
@@ -156,10 +156,10 @@ namespace SqlServerStandIn
                 case Kind.DateTime:
                     DateTime dt = (DateTime)v;
                     if (dt.Kind == DateTimeKind.Utc) dt = dt.ToLocalTime();
-                    int d = (dt.Date - Day1900).Days;
-                    long ticks = (long)Math.Round(dt.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond);
-                    if (ticks >= 300L * 86400) { d++; ticks = 0; }
-                    Byte(8); Int(d); Int((int)ticks);
+                    long ticks = dt.TimeOfDay.Ticks, d = (dt.Date - Day1).Days;
+                    Byte(8);
+                    for (int i = 0; i < 5; i++) Byte((byte)(ticks >> (8 * i)));
+                    for (int i = 0; i < 3; i++) Byte((byte)(d >> (8 * i)));
                     break;
                 case Kind.Guid: Byte(16); Bytes(((Guid)v).ToByteArray()); break;
             }
@@ -311,8 +311,6 @@ namespace SqlServerStandIn
                 case DateTimeOffset d: return d.ToString("yyyy-MM-dd HH:mm:ss.ffffffzzz", CultureInfo.InvariantCulture);
                 case TimeSpan t: return t.ToString(@"hh\:mm\:ss\.ffffff", CultureInfo.InvariantCulture);
                 case byte[] b: return "\\x" + Convert.ToHexString(b);
-                case double d: return d.ToString("R", CultureInfo.InvariantCulture);
-                case float f: return f.ToString("R", CultureInfo.InvariantCulture);
                 case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
                 default: return v.ToString();
             }
