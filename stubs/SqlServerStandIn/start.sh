@@ -3,10 +3,14 @@
 # Usage: stubs/SqlServerStandIn/start.sh [port]   (default 1433; PostgreSQL settings from SQLSTANDIN_PG,
 # default Host=127.0.0.1;Port=5432;Username=standin;Password=standin). Its process id goes to
 # stubs/SqlServerStandIn/standin.pid and its output to stubs/SqlServerStandIn/standin.log.
+# Stop it with: kill $(cat stubs/SqlServerStandIn/standin.pid)
 set -e
 dir=$(cd "$(dirname "$0")" && pwd)
 port=${1:-1433}
-dotnet build "$dir/SqlServerStandIn.csproj" -c Release -o "$dir/bin/out" -nologo -v q >/dev/null
+if ! out=$(dotnet build "$dir/SqlServerStandIn.csproj" -c Release -o "$dir/bin/out" -nologo -v q 2>&1); then
+  echo "$out" >&2
+  exit 1
+fi
 nohup dotnet "$dir/bin/out/SqlServerStandIn.dll" "$port" >"$dir/standin.log" 2>&1 &
 echo $! >"$dir/standin.pid"
 for i in $(seq 1 60); do
