@@ -18,7 +18,7 @@ namespace SqlServerStandIn
 {
     public static class Program
     {
-        public static string PgSettings = "Host=127.0.0.1;Port=5432;Username=standin;Password=standin;Pooling=false";
+        public static string PgSettings = "Host=127.0.0.1;Port=5432;Username=pos;Password=pos;Pooling=false";
         static readonly object Lock = new object();
         static int nextSpid = 51;
 

@@ -1,7 +1,7 @@
 #!/bin/bash
 # Builds and starts the SQL Server stand-in (see Program.cs) in the background, and waits until it listens.
 # Usage: stubs/SqlServerStandIn/start.sh [port]   (default 1433; PostgreSQL settings from SQLSTANDIN_PG,
-# default Host=127.0.0.1;Port=5432;Username=standin;Password=standin). Its process id goes to
+# default Host=127.0.0.1;Port=5432;Username=pos;Password=pos). Its process id goes to
 # stubs/SqlServerStandIn/standin.pid and its output to stubs/SqlServerStandIn/standin.log.
 # Stop it with: kill $(cat stubs/SqlServerStandIn/standin.pid)
 set -e
