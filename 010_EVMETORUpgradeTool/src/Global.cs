@@ -97,7 +97,7 @@ namespace EVMETOR.UpgradeTool
             string prodID = ConfigurationManager.AppSettings["ProductID"];
             foreach (SiteConfigInfo site in global::EVMETOR.UpgradeTool.Global.sitesConfig)
             {
-                string _key = (Environment.Is64BitOperatingSystem ? "HKEY_LOCAL_MACHINE\\SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\" : ("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall" + prodID + ".{" + site.databaseName + "}"));
+                string _key = (Environment.Is64BitOperatingSystem ? "HKEY_LOCAL_MACHINE\\SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\" : "HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\") + prodID + ".{" + site.databaseName + "}";
                 if (string.IsNullOrEmpty(Global.DbName))
                 {
                     Global.DbName = SIRegHelper.GetRegistryKey(_key, "DBName", "");
@@ -147,7 +147,7 @@ namespace EVMETOR.UpgradeTool
                     return 1;
                 if (oldVer.Length != newVer.Length)
                 {
-                    if (oldVer.Length >= 8 && newVer.Length >= 0)
+                    if (oldVer.Length >= 8 && newVer.Length >= 8)
                     {
                         return string.Compare(oldVer.Substring(8), newVer.Substring(8));
                     }
@@ -678,6 +678,7 @@ SELECT sys_var_value FROM dbo.t_sys_system WHERE sys_var_id='TradeVersions'").To
                     if (appPool == null)
                     {
                         error = string.Format("无法获取到应用程序池{0}!", name);
+                        return false;
                     }
                     ObjectState appState = appPool.State;
                     if (appState != ObjectState.Stopping && appState != ObjectState.Stopped)

@@ -98,7 +98,7 @@ namespace EVMETOR.UpgradeTool.Common
                 model.lock_state = Global.LockState;
                 models.Add(model);
 
-                string url = "https://stats.vendor.example/Advertissing/api/Common/CustInfoUpload";
+                string url = System.Configuration.ConfigurationManager.AppSettings["CustInfoUploadUrl"] ?? "https://stats.vendor.example/Advertissing/api/Common/CustInfoUpload";
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 // The reply is not checked, so a failed upload is silent.
                 var res = HttpPost(url, serializer.Serialize(models));
