@@ -1,5 +1,19 @@
--- 001 PRIVATO: the POS tables the handheld module reads and writes (tables, bills, dishes, operators, parameters).
-create table if not exists cybr_sys_parameter (vch_parameter varchar(50) primary key, vch_value varchar(500));
+-- Store database (PostgreSQL; SQL Server in the product, reached through stubs/SqlServerStandIn by 008, 009,
+-- 010 and 004, directly by 001). Only the tables and columns that the jobs use; the issues that reach a table
+-- or a stored procedure (a PostgreSQL function of the same name) add it here.
+create table cybr_sys_parameter (vch_parameter varchar(50) primary key, vch_value varchar(500));
+create table t_hq_dish_mtq_use (id serial primary key, memo varchar(500));
+create table t_sys_system (sys_var_id varchar(50) primary key, sys_var_name varchar(100), sys_var_value varchar(500),
+  is_changed varchar(10), sys_var_desc varchar(200), sys_ver_flag varchar(10), sys_inited varchar(10), memo varchar(200),
+  branch_no varchar(20));
+
+-- 010 upgrade tool: the branch package versions that the upgrade helpers read (GetTradeVersions); also
+-- cybr_sys_parameter and t_sys_system above.
+create table t_hq_branch_info (vch_preupgrade_shopversion varchar(50), vch_shop_version varchar(50),
+  vch_service_version varchar(50), vch_latest_packageversion varchar(50), IsAndroid varchar(10));
+
+-- 001 PRIVATO: the POS tables the handheld module reads and writes (tables, bills, dishes, operators, parameters;
+-- also cybr_sys_parameter above).
 alter table cybr_sys_parameter add column if not exists vch_explain varchar(200), add column if not exists vch_type varchar(20);
 create table cybr_sys_operator (vch_operid varchar(20) primary key, vch_operator varchar(40), vch_password varchar(100),
     ch_modify_transprice varchar(1), ch_modify_stockprice varchar(1), disp_material_price_flag varchar(1),
