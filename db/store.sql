@@ -64,4 +64,8 @@ create table cybr_u_tmp_orderdish (int_flowid bigserial primary key, ch_billno v
     dt_orderdate timestamp, vch_chktext varchar(100), num_amount numeric(12,2) default 0, ch_specialflag_m varchar(1),
     ch_mcountflag varchar(1), num_mcount numeric(12,2) default 0, ch_allowanceflag varchar(1), ch_allowanceno varchar(20),
     num_allowance numeric(12,2) default 0, int_oldid integer default 0, num_changamt numeric(12,2) default 0,
-    num_price_org1 numeric(12,2), ch_pageflag varchar(1), vch_reason varchar(60), ch_kitchenprintflag varchar(1));
+    num_price_org1 numeric(12,2), ch_pageflag varchar(1), vch_reason varchar(60), ch_kitchenprintflag varchar(1),
+    int_hasten integer default 0, ch_outflag varchar(1) default 'N');
+create table cybr_u_orderdish_memo (ch_billno varchar(20), ch_tableno varchar(10), int_id integer, int_pm_id integer,
+    ch_type varchar(1), ch_no varchar(10), vch_print_memo varchar(100), num_num numeric(12,2), num_price numeric(12,2));
+create table cybr_bt_dish_warn (ch_dishno varchar(20) primary key, num_num numeric(12,2) default 0);

@@ -30,7 +30,7 @@ namespace PrivatoExample
         [STAThread]
         public static void Main()
         {
-            Console.OutputEncoding = new UTF8Encoding(false);
+            Console.InputEncoding = Console.OutputEncoding = new UTF8Encoding(false);
             var settings = ConfigurationManager.AppSettings;
             GlobalConfig.Current.PGSQLConnectionStrings = settings["PGSQLConnectionStrings"];
             ClientConfig.Current.BranchNo = settings["BranchNo"];

@@ -27,5 +27,6 @@ insert into cybr_bt_dish_suit (ch_suitno, ch_dishno, num_num, int_suititem) valu
 insert into cybr_bt_dish_self values ('10001');
 insert into cybr_cp_dish_memo values ('001', '少辣', 0, '10001'), ('002', '不要葱', 0, '10002');
 insert into cybr_bt_reason (vch_reason, vch_type) values ('上菜太慢', '退项原因'), ('菜品不满意', '退项原因');
-insert into cybr_u_tmp_orderdish (ch_billno, ch_tableno, ch_dishno, num_num, num_price, vch_operid) values
-    ('B0001', 'A03', '10001', 1, 38, '0001'), ('B0001', 'A03', '10002', 1, 28, '0001');
+insert into cybr_u_tmp_orderdish (ch_billno, ch_tableno, int_id, ch_dishno, num_num, num_price, vch_operid) values
+    ('B0001', 'A03', 1, '10001', 1, 38, '0001'), ('B0001', 'A03', 2, '10002', 1, 28, '0001');
+insert into cybr_bt_dish_warn values ('20001', 2);
