@@ -59,6 +59,12 @@ namespace EVMETOR.UpgradeTool.Common
                 // an error.
                 return string.Empty;
             }
+            finally
+            {
+                // The answer holds its connection until it is closed; a host allows only a few at once.
+                sr?.Close();
+                response?.Close();
+            }
         }
 
 
