@@ -1,0 +1,12 @@
+namespace handwritelib.UI
+{
+    /// <summary>
+    /// The mouse state a control paints.
+    /// </summary>
+    internal enum ControlState
+    {
+        Normal,
+        Hover,
+        Pressed
+    }
+}
