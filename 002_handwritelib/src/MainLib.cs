@@ -54,6 +54,7 @@ namespace handwritelib
                 // These settings replace those from any earlier Init and are shared by every later
                 // handWrite call.
                 mc.SParam = param;
+                LogWriter.appDir = SISString.TryStr(param.AppDir, "");
                 return "";
             }
             catch (Exception e)

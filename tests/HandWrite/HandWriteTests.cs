@@ -1,6 +1,8 @@
 using handwritelib;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.IO;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -32,6 +34,17 @@ namespace Enterprise.Tests.HandWrite
             });
             Assert.Equal("汇食客9 - 手写菜", title);
             Assert.Equal(300, padWidth);
+        }
+
+        [Fact]
+        public void InitLogsUnderTheAppDirItIsGiven()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "handwrite" + Guid.NewGuid().ToString("N"));
+            string json = "{\"AppDir\":" + JsonConvert.ToString(dir) + "}";
+            Assert.Equal("", new MainLib().Init(json));
+            Assert.Equal("", new MainLib().Init(json));
+            Assert.Contains(json, File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "HandWriteLog")).Single()));
+            Directory.Delete(dir, true);
         }
 
         [Fact]
