@@ -59,7 +59,7 @@ namespace Enterprise.Tests.HandWrite
         {
             typeof(MainLib).Assembly.GetType("handwritelib.SpContext")
                 .GetField("_mcContext", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            JObject result = JObject.Parse(new MainLib().handWrite(new Form()));
+            JObject result = JObject.Parse(new MainLib().handWrite(null));
             Assert.Equal(0, (int)result["MsgCode"]);
             Assert.Equal("请先调用Init函数初始化类库！", (string)result["Message"]);
         }
