@@ -1,0 +1,105 @@
+-- Store database (PostgreSQL; SQL Server in the product, reached through stubs/SqlServerStandIn by 008, 009,
+-- 010 and 004, directly by 001). Only the tables and columns that the jobs use; the issues that reach a table
+-- or a stored procedure (a PostgreSQL function of the same name) add it here.
+create table cybr_sys_parameter (vch_parameter varchar(50) primary key, vch_value varchar(500));
+create table t_hq_dish_mtq_use (id serial primary key, memo varchar(500));
+create table t_sys_system (sys_var_id varchar(50) primary key, sys_var_name varchar(100), sys_var_value varchar(500),
+  is_changed varchar(10), sys_var_desc varchar(200), sys_ver_flag varchar(10), sys_inited varchar(10), memo varchar(200),
+  branch_no varchar(20));
+-- 004 mobile-shop reports, queue, reservations: the POS tables these jobs share with 001 (definitions as on branch
+-- issue13, "if not exists" so that both blocks can stand) and the columns they lack, then the tables of their own:
+-- checkouts and their payments (reports, handover), handovers, queue types and numbers, meal pickup, reservations
+-- (local and those the WCT3 helper brings in), the print tasks the POS print service takes, and the queue procedures.
+create table if not exists cybr_bt_table_type (ch_typeno varchar(10) primary key, vch_typename varchar(40), vch_picname varchar(100));
+create table if not exists cybr_bt_table (int_id serial, ch_tableno varchar(10) primary key, vch_tablename varchar(40),
+    ch_temp varchar(1) default 'N', ch_typeno varchar(10), ch_areano varchar(10), int_person integer default 0,
+    ch_billno varchar(20), ch_lockflag varchar(1) default 'N', ch_state varchar(1) default 'N', dt_opertime timestamp,
+    ch_kind varchar(1), ch_wayno varchar(10), ch_lockman varchar(20), ch_stopflag varchar(1) default 'N',
+    vch_banquettypeno varchar(10));
+create table if not exists cybr_u_master (ch_billno varchar(20) primary key, ch_state varchar(1) default '1', vch_cancel varchar(20),
+    dt_cancel timestamp);
+alter table cybr_u_master add column if not exists vch_operid varchar(20), add column if not exists dt_operdate timestamp default now();
+create table if not exists cybr_u_tmp_master (ch_billno varchar(20) primary key, int_flowno integer default 0);
+create table if not exists cybr_u_tmp_table (ch_billno varchar(20), ch_tableno varchar(10), ch_state varchar(1) default '1',
+    num_cost numeric(12,2) default 0, num_deposit numeric(12,2) default 0, int_person integer default 0,
+    int_print integer default 0, ch_payno varchar(20), ch_wayno varchar(10), vch_memo varchar(100),
+    ch_workno varchar(20), vch_cancel varchar(20), dt_cancel timestamp, primary key (ch_billno, ch_tableno));
+create table if not exists cybr_bt_dish_type (ch_typeno varchar(10) primary key, vch_typename varchar(40), ch_seriesno varchar(10));
+create table if not exists cybr_bt_dish (ch_dishno varchar(20) primary key, vch_dishname varchar(60), vch_spell varchar(20),
+    vch_dcb_code varchar(10), ch_seriesno varchar(10), ch_typeno varchar(10), ch_unitno varchar(10),
+    num_price1 numeric(12,2) default 0, ch_electscale varchar(1) default 'N', ch_suitflag varchar(1) default 'N',
+    ch_curflag varchar(1) default 'N', vch_spec varchar(40), ch_stopflag varchar(1) default 'N',
+    ch_downflag varchar(1) default 'Y');
+create table if not exists cybr_u_tmp_orderdish (int_flowid bigserial primary key, ch_billno varchar(20), ch_tableno varchar(10),
+    int_id integer default 0, ch_dishno varchar(20), vch_spec varchar(40), num_num numeric(12,2) default 0,
+    num_back numeric(12,2) default 0, num_price numeric(12,2) default 0, num_price_org numeric(12,2) default 0,
+    num_price_add numeric(12,2) default 0, int_discount integer default 100, vch_memberno varchar(20),
+    ch_consult varchar(1), ch_suitflag varchar(1) default 'N', ch_suitno varchar(20), ch_specialflag varchar(1) default 'N',
+    ch_faviurable varchar(1), ch_presentflag varchar(1) default 'N', ch_hungflag varchar(1), vch_operid varchar(20),
+    dt_operdate timestamp default now(), vch_computer varchar(20), ch_payno varchar(20), wirless_no varchar(10),
+    vch_orspe varchar(100), ch_ordishno varchar(20), ch_saveflag varchar(1), ch_alreadypay varchar(1),
+    parent_flowid integer, ch_upflag varchar(1), int_suititem integer, num_price_add_suit numeric(12,2) default 0,
+    ch_dishflag varchar(1), vch_table_print varchar(40), ch_hand varchar(1), ch_orderstate varchar(1),
+    dt_orderdate timestamp, vch_chktext varchar(100), num_amount numeric(12,2) default 0, ch_specialflag_m varchar(1),
+    ch_mcountflag varchar(1), num_mcount numeric(12,2) default 0, ch_allowanceflag varchar(1), ch_allowanceno varchar(20),
+    num_allowance numeric(12,2) default 0, int_oldid integer default 0, num_changamt numeric(12,2) default 0,
+    num_price_org1 numeric(12,2), ch_pageflag varchar(1), vch_reason varchar(60), ch_kitchenprintflag varchar(1));
+create table cybr_bt_paymode (ch_paymodeno varchar(10) primary key, vch_paymodename varchar(40), ch_cashflag varchar(1) default 'N');
+create table cybr_u_checkout_master (ch_payno varchar(20) primary key, ch_billno varchar(20), ch_tableno varchar(10),
+    int_person integer default 0, num_cost numeric(12,2) default 0, num_discount numeric(12,2) default 0,
+    num_realamt numeric(12,2) default 0, vch_operid varchar(20), vch_computer varchar(40), dt_operdate timestamp default now(),
+    ch_state varchar(1) default '1');
+create table cybr_u_checkout_detail (int_flowid serial primary key, ch_payno varchar(20), ch_paymodeno varchar(10),
+    num_realamount numeric(12,2) default 0);
+create table cybr_u_handover (int_flowid serial primary key, vch_computer varchar(40), ch_type varchar(10), dt_begin timestamp,
+    dt_end timestamp, int_bills integer, num_realamt numeric(12,2), num_cash numeric(12,2), num_inputcash numeric(12,2),
+    vch_memo varchar(200), vch_data text);
+create table cybr_bt_queue_type (ch_typeno varchar(10) primary key, vch_typename varchar(40), int_minperson integer,
+    int_maxperson integer);
+create table cybr_u_queue (int_flowid serial primary key, ch_queueno varchar(10), ch_typeno varchar(10), int_person integer,
+    vch_mobile varchar(20), vch_memberno varchar(20), vch_sxid varchar(40), ch_state varchar(1) default '0',
+    int_callcount integer default 0, dt_calltime timestamp, ch_billno varchar(20), ch_tableno varchar(10),
+    vch_operid varchar(20), dt_operdate timestamp default now());
+create table cybr_u_pickup (ch_billno varchar(20), ch_tableno varchar(10), vch_getfoodno varchar(10),
+    ch_state varchar(1) default '0', int_callcount integer default 0, dt_calltime timestamp, dt_pickup timestamp,
+    dt_operdate timestamp default now());
+create table cybr_u_reserve (ch_reserveno varchar(20) primary key, ch_tableno varchar(10), dt_resdate date,
+    ch_shibie varchar(1), vch_city varchar(40), vch_name varchar(40), vch_phone varchar(20), int_person integer,
+    dt_arrive timestamp, dt_save timestamp, dt_showinfo timestamp, vch_operid varchar(20), vch_memo varchar(200),
+    vch_marketerid varchar(20), ch_state varchar(1) default '0', vch_reason varchar(100), ch_billno varchar(20),
+    vch_wct3_resno varchar(40), dt_operdate timestamp default now());
+create table cybr_u_print_task (int_flowid serial primary key, vch_type varchar(20), vch_content text,
+    ch_state varchar(1) default '0', dt_operdate timestamp default now());
+-- Reservation settings: the hour from which a booking counts as dinner (shibie 1, before it lunch 0) and how many
+-- minutes a booked table is kept after the arrival time when no keep-until time is given.
+insert into cybr_sys_parameter (vch_parameter, vch_value) values ('reserve_dinner_hour', '15'), ('reserve_keep_minutes', '30');
+-- Takes a queue number: the type given, else the first whose party-size range holds the party; numbers run per type
+-- and day (A001, A002 ...). Answers one row: flag Y/N, the number, a message.
+create or replace function pr_wct_queue_send(sxid text, memberno text, mobile text, tabletype text, person int)
+returns table (flag text, queueno text, message text) as $$
+declare t varchar(10);
+begin
+  select q.ch_typeno into t from cybr_bt_queue_type q
+   where case when coalesce(tabletype, '') = '' then person between q.int_minperson and q.int_maxperson else q.ch_typeno = tabletype end
+   order by q.ch_typeno limit 1;
+  if t is null or person <= 0 then
+    return query select 'N'::text, ''::text, '没有适合该人数的排号类型'::text;
+    return;
+  end if;
+  queueno := t || lpad((select count(*) + 1 from cybr_u_queue u where u.ch_typeno = t and u.dt_operdate >= current_date)::text, 3, '0');
+  insert into cybr_u_queue (ch_queueno, ch_typeno, int_person, vch_mobile, vch_memberno, vch_sxid) values (queueno, t, person, mobile, memberno, sxid);
+  return query select 'Y'::text, queueno, '排号成功'::text;
+end $$ language plpgsql;
+-- Today's numbers still waiting (state 0) or called (1), of one type or all, or one number; int_wait is how many of
+-- its type wait before it.
+create or replace function pr_wct_queue_query(tabletype text, queueno text)
+returns table (ch_queueno varchar, ch_typeno varchar, vch_typename varchar, int_person int, vch_mobile varchar,
+    vch_memberno varchar, ch_state varchar, int_callcount int, int_wait bigint, dt_operdate timestamp) as $$
+  select u.ch_queueno, u.ch_typeno, t.vch_typename, u.int_person, u.vch_mobile, u.vch_memberno, u.ch_state, u.int_callcount,
+    (select count(*) from cybr_u_queue w where w.ch_typeno = u.ch_typeno and w.ch_state in ('0', '1')
+       and w.dt_operdate >= current_date and w.int_flowid < u.int_flowid), u.dt_operdate
+  from cybr_u_queue u left join cybr_bt_queue_type t on t.ch_typeno = u.ch_typeno
+  where u.dt_operdate >= current_date and u.ch_state in ('0', '1')
+    and (coalesce($1, '') = '' or u.ch_typeno = $1) and (coalesce($2, '') = '' or u.ch_queueno = $2)
+  order by u.int_flowid
+$$ language sql;
