@@ -20,8 +20,8 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             + "r.dt_save AS savedate, r.dt_showinfo AS showinfotime, r.vch_memo AS memo, r.vch_marketerid AS marketerid, r.ch_state AS state, "
             + "r.ch_billno AS billno, r.vch_wct3_resno AS wct3resno, r.vch_operid AS operid ";
 
-        private static string Setting(IDbConnection conn, string name) =>
-            conn.ExecuteScalar<string>("SELECT vch_value FROM cybr_sys_parameter WHERE vch_parameter = @name", new { name });
+        private static string Setting(IDbConnection conn, IDbTransaction tran, string name) =>
+            conn.ExecuteScalar<string>("SELECT vch_value FROM cybr_sys_parameter WHERE vch_parameter = @name", new { name }, tran);
 
         private static DateTime Day(string date) => string.IsNullOrEmpty(date) ? DateTime.Today : DateTime.Parse(date).Date;
 
@@ -130,13 +130,13 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                         reserveNo = "R" + DateTime.Now.ToString("yyMMddHHmmssfff"),
                         tableNo,
                         day,
-                        shibie = arrive.Hour < int.Parse(Setting(conn, "reserve_dinner_hour") ?? "15") ? "0" : "1",
+                        shibie = arrive.Hour < int.Parse(Setting(conn, tran, "reserve_dinner_hour") ?? "15") ? "0" : "1",
                         city,
                         name,
                         phone,
                         person,
                         arrive,
-                        save = string.IsNullOrEmpty(saveDate) ? arrive.AddMinutes(int.Parse(Setting(conn, "reserve_keep_minutes") ?? "30")) : DateTime.Parse(saveDate),
+                        save = string.IsNullOrEmpty(saveDate) ? arrive.AddMinutes(int.Parse(Setting(conn, tran, "reserve_keep_minutes") ?? "30")) : DateTime.Parse(saveDate),
                         showInfo = string.IsNullOrEmpty(showResInfoTime) ? (DateTime?)null : DateTime.Parse(showResInfoTime),
                         operId,
                         memo,
@@ -218,7 +218,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 using (var conn = Open())
                 using (var tran = conn.BeginTransaction())
                 {
-                    var res = conn.QueryFirstOrDefault("SELECT ch_reserveno, dt_resdate, ch_shibie FROM cybr_u_reserve WHERE vch_wct3_resno = @wct3ResNo AND ch_state = '0'",
+                    var res = conn.QueryFirstOrDefault("SELECT ch_reserveno, dt_resdate, ch_shibie FROM cybr_u_reserve WHERE vch_wct3_resno = @wct3ResNo AND ch_tableno IS NULL AND ch_state = '0'",
                         new { wct3ResNo }, tran);
                     if (res == null)
                     {
