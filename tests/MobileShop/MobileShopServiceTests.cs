@@ -19,6 +19,12 @@ namespace Enterprise.Tests.MobileShop
         public async Task<JObject> Get(string pathAndQuery) =>
             JObject.Parse(await Client.GetStringAsync(Host.Address + pathAndQuery));
 
+        public async Task<JObject> Post(string url, string json = "")
+        {
+            var response = await Client.PostAsync(url.StartsWith("http") ? url : Host.Address + url, new StringContent(json, Encoding.UTF8, "application/json"));
+            return JObject.Parse(await response.Content.ReadAsStringAsync());
+        }
+
         public void Dispose()
         {
             Client.Dispose();
@@ -26,8 +32,15 @@ namespace Enterprise.Tests.MobileShop
         }
     }
 
+    /// <summary>One service for all the test classes that call it (they share its port).</summary>
+    [CollectionDefinition("MobileShop service")]
+    public class MobileShopServiceCollection : ICollectionFixture<MobileShopServiceFixture>
+    {
+    }
+
     /// <summary>The jobs of the service that need no store database, called over HTTP as a handheld calls them.</summary>
-    public class MobileShopServiceTests : IClassFixture<MobileShopServiceFixture>
+    [Collection("MobileShop service")]
+    public class MobileShopServiceTests
     {
         private const string Cloud = "http://127.0.0.1:8700/";
         private readonly MobileShopServiceFixture service;
