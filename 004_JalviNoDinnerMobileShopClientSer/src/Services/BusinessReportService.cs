@@ -24,15 +24,16 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         /// <summary>Dishes sold in the range, by dish, or by dish type when dataType is "type".</summary>
         public APIResult ReportDishSale(string dataType, DateTime dtBegin, DateTime dtEnd, string uuid)
         {
-            var group = dataType == "type" ? "b.ch_typeno, t.vch_typename" : "d.ch_dishno, b.vch_dishname";
+            var code = dataType == "type" ? "b.ch_typeno" : "d.ch_dishno";
+            var name = dataType == "type" ? "t.vch_typename" : "b.vch_dishname";
             return Run("ReportDishSale", () =>
             {
                 using (var conn = Open())
                 {
-                    return Ok(conn.Query("SELECT " + group.Replace(",", " AS code,") + " AS name, SUM(d.num_num - d.num_back) AS num, SUM((d.num_num - d.num_back) * d.num_price) AS amount "
+                    return Ok(conn.Query("SELECT " + code + " AS code, " + name + " AS name, SUM(d.num_num - d.num_back) AS num, SUM((d.num_num - d.num_back) * d.num_price) AS amount "
                         + "FROM cybr_u_tmp_orderdish d JOIN cybr_u_checkout_master c ON c.ch_payno = d.ch_payno "
                         + "LEFT JOIN cybr_bt_dish b ON b.ch_dishno = d.ch_dishno LEFT JOIN cybr_bt_dish_type t ON t.ch_typeno = b.ch_typeno "
-                        + "WHERE" + PaidIn + "GROUP BY " + group + " ORDER BY amount DESC", new { dtBegin, dtEnd = EndOf(dtEnd) }).ToList());
+                        + "WHERE" + PaidIn + "GROUP BY " + code + ", " + name + " ORDER BY amount DESC", new { dtBegin, dtEnd = EndOf(dtEnd) }).ToList());
                 }
             });
         }
@@ -40,15 +41,16 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         /// <summary>The checkouts of the range summed by pay mode, or by operator when dataType is "oper".</summary>
         public APIResult ReportCheckout(string dataType, DateTime dtBegin, DateTime dtEnd, string uuid)
         {
-            var group = dataType == "oper" ? "c.vch_operid, c.vch_operid" : "p.ch_paymodeno, p.vch_paymodename";
+            var code = dataType == "oper" ? "c.vch_operid" : "p.ch_paymodeno";
+            var name = dataType == "oper" ? "c.vch_operid" : "p.vch_paymodename";
             return Run("ReportCheckout", () =>
             {
                 using (var conn = Open())
                 {
-                    return Ok(conn.Query("SELECT " + group.Replace(",", " AS code,") + " AS name, COUNT(DISTINCT c.ch_payno) AS num, SUM(dt.num_realamount) AS amount "
+                    return Ok(conn.Query("SELECT " + code + " AS code, " + name + " AS name, COUNT(DISTINCT c.ch_payno) AS num, SUM(dt.num_realamount) AS amount "
                         + "FROM cybr_u_checkout_detail dt JOIN cybr_u_checkout_master c ON c.ch_payno = dt.ch_payno "
                         + "LEFT JOIN cybr_bt_paymode p ON p.ch_paymodeno = dt.ch_paymodeno "
-                        + "WHERE" + PaidIn + "GROUP BY " + group + " ORDER BY amount DESC", new { dtBegin, dtEnd = EndOf(dtEnd) }).ToList());
+                        + "WHERE" + PaidIn + "GROUP BY " + code + ", " + name + " ORDER BY amount DESC", new { dtBegin, dtEnd = EndOf(dtEnd) }).ToList());
                 }
             });
         }

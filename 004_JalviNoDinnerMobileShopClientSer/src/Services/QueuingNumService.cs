@@ -37,7 +37,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             {
                 using (var conn = Open())
                 {
-                    var row = conn.QueryFirstOrDefault("pr_wct_queue_send", new { sxid = uuid ?? "", MemberNo = memberNo ?? "", mobile = phone ?? "", tabletype = "", person },
+                    var row = conn.QueryFirstOrDefault("pr_wct_queue_send", new { sxid = "", MemberNo = memberNo ?? "", mobile = phone ?? "", tabletype = "", person },
                         commandType: CommandType.StoredProcedure);
                     return row == null || (string)row.flag == "N" ? Fail(row == null ? "排号失败！" : (string)row.message) : Ok((string)row.queueno, (string)row.message);
                 }
@@ -62,48 +62,46 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         /// <summary>Seats the number: a new bill is opened on the table.</summary>
         public APIResult OpernTableToQueuing(string uuid, string cellNo, string tableNo, int presonNum, string operId)
         {
-            return Seat("OpernTableToQueuing", cellNo, (conn, tran) =>
-            {
-                string why;
-                var billNo = OpenTable(conn, tran, tableNo, presonNum, operId, out why);
-                return billNo == null ? Tuple.Create((string)null, why) : Tuple.Create(billNo, (string)null);
-            }, tableNo, operId);
+            return Seat("OpernTableToQueuing", cellNo, null, tableNo, presonNum, operId);
         }
 
         /// <summary>Seats the number at a bill that was opened on the table already.</summary>
         public APIResult OpenTableToQueuingNew(string uuid, string billno, string cellNo, string tableNo, int presonNum, string operId)
         {
-            return Seat("OpenTableToQueuingNew", cellNo, (conn, tran) =>
-            {
-                var open = conn.ExecuteScalar<int>("SELECT COUNT(*) FROM cybr_u_tmp_table WHERE ch_billno = @billno AND ch_tableno = @tableNo AND ch_state = '1'",
-                    new { billno, tableNo }, tran);
-                return open > 0 ? Tuple.Create(billno, (string)null) : Tuple.Create((string)null, "此台未开台！");
-            }, tableNo, operId);
+            return Seat("OpenTableToQueuingNew", cellNo, billno ?? "", tableNo, presonNum, operId);
         }
 
-        private static APIResult Seat(string name, string cellNo, Func<IDbConnection, IDbTransaction, Tuple<string, string>> bill, string tableNo, string operId)
+        /// <summary>Seats a waiting or called number at the bill given (open on the table), or at a new bill when none is given.</summary>
+        private static APIResult Seat(string name, string cellNo, string billNo, string tableNo, int person, string operId)
         {
             return Run(name, () =>
             {
                 using (var conn = Open())
                 using (var tran = conn.BeginTransaction())
                 {
-                    var waiting = conn.ExecuteScalar<int>("SELECT COUNT(*) FROM cybr_u_queue WHERE ch_queueno = @cellNo AND ch_state IN ('0', '1') AND dt_operdate >= @today",
-                        new { cellNo, today = DateTime.Today }, tran);
-                    if (waiting == 0)
+                    var number = new { cellNo, today = DateTime.Today };
+                    if (conn.ExecuteScalar<int>("SELECT COUNT(*) FROM cybr_u_queue WHERE ch_queueno = @cellNo AND ch_state IN ('0', '1') AND dt_operdate >= @today", number, tran) == 0)
                     {
                         return Fail("排号不存在或已处理！");
                     }
-                    var billOrWhy = bill(conn, tran);
-                    if (billOrWhy.Item1 == null)
+                    string why = "此台未开台！";
+                    if (billNo == null)
                     {
-                        return Fail(billOrWhy.Item2);
+                        billNo = OpenTable(conn, tran, tableNo, person, operId, out why);
+                    }
+                    else if (conn.ExecuteScalar<int>("SELECT COUNT(*) FROM cybr_u_tmp_table WHERE ch_billno = @billNo AND ch_tableno = @tableNo AND ch_state = '1'",
+                        new { billNo, tableNo }, tran) == 0)
+                    {
+                        billNo = null;
+                    }
+                    if (billNo == null)
+                    {
+                        return Fail(why);
                     }
                     conn.Execute("UPDATE cybr_u_queue SET ch_state = '2', ch_billno = @billNo, ch_tableno = @tableNo, vch_operid = @operId "
-                        + "WHERE ch_queueno = @cellNo AND ch_state IN ('0', '1') AND dt_operdate >= @today",
-                        new { billNo = billOrWhy.Item1, tableNo, operId, cellNo, today = DateTime.Today }, tran);
+                        + "WHERE ch_queueno = @cellNo AND ch_state IN ('0', '1') AND dt_operdate >= @today", new { billNo, tableNo, operId, number.cellNo, number.today }, tran);
                     tran.Commit();
-                    return Ok(billOrWhy.Item1, "开台成功！");
+                    return Ok(billNo, "开台成功！");
                 }
             });
         }
