@@ -44,31 +44,31 @@ create table if not exists cybr_u_tmp_orderdish (int_flowid bigserial primary ke
     ch_mcountflag varchar(1), num_mcount numeric(12,2) default 0, ch_allowanceflag varchar(1), ch_allowanceno varchar(20),
     num_allowance numeric(12,2) default 0, int_oldid integer default 0, num_changamt numeric(12,2) default 0,
     num_price_org1 numeric(12,2), ch_pageflag varchar(1), vch_reason varchar(60), ch_kitchenprintflag varchar(1));
-create table cybr_bt_paymode (ch_paymodeno varchar(10) primary key, vch_paymodename varchar(40), ch_cashflag varchar(1) default 'N');
-create table cybr_u_checkout_master (ch_payno varchar(20) primary key, ch_billno varchar(20), ch_tableno varchar(10),
+create table if not exists cybr_bt_paymode (ch_paymodeno varchar(10) primary key, vch_paymodename varchar(40), ch_cashflag varchar(1) default 'N');
+create table if not exists cybr_u_checkout_master (ch_payno varchar(20) primary key, ch_billno varchar(20), ch_tableno varchar(10),
     int_person integer default 0, num_cost numeric(12,2) default 0, num_discount numeric(12,2) default 0,
     num_realamt numeric(12,2) default 0, vch_operid varchar(20), vch_computer varchar(40), dt_operdate timestamp default now(),
     ch_state varchar(1) default '1');
-create table cybr_u_checkout_detail (int_flowid serial primary key, ch_payno varchar(20), ch_paymodeno varchar(10),
+create table if not exists cybr_u_checkout_detail (int_flowid serial primary key, ch_payno varchar(20), ch_paymodeno varchar(10),
     num_realamount numeric(12,2) default 0);
-create table cybr_u_handover (int_flowid serial primary key, vch_computer varchar(40), ch_type varchar(10), dt_begin timestamp,
+create table if not exists cybr_u_handover (int_flowid serial primary key, vch_computer varchar(40), ch_type varchar(10), dt_begin timestamp,
     dt_end timestamp, int_bills integer, num_realamt numeric(12,2), num_cash numeric(12,2), num_inputcash numeric(12,2),
     vch_memo varchar(200), vch_data text);
-create table cybr_bt_queue_type (ch_typeno varchar(10) primary key, vch_typename varchar(40), int_minperson integer,
+create table if not exists cybr_bt_queue_type (ch_typeno varchar(10) primary key, vch_typename varchar(40), int_minperson integer,
     int_maxperson integer);
-create table cybr_u_queue (int_flowid serial primary key, ch_queueno varchar(10), ch_typeno varchar(10), int_person integer,
+create table if not exists cybr_u_queue (int_flowid serial primary key, ch_queueno varchar(10), ch_typeno varchar(10), int_person integer,
     vch_mobile varchar(20), vch_memberno varchar(20), vch_sxid varchar(40), ch_state varchar(1) default '0',
     int_callcount integer default 0, dt_calltime timestamp, ch_billno varchar(20), ch_tableno varchar(10),
     vch_operid varchar(20), dt_operdate timestamp default now());
-create table cybr_u_pickup (ch_billno varchar(20), ch_tableno varchar(10), vch_getfoodno varchar(10),
+create table if not exists cybr_u_pickup (ch_billno varchar(20), ch_tableno varchar(10), vch_getfoodno varchar(10),
     ch_state varchar(1) default '0', int_callcount integer default 0, dt_calltime timestamp, dt_pickup timestamp,
     dt_operdate timestamp default now());
-create table cybr_u_reserve (ch_reserveno varchar(20) primary key, ch_tableno varchar(10), dt_resdate date,
+create table if not exists cybr_u_reserve (ch_reserveno varchar(20) primary key, ch_tableno varchar(10), dt_resdate date,
     ch_shibie varchar(1), vch_city varchar(40), vch_name varchar(40), vch_phone varchar(20), int_person integer,
     dt_arrive timestamp, dt_save timestamp, dt_showinfo timestamp, vch_operid varchar(20), vch_memo varchar(200),
     vch_marketerid varchar(20), ch_state varchar(1) default '0', vch_reason varchar(100), ch_billno varchar(20),
     vch_wct3_resno varchar(40), dt_operdate timestamp default now());
-create table cybr_u_print_task (int_flowid serial primary key, vch_type varchar(20), vch_content text,
+create table if not exists cybr_u_print_task (int_flowid serial primary key, vch_type varchar(20), vch_content text,
     ch_state varchar(1) default '0', dt_operdate timestamp default now());
 -- Reservation settings: the hour from which a booking counts as dinner (shibie 1, before it lunch 0) and how many
 -- minutes a booked table is kept after the arrival time when no keep-until time is given.

@@ -6,8 +6,9 @@ using System.Data.SqlClient;
 namespace Enterprise.Tests.MobileShop
 {
     /// <summary>
-    /// The store database of the mobile-shop tests, made fresh from db/store.sql once per run and reached by the
-    /// service through the SQL Server stand-in that its StoreConnectionString names; each test puts in rows of its own.
+    /// The store database of these mobile-shop tests, made fresh from db/store.sql once per run and named again before
+    /// each test (other test classes name databases of their own); the service reaches it through the SQL Server
+    /// stand-in that its StoreConnectionString names. Each test puts in rows of its own.
     /// </summary>
     public static class MobileShopStore
     {
@@ -22,9 +23,9 @@ namespace Enterprise.Tests.MobileShop
                 if (!ready)
                 {
                     TestDatabases.CreateFresh(Name, "db/store.sql");
-                    StoreService.ConnectionString = new SqlConnectionStringBuilder(ClientContext.Setting("StoreConnectionString")) { InitialCatalog = Name }.ConnectionString;
                     ready = true;
                 }
+                StoreService.ConnectionString = new SqlConnectionStringBuilder(ClientContext.Setting("StoreConnectionString")) { InitialCatalog = Name }.ConnectionString;
             }
         }
 

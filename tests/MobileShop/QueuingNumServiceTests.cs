@@ -8,7 +8,7 @@ namespace Enterprise.Tests.MobileShop
     /// Queue numbers and meal pickup, called over HTTP as a handheld or a calling pad calls them. Each test uses queue
     /// types, tables and bills of its own.
     /// </summary>
-    [Collection("MobileShop service")]
+    [Collection("MobileShop")]
     public class QueuingNumServiceTests
     {
         private readonly MobileShopServiceFixture service;

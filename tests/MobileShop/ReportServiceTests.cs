@@ -11,7 +11,7 @@ namespace Enterprise.Tests.MobileShop
     /// The reports, the shift handover and the failed scan-pay and cloud-print orders, called over HTTP as a handheld
     /// calls them. Each report test pays its bills on a day of its own.
     /// </summary>
-    [Collection("MobileShop service")]
+    [Collection("MobileShop")]
     public class ReportServiceTests
     {
         private readonly MobileShopServiceFixture service;

@@ -9,7 +9,7 @@ namespace Enterprise.Tests.MobileShop
     /// Table reservations, local and from WCT3, called over HTTP as a handheld calls them. Each test books tables and
     /// days of its own.
     /// </summary>
-    [Collection("MobileShop service")]
+    [Collection("MobileShop")]
     public class ReservationServiceTests
     {
         private readonly MobileShopServiceFixture service;
