@@ -92,9 +92,11 @@ namespace Enterprise.Tests.MobileShop
 
             var notOpen = await service.Get("api/QueuingNum/OpenTableToQueuingNew?uuid=pad1&billno=BQN9&cellNo=QN001&tableNo=QN1&presonNum=2&operId=001");
             var seated = await service.Get("api/QueuingNum/OpenTableToQueuingNew?uuid=pad1&billno=BQN1&cellNo=QN001&tableNo=QN1&presonNum=2&operId=001");
+            var seatedBefore = await service.Get("api/QueuingNum/OpenTableToQueuingNew?uuid=pad1&billno=BQN1&cellNo=QN003&tableNo=QN1&presonNum=2&operId=001");
 
             Assert.False((bool)notOpen["State"]);
             Assert.True((bool)seated["State"]);
+            Assert.False((bool)seatedBefore["State"]);
             Assert.Equal("2|0|BQN1|QN1", QueueState("QN001"));
         }
 
