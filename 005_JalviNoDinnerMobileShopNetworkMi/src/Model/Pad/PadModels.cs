@@ -12,6 +12,7 @@ namespace JalviNo.Dinner.MobileShop.NetworkMiddleware.Model.Pad
         public string category { get; set; }
         public string seriesno { get; set; }
         public string seriesname { get; set; }
+        public string Name { get; set; }
         public string piny { get; set; }
         public string DishSpec { get; set; }
         public decimal? Price { get; set; }
@@ -22,6 +23,8 @@ namespace JalviNo.Dinner.MobileShop.NetworkMiddleware.Model.Pad
         public string Promotions { get; set; }
         public string bind_table_typenos { get; set; }
         public List<SpecModel> Spec { get; set; }
+        /// <summary>When the row last changed; the handheld sends it back as the TimeStamp of its next incremental download.</summary>
+        public System.DateTime? DBVersion { get; set; }
     }
 
     /// <summary>One spec (size) of a dish.</summary>

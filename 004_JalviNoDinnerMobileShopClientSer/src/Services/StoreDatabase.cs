@@ -1,0 +1,65 @@
+using Dapper;
+using JalviNo.Dinner.MobileShop.ClientMiddleware.Common;
+using JalviNo.Dinner.MobileShop.NetworkMiddleware;
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+
+namespace JalviNo.Dinner.MobileShop.ClientService.Services
+{
+    /// <summary>The store (POS) database of the configuration and download services, and the answers they share.</summary>
+    public static class StoreDatabase
+    {
+        /// <summary>The setting StoreConnectionString until the program or a test sets another.</summary>
+        public static string ConnectionString { get; set; } = ClientContext.Setting("StoreConnectionString");
+
+        public static IDbConnection Open()
+        {
+            var conn = new SqlConnection(ConnectionString);
+            conn.Open();
+            return conn;
+        }
+
+        public static APIResult Fail(string msg) => new APIResult { State = false, Msg = msg };
+
+        /// <summary>Runs a job; a fault is logged under its name and answered as a failure.</summary>
+        public static APIResult Run(string name, Func<APIResult> job)
+        {
+            try
+            {
+                return job();
+            }
+            catch (Exception ex)
+            {
+                ClientLogger.Info(name, ex);
+                return Fail(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// One page (PageIndex, PageSize of the request) of the rows of select, in the given order; Code is "notend"
+        /// while more rows follow.
+        /// </summary>
+        public static APIResult Page<T>(string name, string select, string orderBy, T param, object args = null) where T : Request<DefaultRequest>
+        {
+            return Run(name, () =>
+            {
+                var size = param.PageSize > 0 ? param.PageSize : 100;
+                var query = new DynamicParameters(args);
+                query.Add("skip", (Math.Max(param.PageIndex, 1) - 1) * size);
+                query.Add("take", size + 1);
+                using (var conn = Open())
+                {
+                    var rows = conn.Query(select + " ORDER BY " + orderBy + " OFFSET @skip ROWS FETCH NEXT @take ROWS ONLY", query).ToList();
+                    var more = rows.Count > size;
+                    if (more)
+                    {
+                        rows.RemoveAt(size);
+                    }
+                    return new APIResult { State = true, Code = more ? "notend" : null, Data = rows, DataCount = rows.Count };
+                }
+            });
+        }
+    }
+}
