@@ -1,6 +1,8 @@
+using Dapper;
 using JalviNo.Dinner.MobileShop.NetworkMiddleware;
 using JalviNo.Dinner.MobileShop.NetworkMiddleware.Interface;
 using System;
+using System.Data;
 using System.Globalization;
 
 namespace JalviNo.Dinner.MobileShop.ClientService.Services
@@ -36,13 +38,21 @@ FROM cybr_bt_dish_type t LEFT JOIN cybr_bt_dish_series s ON s.ch_seriesno = t.ch
         private const string DishTypes = "SELECT ch_typeno AS TypeNo, vch_typename AS TypeName, ch_seriesno AS SeriesNo, dt_modify AS DBVersion FROM cybr_bt_dish_type WHERE dt_modify > @since";
 
         /// <summary>All rows: no version to compare with.</summary>
-        private static readonly object All = new { since = new DateTime(1900, 1, 1) };
+        private static readonly object All = Since(new DateTime(1900, 1, 1));
 
         /// <summary>The rows changed after the request's TimeStamp, a DBVersion that an earlier answer gave.</summary>
         private static object Since<T>(T param) where T : Request<DefaultRequest>
         {
             DateTime since;
-            return DateTime.TryParse(param.TimeStamp, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out since) ? new { since } : All;
+            return DateTime.TryParse(param.TimeStamp, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out since) ? Since(since) : All;
+        }
+
+        /// <summary>As datetime2: a datetime parameter would round the version to 3 ms and answer the last rows again.</summary>
+        private static object Since(DateTime since)
+        {
+            var args = new DynamicParameters();
+            args.Add("since", since, DbType.DateTime2);
+            return args;
         }
 
         public APIResult GetPrintProject<T>(T param) where T : Request<DefaultRequest> =>
