@@ -26,8 +26,15 @@ namespace Enterprise.Tests.MobileShop
         }
     }
 
+    /// <summary>One service for all the test classes that call it: the port of its App.config can be taken once.</summary>
+    [CollectionDefinition("MobileShop")]
+    public class MobileShopCollection : ICollectionFixture<MobileShopServiceFixture>
+    {
+    }
+
     /// <summary>The jobs of the service that need no store database, called over HTTP as a handheld calls them.</summary>
-    public class MobileShopServiceTests : IClassFixture<MobileShopServiceFixture>
+    [Collection("MobileShop")]
+    public class MobileShopServiceTests
     {
         private const string Cloud = "http://127.0.0.1:8700/";
         private readonly MobileShopServiceFixture service;
