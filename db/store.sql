@@ -6,10 +6,15 @@ create table t_hq_dish_mtq_use (id serial primary key, memo varchar(500));
 create table t_sys_system (sys_var_id varchar(50) primary key, sys_var_name varchar(100), sys_var_value varchar(500),
   is_changed varchar(10), sys_var_desc varchar(200), sys_ver_flag varchar(10), sys_inited varchar(10), memo varchar(200),
   branch_no varchar(20));
+
+-- 010 upgrade tool: the branch package versions that the upgrade helpers read (GetTradeVersions); also
+-- cybr_sys_parameter and t_sys_system above.
+create table t_hq_branch_info (vch_preupgrade_shopversion varchar(50), vch_shop_version varchar(50),
+  vch_service_version varchar(50), vch_latest_packageversion varchar(50), IsAndroid varchar(10));
 -- 004 mobile-shop configuration and download: the POS tables these jobs share with 001 (definitions as on branch
 -- issue13, "if not exists" so that both blocks can stand) and the columns they lack (dt_modify: when a row last
--- changed, for the incremental download; a spec's own price), then the tables of their own: branches, the device
--- a handheld bound to a branch, table ways, eat ways, tea fees, meal periods (ShiBie), material series,
+-- changed, for the incremental download; a spec's own price; a branch's number and name), then the tables of
+-- their own: the device a handheld bound to a branch, table ways, eat ways, tea fees, meal periods (ShiBie), material series,
 -- queue types (as on branch issue12) and warehouses.
 create table if not exists cybr_sys_operator (vch_operid varchar(20) primary key, vch_operator varchar(40), vch_password varchar(100),
     ch_modify_transprice varchar(1), ch_modify_stockprice varchar(1), disp_material_price_flag varchar(1),
@@ -42,7 +47,7 @@ alter table cybr_bt_table add column if not exists dt_modify timestamp default n
 alter table cybr_bt_dish_type add column if not exists dt_modify timestamp default now();
 alter table cybr_bt_dish add column if not exists dt_modify timestamp default now();
 alter table cybr_bt_dish_spec add column if not exists num_price numeric(12,2);
-create table if not exists t_hq_branch_info (ch_branchno varchar(20) primary key, vch_company varchar(100));
+alter table t_hq_branch_info add column if not exists ch_branchno varchar(20), add column if not exists vch_company varchar(100);
 create table t_mobile_device (vch_deviceno varchar(60) primary key, ch_branchno varchar(20), vch_operid varchar(20),
     dt_bind timestamp default now());
 create table cybr_bt_table_way (ch_wayno varchar(10) primary key, vch_wayname varchar(40));

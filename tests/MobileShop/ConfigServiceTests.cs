@@ -32,7 +32,7 @@ namespace Enterprise.Tests.MobileShop
         {
             TestDatabases.CreateFresh(Database, "db/store.sql");
             TestDatabases.Psql(Database, "-c", @"
-insert into t_hq_branch_info values ('888', '总店'), ('889', '东门店');
+insert into t_hq_branch_info (ch_branchno, vch_company) values ('888', '总店'), ('889', '东门店');
 insert into cybr_sys_operator (vch_operid, vch_operator, vch_password) values ('1001', '张三', '" + SIEncrypt.IsscyEncrypt("abc123") + @"');
 insert into cybr_sys_parameter values ('bl_system_password', '" + SIEncrypt.IsscyEncrypt("sys") + @"'), ('order_notice_server', '127.0.0.1:9100');
 insert into cybr_cp_project (vch_name) values ('厨房');

@@ -59,6 +59,12 @@ namespace EVMETOR.UpgradeTool.Common
                 // an error.
                 return string.Empty;
             }
+            finally
+            {
+                // The answer holds its connection until it is closed; a host allows only a few at once.
+                sr?.Close();
+                response?.Close();
+            }
         }
 
 
@@ -98,7 +104,7 @@ namespace EVMETOR.UpgradeTool.Common
                 model.lock_state = Global.LockState;
                 models.Add(model);
 
-                string url = "https://stats.vendor.example/Advertissing/api/Common/CustInfoUpload";
+                string url = System.Configuration.ConfigurationManager.AppSettings["CustInfoUploadUrl"] ?? "https://stats.vendor.example/Advertissing/api/Common/CustInfoUpload";
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 // The reply is not checked, so a failed upload is silent.
                 var res = HttpPost(url, serializer.Serialize(models));
