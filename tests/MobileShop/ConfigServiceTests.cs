@@ -25,7 +25,8 @@ namespace Enterprise.Tests.MobileShop
         public ConfigServiceTests(MobileShopServiceFixture service)
         {
             this.service = service;
-            StoreDatabase.ConnectionString = "Data Source=127.0.0.1,1433;Initial Catalog=" + Database + ";User ID=sa;Password=pos";
+            StoreDatabase.ConnectionString = "Data Source=127.0.0.1," + (Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_PORT") ?? "1433")
+                + ";Initial Catalog=" + Database + ";User ID=sa;Password=pos";
         }
 
         static ConfigServiceTests()
