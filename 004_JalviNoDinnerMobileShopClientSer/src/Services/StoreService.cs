@@ -10,39 +10,26 @@ using System.Data.SqlClient;
 namespace JalviNo.Dinner.MobileShop.ClientService.Services
 {
     /// <summary>
-    /// What the services of the store database share: the connection (setting StoreConnectionString), the answers,
+    /// What the services of the store database share: the connection and answers of StoreDatabase,
     /// the cloud calls, and opening a table for a guest who comes from the queue or a reservation.
     /// </summary>
     public abstract class StoreService
     {
-        /// <summary>The store database; the setting StoreConnectionString until the program or a test sets another.</summary>
-        public static string ConnectionString { get; set; } = ClientContext.Setting("StoreConnectionString");
-
-        protected static IDbConnection Open()
+        /// <summary>The store database (StoreDatabase.ConnectionString).</summary>
+        public static string ConnectionString
         {
-            var conn = new SqlConnection(ConnectionString);
-            conn.Open();
-            return conn;
+            get { return StoreDatabase.ConnectionString; }
+            set { StoreDatabase.ConnectionString = value; }
         }
+
+        protected static IDbConnection Open() => StoreDatabase.Open();
 
         protected static APIResult Ok(object data, string msg = null) =>
             new APIResult { State = true, Data = data, Msg = msg, DataCount = data is System.Collections.ICollection c ? c.Count : 0 };
 
-        protected static APIResult Fail(string msg) => new APIResult { State = false, Msg = msg };
+        protected static APIResult Fail(string msg) => StoreDatabase.Fail(msg);
 
-        /// <summary>Runs a job; a fault is logged under its name and answered as a failure.</summary>
-        protected static APIResult Run(string name, Func<APIResult> job)
-        {
-            try
-            {
-                return job();
-            }
-            catch (Exception ex)
-            {
-                ClientLogger.Info(name, ex);
-                return Fail(ex.Message);
-            }
-        }
+        protected static APIResult Run(string name, Func<APIResult> job) => StoreDatabase.Run(name, job);
 
         protected static string CloudUrl(string pathAndQuery) =>
             (ClientContext.IsTest ? ClientContext.Config.TestServer.WWW : ClientContext.Config.PublishServer.WWW) + pathAndQuery;
