@@ -41,7 +41,7 @@ namespace JalviNo.Dinner.Store.Services
                 }
 				if (tmpSqlConnection.DataSource.StartsWith(".,"))
 				{
-					tmpSqlConnection.DataSource = tmpSqlConnection.DataSource.Replace(".,","127.0.0.1");
+					tmpSqlConnection.DataSource = tmpSqlConnection.DataSource.Replace(".,","127.0.0.1,");
 				}
 				var decryptUserId = EVMETOR.Food.Middleware.Utils.SIEncrypt.DESDecrypt(tmpSqlConnection.UserID);
 				var decryptPassword = EVMETOR.Food.Middleware.Utils.SIEncrypt.DESDecrypt(tmpSqlConnection.Password);
@@ -51,8 +51,8 @@ namespace JalviNo.Dinner.Store.Services
                 DESDecryptConStr = mySqlDataSource;
             }
 
-            IDbConnection dbConnection = new SqlConnection(mySqlDataSource);
-            IDbConnection dbLocalConnection = new SqlConnection(mySqlDataSource);
+            db = new SqlConnection(mySqlDataSource);
+            db_local = new SqlConnection(mySqlDataSource);
         }
 
         protected IDbConnection ConnectionFactory()

@@ -4,7 +4,6 @@ using System.Text;
 using JalviNo.Dinner.Store.Services.Business.Common;
 using JalviNo.Dinner.Store.Services.Common;
 using JalviNo.Dinner.Store.Middleware.Models;
-using JalviNo.Dinner.Store.Services.Entity;
 using System.Net.Http;
 
 namespace JalviNo.Dinner.Store.Services

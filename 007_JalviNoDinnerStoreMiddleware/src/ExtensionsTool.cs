@@ -14,7 +14,7 @@ namespace JalviNo.Dinner.Store.Middleware
         /// </summary>
         /// <param name="enumValue"></param>
         /// <returns></returns>
-        public static string GetEnumDescription(Enum enumValue)
+        public static string GetEnumDescription(this Enum enumValue)
         {
             // Reflection lookup by the value's name; a value that matches no declared member, such
             // as a combined flags value or an out-of-range cast, yields no field and the next line
@@ -61,7 +61,7 @@ namespace JalviNo.Dinner.Store.Middleware
         /// </summary>
         /// <param name="errorcode"></param>
         /// <returns></returns>
-        public static string GetError(string errorcode)
+        public static string GetError(this string errorcode)
         {
             // Codes not listed below return this empty string, so callers cannot tell an unknown
             // code from a missing one.

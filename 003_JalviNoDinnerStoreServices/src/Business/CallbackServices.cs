@@ -3,7 +3,6 @@ using Dapper.Contrib.Extensions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using JalviNo.Dinner.Store.Middleware.Business;
-using JalviNo.Dinner.Store.Middleware.Enums;
 using JalviNo.Dinner.Store.Middleware.Models;
 using JalviNo.Dinner.Store.Middleware.Models.Request;
 using JalviNo.Dinner.Store.Services.Common;

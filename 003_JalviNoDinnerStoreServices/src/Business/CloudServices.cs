@@ -39,17 +39,17 @@ namespace JalviNo.Dinner.Store.Services.Business
             _jbCloudServices = new JbCloudServices();
             _jbPrintServices = new JbPrintServices();
 
-            OrderCache_URL = "";
+            OrderCache_URL = ServerSetting.OrderCacheServer;
 
-            BASE_URL = "https://open.xpyun.net";
+            BASE_URL = ServerSetting.XinYeServer;
 
             USER_NAME = "printer.account@mail.example";
 
             USER_KEY = "YOUR_XPYUN_USER_KEY";
 
-            CyProductServer = "";
+            CyProductServer = ServerSetting.CyProductServer;
 
-            WCTProductServer = "";
+            WCTProductServer = ServerSetting.WCTProductServer;
         }
         #endregion
 

@@ -307,9 +307,7 @@ namespace JalviNo.Dinner.Store.Services.Business
             var factoryAndRetryStrategyfey = CloudPrinterFactory.CreatePrinter(CloudPlatform.Feieyun);
             var factoryfey = factoryAndRetryStrategyfey.Item1;
             var retryStrategyfey = factoryAndRetryStrategyfey.Item2;
-            // The Feieyun group is sent through factoryjb, the Jiabo factory, not through
-            // factoryfey.
-            var resultfey = factoryjb.GetPrinterStatus(sourceDictionary[CloudPlatform.Feieyun]);
+            var resultfey = factoryfey.GetPrinterStatus(sourceDictionary[CloudPlatform.Feieyun]);
 
             // 合并结果
             return resultjb.Concat(resultfey).ToList();

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Configuration;
 using JalviNo.Kernel;
+using Logger = JalviNo.Kernel.Logger;
 using System.Collections.Generic;
 using JalviNo.Dinner.Store.Middleware;
 using JalviNo.Dinner.Store.Services;

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using JalviNo.Dinner.Store.Middleware.Business;
 using JalviNo.Dinner.Store.Middleware.Models;
 using JalviNo.Kernel;
+using Logger = JalviNo.Kernel.Logger;
 using JalviNo.Dinner.Store.Middleware;
 using System.Data;
 
@@ -333,6 +334,28 @@ namespace JalviNo.Dinner.Store.Services.Business
 
             var jsonStr = new { results, posPermission };
             return jsonStr;
+        }
+
+        /// <summary>
+        /// 获取角色或操作员权限门店列表: the tenant's branches, "Y" where the operator (type "oper") or an operator of
+        /// the role (type "role") works
+        /// </summary>
+        public object GetRoleOrOperBranchPermissionsList(string purviewno, string type, string tenantId)
+        {
+            try
+            {
+                var sql = @"select cast([Extent1].[Id] as varchar(20)) as id, [Extent1].[Name] as text, cast([Extent1].[Id] as varchar(20)) as code,
+                                      case when exists (select 1 from [dbo].[Operators] AS [Extent2] where [Extent2].[BranchId] = [Extent1].[Id]
+                                      and ((@Type = 'role' and cast([Extent2].[RoleId] as varchar(20)) = @PurviewNo) or (@Type <> 'role' and cast([Extent2].[Id] as varchar(20)) = @PurviewNo)))
+                                      then 'Y' else 'N' end as value, '-1' as parentId
+                                      FROM [dbo].[Branchs] AS [Extent1] WHERE [Extent1].[TenantId] = @TenantId";
+                return db.Query<PermissionsItem>(sql, new { PurviewNo = purviewno, Type = type, TenantId = tenantId }).ToList();
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e, "");
+                return new List<PermissionsItem>();
+            }
         }
 
         /// <summary>

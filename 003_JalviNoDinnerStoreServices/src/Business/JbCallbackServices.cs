@@ -23,7 +23,7 @@ namespace JalviNo.Dinner.Store.Services.Business
     public class JbCallbackServices : BaseService, ICallbackServices_Jb
     {
         private APIResult respone = new APIResult();
-        string Message_Server = "";
+        string Message_Server = ServerSetting.MessageServer;
         /// <summary>
         /// 登陆跳转通道服务
         /// </summary>

@@ -19,12 +19,12 @@ namespace JalviNo.Dinner.Store.Services.Business
 {
     public class JbCloudServices : BaseService, ICloudServices_Jb
     {
-        private string OrderCache_URL = $"";
-        private string CyProductServer = $"";
+        private string OrderCache_URL = ServerSetting.OrderCacheServer;
+        private string CyProductServer = ServerSetting.CyProductServer;
         private string BASE_URL = "";
         private string USER_NAME = "";
         private string USER_KEY = "";
-        private string WCTProductServer = "";
+        private string WCTProductServer = ServerSetting.WCTProductServer;
         JalviNo.Dinner.Store.Services.Util.HttpHelper httpHelper = new JalviNo.Dinner.Store.Services.Util.HttpHelper();
         readonly CallbackServices _iCallbackServices = null;
         PrintServices _iPrintServices = null;
@@ -34,7 +34,7 @@ namespace JalviNo.Dinner.Store.Services.Business
             _iCallbackServices = new CallbackServices();
             _iPrintServices = new PrintServices();
             _jbPrintServices = new JbPrintServices();
-            BASE_URL = "https://api.poscom.cn";
+            BASE_URL = ServerSetting.JiaBoServer;
             USER_NAME = "printer-user@example.com";
             USER_KEY = "YOUR_USER_KEY";
         }

@@ -26,7 +26,7 @@ namespace JalviNo.Dinner.Store.Services.Business
         /// Every remote call in this class builds its endpoint URL from this host. Status queries
         /// for a whole list use a different path prefix from the per-device calls.
         /// </summary>
-        private static readonly string BASE_URL = "https://api.poscom.cn";
+        private static readonly string BASE_URL = ServerSetting.JiaBoServer;
 
         private CallbackServices _iCallbackServices = null;
 
@@ -51,7 +51,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                     // A null devices_type is read as 1, so only active records of type 2 block a
                     // new registration with the same serial.
                     string sqlCheck = "select * From yunx_store_devices where p_no=@printNo and statue='0' and isnull(devices_type,1)=2";
-                    dynamic dyn = new
+                    object dyn = new
                     {
                         printNo = printer.Sn
                     };

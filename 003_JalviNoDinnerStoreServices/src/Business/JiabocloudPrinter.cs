@@ -21,7 +21,7 @@ namespace JalviNo.Dinner.Store.Services.Business
     public class JiaBoCloudPrinter : IPrintDeviceFactory
     {
         // API 请求地址
-        private static readonly string BASE_URL = "https://api.poscom.cn";
+        private static readonly string BASE_URL = ServerSetting.JiaBoServer;
         #region 服务
         //云打印服务请求实例
         JbPrintServices _jbprintServices = new JbPrintServices();

@@ -17,7 +17,7 @@ namespace JalviNo.Dinner.Store.Services.Business
     /// </summary>
     public class LabelPrintServices : BaseService, ILabelPrintServices
     {
-        private static readonly string BASE_URL = "https://open.xpyun.net";
+        private static readonly string BASE_URL = ServerSetting.XinYeServer;
         private CallbackServices _iCallbackServices = null;
         private JbPrintServices _jbprintServices = null;
 

@@ -22,7 +22,7 @@ namespace JalviNo.Dinner.Store.Services.Business
     /// </summary>
     public class PrintServices : BaseService, IPrintServices
     {
-        private static readonly string BASE_URL = "https://open.xpyun.net";
+        private static readonly string BASE_URL = ServerSetting.XinYeServer;
         CallbackServices _iCallbackServices = null;
         JbPrintServices _jbprintServices = null;
         public PrintServices()

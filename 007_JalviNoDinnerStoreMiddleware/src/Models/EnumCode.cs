@@ -32,7 +32,7 @@ namespace JalviNo.Dinner.Store.Middleware.Models
          /// "所有收银权限"
          /// </summary>
         [Description("所有收银权限")]
-        ALL = 134210527,
+        All = 134210527,
 
         /// <summary>
         /// "改价权限"

@@ -8,20 +8,20 @@ namespace JalviNo.Dinner.Store.Middleware.Models
         /// <summary>
         /// 商户主键
         /// </summary>
-        Tenant = 52,
+        合作商 = 52,
         /// <summary>
         /// 门店主键
         /// </summary>
-        Branch = 53,
+        门店 = 53,
         /// <summary>
         /// 操作员
         /// </summary>
-        Operator = 54,
+        订餐人 = 54,
 
         /// <summary>
         /// 门店操作员
         /// </summary>
-        BranchAndOperator = 5001
+        门店和订餐人 = 5001
     }
 
 
@@ -37,7 +37,7 @@ namespace JalviNo.Dinner.Store.Middleware.Models
         /// <summary>
         /// 失败
         /// </summary>
-        Fail = 1005
+        Error = 1005
     }
 
 

@@ -11,12 +11,12 @@ namespace JalviNo.Dinner.Store.Middleware.Models
 namespace JalviNo.Dinner.Store.Middleware
 {
     /// <summary>
-    /// Bit flags, one bit per day; AllWeek 127 is the sum 1+2+...+64, so days can be combined with
+    /// Bit flags, one bit per day; All 127 is the sum 1+2+...+64, so days can be combined with
     /// OR.
     /// </summary>
     public enum RestaurantDayOfWeek : byte
     {
-        AllWeek = 127,
+        All = 127,
         Sunday = 1,
         Monday = 2,
         Tuesday = 4,
@@ -50,11 +50,11 @@ namespace JalviNo.Dinner.Store.Middleware
         /// <summary>
         /// 新页打印机
         /// </summary>
-        XinYe = 1,
+        Feieyun = 1,
         /// <summary>
         /// 佳博打印机
         /// </summary>
-        JiaBo = 2
+        Jiabo = 2
     }
 
     /// <summary>

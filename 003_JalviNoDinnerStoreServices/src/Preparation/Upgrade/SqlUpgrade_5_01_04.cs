@@ -1,6 +1,5 @@
 using Dapper;
 using JalviNo.Dinner.Store.Services.Common;
-using JalviNo.Dinner.Store.Services.Entity.STORE;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 

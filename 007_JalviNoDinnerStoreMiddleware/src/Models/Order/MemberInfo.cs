@@ -3,7 +3,7 @@ namespace JalviNo.Dinner.Store.Middleware.Models.Order
     /// <summary>
     /// Member IDs are 64-bit; they must not be narrowed to int.
     /// </summary>
-    public class MemberInfo
+    public class OrderMemberInfo
     {
         public long MemberTypeId { get; set; }
         public long MemberId { get; set; }

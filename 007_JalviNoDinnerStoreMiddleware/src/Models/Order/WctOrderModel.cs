@@ -118,7 +118,7 @@ namespace JalviNo.Dinner.Store.Middleware.Models.Order
         public string OrderDeliverType { get; set; }
         public string Memberstatus { get; set; }
         public string MemberId { get; set; }
-        public MemberInfo memberInfo { get; set; }
+        public OrderMemberInfo memberInfo { get; set; }
         public int ConsumerCount { get; set; }
         public string AreaName { get; set; }
         public decimal ItemSaleQty { get; set; }
