@@ -548,8 +548,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 #endregion
 
                 var resJB = SendPrint(encodePrintContent, printerSetting);
-                // Plain printing counts remote code 1 as success.
-                if (resJB.Code == 1)
+                if (resJB.Code == 0)
                 {
                     result.Success = true;
                     result.Message = "打印完成";

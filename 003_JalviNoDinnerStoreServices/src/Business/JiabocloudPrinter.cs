@@ -58,7 +58,7 @@ namespace JalviNo.Dinner.Store.Services.Business
             var _printcontnet = GeneratePrintContent(job.data, job.extendData.Pagesize);
             // Receipt markup is built for the job's page size; any value other than "page58" is
             // laid out as 80 mm.
-            _sendrequestmodel.TData = _printcontnet;
+            _sendrequestmodel.TData = Uri.EscapeDataString(_printcontnet);
             // Convert.ToInt32 throws on text that is not a number, and returns 0 for a null
             // string.
             _sendrequestmodel.Copies = Convert.ToInt32(job.extendData.Copies); //打印份数（非必选）

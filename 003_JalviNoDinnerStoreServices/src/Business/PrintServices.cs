@@ -565,8 +565,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 using (var conn = ConnectionFactory())
                 {
                     conn.Open();
-                    // Only the TenantId value "0" is queried here. The tenantId and branchno
-                    // arguments are not used, and the serial and name filters below run in memory.
+                    // The serial and name filters below run in memory.
                     printList = conn.Query<PrintDataModel>(@"select
                                              Id as DeviceId,
                                              TenantId as TenantId,
@@ -587,7 +586,7 @@ namespace JalviNo.Dinner.Store.Services.Business
 isnull(Pagesize,'page58') as Pagesize,case when Pagesize='page80' then '80mm纸' else '58mm纸' end as PagesizeName ,receviving_mode
                                              From 
                                              yunx_store_devices 
-                                             where statue='0'  and TenantId=@TenantId  ", new { TenantId = "0" }).ToList();
+                                             where statue='0'  and TenantId=@TenantId  ", new { TenantId = tenantId }).ToList();
                     if (!string.IsNullOrEmpty(printNo))
                     {
                         printList = printList.Where(o => o.PrintNo.Contains(printNo)).ToList();
@@ -1048,7 +1047,7 @@ isnull(Pagesize,'page58') as Pagesize,case when Pagesize='page80' then '80mm纸'
             WebResponseModel model = new WebResponseModel();
             try
             {
-                // Uses the full tenant-"0" printer list, with live status already filled in.
+                // Uses the tenant's printer list, with live status already filled in.
                 var result1 = QueryPrinterList(branchno, tenantId, "", "");
                 var result2 = result1 as WebResponseModel;
                 if (result2.Success)
@@ -1082,7 +1081,7 @@ isnull(Pagesize,'page58') as Pagesize,case when Pagesize='page80' then '80mm纸'
                         }
                     });
                     //厨打选择顺序：优先判断等待打印数量并且优先使用本店打印机打印
-                    var lstShow = showlist.Where(w => w.DevicesType == 1 && w.PrintNo == branchno).OrderBy(o => o.WaWaitingPrintNum).ToList();
+                    var lstShow = showlist.Where(w => w.DevicesType == 1 && w.branch_code == branchno).OrderBy(o => o.WaWaitingPrintNum).ToList();
                     var printingModel = lstShow.FirstOrDefault();
                     #region 标签打印
                     // Label printers are handed to the label service with the selected default
