@@ -198,6 +198,9 @@ namespace Enterprise.Tests.StoreServices
             CloutPrintExcute.PrintTask(unknown);
             Assert.True(SpinWait.SpinUntil(() => unknown.re_print >= 1, 10000));
 
+            Assert.True(CloutPrintExcute.SetPrintNameTask(new PrinterRequest { Sn = jiaBo, Name = "外卖2", PrintNum = 1, branchNo = branch }).Success);
+            Assert.True(CloutPrintExcute.SetPrintVoiceTask(new PrinterRequest { Sn = xinYe, VoiceType = 1 }).Success);
+            Assert.False(CloutPrintExcute.GetOrderStateTask("no-such-order", CloudPlatform.Feieyun).Data);
             Assert.True(CloutPrintExcute.DeleteTask(new PrintClientRequest { TmpTenantId = Tenant, TmpBranchno = branch, PrintNo = xinYe }).Success);
             Assert.Equal(jiaBo, new CloutPrintExcute().GetDevices(branch).Single().p_no);
         }
