@@ -42,3 +42,11 @@ create table yunx_store_orders_map (
   state int, get_reason varchar(500));
 create table t_bd_branch_info (branch_no varchar(20) primary key, branch_name varchar(100), trade_type int);
 create table t_hq_branch_info (ch_branchno varchar(20) primary key, vch_company varchar(100));
+-- 003 store services, online orders: the payments and the member a bill commit and a receipt read, the tenant's pay
+-- settings.
+alter table "Payments" add column if not exists "Code" varchar(20), add column if not exists "CurrencyId" int,
+  add column if not exists "PaymentType" int;
+alter table "Members" add column if not exists "Code" varchar(50), add column if not exists "CategoryId" int,
+  add column if not exists "Phone" varchar(20), add column if not exists "RemainScore" numeric(18,2),
+  add column if not exists "SavingRemainAmt" numeric(18,2);
+create table if not exists "Settings" ("Id" serial primary key, "TenantId" int, "Code" varchar(50), "Value" varchar(200));

@@ -27,15 +27,24 @@ namespace Enterprise.Tests.StoreServices
         {
             TestDatabases.CreateFresh("store_services_tests", "db/cloud.sql");
             TestDatabases.Psql("store_services_tests", "-c", "insert into t_bd_branch_info values ('7001', '总店', 0)");
+            // the payments a committed bill of tenant 9002 names: member savings, 思迅pay WeChat
+            TestDatabases.Psql("store_services_tests", "-c", "insert into \"Payments\" (\"TenantId\", \"Code\", \"Name\", \"CurrencyId\", \"PaymentType\") values (9002, 'sav', '储值卡', 1, 3), (9002, 'SXP_WX', '思迅pay微信', 1, 5)");
             SqlConnection.ClearAllPools();
         }
+    }
+
+    /// <summary>The store services' tests share their database, so they run one after another.</summary>
+    [CollectionDefinition("StoreServices")]
+    public class StoreServicesCollection : ICollectionFixture<StoreServicesDatabase>
+    {
     }
 
     /// <summary>
     /// The store services' printer jobs as the back office calls them: printers on the XinYe, label and JiaBo clouds of
     /// the cloud stand-in, the print scheduler, and the WeChat operators told of the printers' state.
     /// </summary>
-    public class StoreServicesTests : IClassFixture<StoreServicesDatabase>
+    [Collection("StoreServices")]
+    public class StoreServicesTests
     {
         private const string Tenant = "9001";
         private static readonly Random Random = new Random();
