@@ -50,3 +50,51 @@ alter table "Members" add column if not exists "Code" varchar(50), add column if
   add column if not exists "Phone" varchar(20), add column if not exists "RemainScore" numeric(18,2),
   add column if not exists "SavingRemainAmt" numeric(18,2);
 create table if not exists "Settings" ("Id" serial primary key, "TenantId" int, "Code" varchar(50), "Value" varchar(200));
+-- 003 store services, dishes, offers, stock, tables, warnings and recharge gifts (DishServices).
+-- (One spelling per name in the database: yunx_store_logs' memo and status are "Memo" and "Status" as in these tables.)
+alter table yunx_store_logs rename column memo to "Memo";
+alter table yunx_store_logs rename column status to "Status";
+create table "Categories" ("Id" serial primary key, "TenantId" int, "BranchId" int, "Name" varchar(50), "PrinterNo" int,
+  "Type" int, "IsDelete" varchar(1));
+create table "ItemUnits" ("Id" serial primary key, "TenantId" int, "Name" varchar(20), "IsDelete" varchar(1));
+create table "MaterialCategories" ("Id" serial primary key, "TenantId" int, "BranchId" int, "CategoryName" varchar(50));
+create table "Items" ("Id" serial primary key, "TenantId" int, "BranchId" int, "Code" varchar(20), "Name" varchar(100),
+  "Mnemonic" varchar(20), "UnitId" int, "CategoryId" int, "ItemType" int, "Price" numeric(18,2), "VipPrice" numeric(18,2),
+  "Description" varchar(200), "Status" int, "LabelPrintOpened" varchar(1), "Discounted" varchar(1), "OrderDisplay" varchar(1),
+  "Weighted" varchar(1), "AutoOffset" varchar(1), "IsCurrentPrice" varchar(1), "ImagePath" varchar(300), "PrinterNo" int,
+  "OperId" varchar(50), "OperDate" timestamp, "LastOperId" varchar(50), "LastOperDate" timestamp);
+create table "ItemStocks" ("Id" serial primary key, "TenantId" int, "BranchId" int, "ItemId" int, "StockQty" numeric(18,2),
+  "StockExceedWarnQty" numeric(18,2), "StockUnderWarnQty" numeric(18,2));
+create table "Specifications" ("Id" serial primary key, "TenantId" int, "BranchId" int, "Name" varchar(50), "Price" numeric(18,2));
+create table "ItemSpecs" ("Id" serial primary key, "TenantId" int, "BranchId" int, "ItemId" int, "SpecId" int, "Price" numeric(18,2));
+create table "SaleMasters" ("Id" serial primary key, "TenantId" int);
+create table "SaleFlows" ("Id" serial primary key, "TenantId" int, "MasterId" int, "ItemId" int, "PackageItemId" int);
+create table "PromotionSheets" ("Id" serial primary key, "TenantId" int, "SheetNo" varchar(30), "Name" varchar(100),
+  "ModeType" int, "MemberCategoryId" int, "BeginDate" timestamp, "EndDate" timestamp, "Week" int, "Status" int, "OperId" int,
+  "OperDate" timestamp, "Memo" varchar(200), "ScopeType" int, "FullReductionType" int, "BeginTime" int, "EndTime" int,
+  "IsMultiple" int, "ApplyType" int);
+create table "PromotionBranches" ("Id" serial primary key, "TenantId" int, "MasterId" int, "BranchId" int);
+create table "PromotionDetails" ("Id" serial primary key, "TenantId" int, "MasterId" int, "ItemId" int, "SpecialPrice" numeric(18,2),
+  "Status" int, "CategoryId" int, "OrignalPrice" numeric(18,2), "StopManId" int, "StopDate" timestamp);
+create table "PromotionItems" ("Id" serial primary key, "TenantId" int, "BranchId" int, "MasterId" int, "ModeType" int,
+  "MemberCategoryId" int, "BeginDate" timestamp, "EndDate" timestamp, "BeginTime" int, "EndTime" int, "Week" int, "ItemId" int,
+  "OrignalPrice" numeric(18,2), "SpecialPrice" numeric(18,2), "ScopeType" int);
+create table "StockChecks" ("Id" serial primary key, "TenantId" int, "BranchId" int, "SheetNo" varchar(30), "OperDate" timestamp,
+  "ApproveDate" timestamp);
+create table "StockCheckDetails" ("Id" serial primary key, "TenantId" int, "MasterId" int, "ItemId" int, "MaterialId" int);
+create table "Materials" ("Id" serial primary key, "TenantId" int, "BranchId" int, "MaterialName" varchar(50), "CategoryId" int,
+  "StockQty" numeric(18,2), "StockUnderWarnQty" numeric(18,2), "StockExceedWarnQty" numeric(18,2), "SpecConvert" numeric(18,2),
+  "BuyingUnit" varchar(20), "StockUnit" varchar(20), "IsDelete" varchar(1));
+create table "Areas" ("Id" serial primary key, "TenantId" int, "BranchId" int, "Name" varchar(50));
+create table "Tables" ("Id" serial primary key, "TenantId" int, "BranchId" int, "AreaId" int, "Name" varchar(50), "Seats" int,
+  "Receivable" numeric(18,2), "ConsumerCount" int, "UseState" int, "Status" int);
+alter table "SaleFlowsBak" add column if not exists "ItemCode" varchar(20), add column if not exists "ItemName" varchar(100),
+  add column if not exists "CategoryName" varchar(50), add column if not exists "Price" numeric(18,2),
+  add column if not exists "Amount" numeric(18,2), add column if not exists "FlavorAddAmount" numeric(18,2);
+create table "MemberCategories" ("Id" serial primary key, "TenantId" int, "BranchId" int, "Name" varchar(50));
+create table "SavingGiftSheets" ("Id" serial primary key, "TenantId" int, "Name" varchar(100), "MemberCategoryId" int,
+  "BeginDate" timestamp, "EndDate" timestamp, "Week" int, "Status" int, "OperId" int, "OperDate" timestamp, "Memo" varchar(200),
+  "GiftType" int, "IsMultiple" int);
+create table "SavingGiftDetails" ("Id" serial primary key, "TenantId" int, "MasterId" int, "SavingAmount" numeric(18,2),
+  "GiftMoney" numeric(18,2), "GiftScore" numeric(18,2), "Status" int, "StopManId" int, "StopDate" timestamp);
+create table "SavingGiftBranches" ("Id" serial primary key, "TenantId" int, "MasterId" int, "BranchId" int);

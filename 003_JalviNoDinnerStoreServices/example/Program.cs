@@ -21,8 +21,13 @@ namespace JalviNo.Dinner.Store.Services.Example
         // the print scheduler sends numbers of 17 characters or more to XinYe, of 15 or fewer to JiaBo
         const string SchedulerXinYe = "XY000000000000002", SchedulerJiaBo = "JB0000000000002";
 
-        public static void Main()
+        public static void Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "backoffice")
+            {
+                BackOffice.Run();
+                return;
+            }
             var print = new PrintServices();
             var jb = new JbPrintServices();
             Func<string, string, PrinterRequest> printer = (sn, branch) => new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = sn, Name = "前台", PrintNum = 1, Pagesize = "page58" };
@@ -74,7 +79,7 @@ namespace JalviNo.Dinner.Store.Services.Example
             return new ReceiptEntity.ReceiptField<string> { Content = content };
         }
 
-        static void Show(string step, object result)
+        internal static void Show(string step, object result)
         {
             Console.WriteLine(step + ": " + result.ToJson());
         }

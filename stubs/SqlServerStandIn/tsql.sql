@@ -51,3 +51,10 @@ do $$begin
     create operator + (leftarg = text, rightarg = text, function = textcat);
   end if;
 end$$;
+-- number LIKE pattern: SQL Server matches the number's text.
+create or replace function tsql_like(integer, text) returns boolean language sql immutable as 'select $1::text like $2';
+do $$begin
+  if not exists (select 1 from pg_operator where oprname = '~~' and oprleft = 'integer'::regtype and oprright = 'text'::regtype) then
+    create operator ~~ (leftarg = integer, rightarg = text, function = tsql_like);
+  end if;
+end$$;
