@@ -98,3 +98,12 @@ create table "SavingGiftSheets" ("Id" serial primary key, "TenantId" int, "Name"
 create table "SavingGiftDetails" ("Id" serial primary key, "TenantId" int, "MasterId" int, "SavingAmount" numeric(18,2),
   "GiftMoney" numeric(18,2), "GiftScore" numeric(18,2), "Status" int, "StopManId" int, "StopDate" timestamp);
 create table "SavingGiftBranches" ("Id" serial primary key, "TenantId" int, "MasterId" int, "BranchId" int);
+-- 003 store services, staff and permissions (EmployeesServices).
+alter table "Operators" add column if not exists "BranchId" int, add column if not exists "Phone" varchar(20),
+  add column if not exists "Status" int, add column if not exists "PosGrant" varchar(20);
+create table "Roles" ("Id" serial primary key, "TenantId" int, "Name" varchar(50), "Branch" varchar(1));
+create table "GrantSettings" ("Id" serial primary key, "TenantId" int, "RoleId" int, "Code" varchar(50), "Name" varchar(50),
+  "Value" varchar(50), "Memo" varchar(200));
+create table "Menus" ("Id" serial primary key, "Code" varchar(20), "Name" varchar(50), "ParentId" int, "IsEnabled" int);
+create table "Actions" ("Id" serial primary key, "MenuId" int);
+create table "RoleActions" ("Id" serial primary key, "TenantId" int, "RoleId" int, "ActionId" int, "IsEnabled" int);

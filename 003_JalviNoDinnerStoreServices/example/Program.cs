@@ -26,6 +26,7 @@ namespace JalviNo.Dinner.Store.Services.Example
             if (args.Length > 0 && args[0] == "backoffice")
             {
                 BackOffice.Run();
+                Staff.Run();
                 return;
             }
             var print = new PrintServices();

@@ -1,7 +1,18 @@
 -- The example's store (tenant 1001, branch 1) for the back-office jobs: its operator, categories, units, areas and
 -- tables, a material, a member category and yesterday's sales. Run on the cloud database before `StoreServicesExample backoffice`.
 insert into "Branchs" ("Id", "TenantId", "Name") values (1, 1001, '总店');
-insert into "Operators" ("Id", "TenantId", "Code", "Name", "RoleId") values (901, 1001, '1001', '店长', 1);
+-- staff: the manager with every cashier right (PosOperatorGrant.All), a cashier with change price and single discount,
+-- a foreman with none;
+-- roles, the store menu 9900 with its actions, the shared (tenant 0) rights of the cashier role.
+insert into "Roles" ("Id", "TenantId", "Name", "Branch") values (1, 0, '店长', ''), (2, 0, '收银员', ''), (3, 0, '总部', 'Z'), (901, 1001, '领班', '');
+insert into "Operators" ("Id", "TenantId", "Code", "Name", "RoleId", "BranchId", "Phone", "Status", "PosGrant") values
+  (901, 1001, '1001', '店长', 1, 1, '13800000001', 1, '134210527'), (902, 1001, '1002', '收银员', 2, 1, null, 1, '3'),
+  (903, 1001, '1003', '领班', 901, 1, null, 1, '0');
+insert into "GrantSettings" ("TenantId", "RoleId", "Code", "Name", "Value") values (0, 1, 'PosSettingGrant', '收银权限', 'None');
+insert into "Menus" ("Id", "Code", "Name", "ParentId", "IsEnabled") values (9900, '9900', '门店', null, 1),
+  (9901, '990001', '菜品管理', 9900, 1), (9902, '990002', '报表查询', 9900, 1), (9903, '990003', '员工管理', 9900, 1);
+insert into "Actions" ("Id", "MenuId") values (9901, 9901), (9902, 9902), (9903, 9903);
+insert into "RoleActions" ("TenantId", "RoleId", "ActionId", "IsEnabled") values (0, 2, 9902, 1);
 insert into "Categories" ("Id", "TenantId", "BranchId", "Name", "PrinterNo", "Type", "IsDelete") values
   (901, 1001, 1, '热菜', 1, 1, 'N'), (902, 1001, 1, '酒水', 2, 1, 'N');
 insert into "ItemUnits" ("Id", "TenantId", "Name", "IsDelete") values (901, 1001, '份', 'N'), (902, 1001, '瓶', 'N');

@@ -14,8 +14,12 @@ namespace Enterprise.Tests.StoreServices
     /// <summary>The store of the example's backoffice.sql (tenant 1001, branch 1, operator 901 "1001"), put in the tests' database.</summary>
     public class BackOfficeStore
     {
+        private static bool loaded;
+
         public BackOfficeStore()
         {
+            if (loaded) return;
+            loaded = true;
             TestDatabases.Psql("store_services_tests", "-f", System.IO.Path.Combine(TestDatabases.RepoRoot, "003_JalviNoDinnerStoreServices/example/backoffice.sql"));
         }
     }
