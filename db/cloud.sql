@@ -107,3 +107,34 @@ create table "GrantSettings" ("Id" serial primary key, "TenantId" int, "RoleId" 
 create table "Menus" ("Id" serial primary key, "Code" varchar(20), "Name" varchar(50), "ParentId" int, "IsEnabled" int);
 create table "Actions" ("Id" serial primary key, "MenuId" int);
 create table "RoleActions" ("Id" serial primary key, "TenantId" int, "RoleId" int, "ActionId" int, "IsEnabled" int);
+-- 003 store services, reports (ReportServices): sales and payments, member savings, shift handovers, special operations.
+alter table "SaleMastersBak" add column if not exists "FromType" int, add column if not exists "OriginalAmount" numeric(18,2),
+  add column if not exists "SaleMoney" numeric(18,2), add column if not exists "CardNo" varchar(20), add column if not exists "ClientType" int,
+  add column if not exists "CustNum" int, add column if not exists "Memo" varchar(200), add column if not exists "ReturnReason" varchar(200),
+  add column if not exists "Qty" numeric(18,2), add column if not exists "ReturnQty" numeric(18,2);
+alter table "SaleFlowsBak" add column if not exists "ItemSpecId" int, add column if not exists "ReturnQty" numeric(18,2);
+alter table "PayFlowsBak" add column if not exists "RowNo" int, add column if not exists "CurrencyRate" numeric(18,4),
+  add column if not exists "PayCardNo" varchar(50), add column if not exists "PaymentName" varchar(50),
+  add column if not exists "PayCode" varchar(20), add column if not exists "Memo" varchar(200);
+alter table "Members" add column if not exists "CardNo" varchar(50), add column if not exists "IsDelete" varchar(1),
+  add column if not exists "BranchId" int;
+alter table "Items" add column if not exists "CostPrice" numeric(18,2);
+alter table "ItemSpecs" add column if not exists "CostPrice" numeric(18,2);
+alter table "Branchs" add column if not exists "Code" varchar(20);
+alter table "Settings" add column if not exists "BranchId" int;
+alter table "SaleFlows" add column if not exists "Price" numeric(18,2), add column if not exists "Qty" numeric(18,2),
+  add column if not exists "Amount" numeric(18,2);
+alter table "SaleMasters" add column if not exists "BranchId" int, add column if not exists "OperId" int,
+  add column if not exists "OperDate" timestamp;
+create table "PayFlows" ("Id" serial primary key, "TenantId" int, "MasterId" int, "PaymentId" int, "PaymentName" varchar(50),
+  "PayAmt" numeric(18,2));
+create table "SavingFlows" ("Id" serial primary key, "TenantId" int, "BranchId" int, "MemberId" int, "OperId" int, "OperDate" timestamp,
+  "TransType" int, "PaymentId" int, "BillNo" varchar(50), "SavingAmount" numeric(18,2), "RealAmount" numeric(18,2),
+  "RemainSavingAmount" numeric(18,2), "ClientType" int);
+create table "TransferShifts" ("Id" serial primary key, "TenantId" int, "BranchId" int, "OperId" int, "OperDate" timestamp,
+  "BeginTime" timestamp, "EndTime" timestamp, "IncomeAmount" numeric(18,2), "ScorePayAmount" numeric(18,2), "SavingPayAmount" numeric(18,2));
+create table "TransferShiftPaySums" ("Id" serial primary key, "MasterId" int, "PaymentName" varchar(50), "SaleAmt" numeric(18,2),
+  "SavingAmt" numeric(18,2));
+create table "SpecialOperLogs" ("Id" serial primary key, "TenantId" int, "BranchId" int, "LogType" int, "LogAction" int,
+  "OperDate" timestamp, "OperId" int, "OperCode" varchar(20), "VerityCode" varchar(20), "MachineName" varchar(50), "BillType" int,
+  "BillNo" varchar(50), "Message" varchar(500), "Version" varchar(20));

@@ -27,6 +27,7 @@ namespace JalviNo.Dinner.Store.Services.Example
             {
                 BackOffice.Run();
                 Staff.Run();
+                Reports.Run();
                 return;
             }
             var print = new PrintServices();

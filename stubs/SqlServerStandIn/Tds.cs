@@ -85,6 +85,8 @@ namespace SqlServerStandIn
                     k = Kind.Decimal;
                     foreach (var row in rows)
                         if (row[i] is decimal d) size = Math.Max(size, (decimal.GetBits(d)[3] >> 16) & 0xFF);
+                    // PostgreSQL's sum of integers is a numeric of no declared scale; SQL Server's is an integer
+                    if (size == 0 && r.GetDataTypeName(i) == "numeric") { k = Kind.Int; size = 8; }
                 }
                 else if (t == typeof(DateTime)) k = r.GetDataTypeName(i) == "date" ? Kind.Date : Kind.DateTime;
                 else if (t == typeof(Guid)) k = Kind.Guid;

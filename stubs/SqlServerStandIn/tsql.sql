@@ -5,6 +5,10 @@ create or replace function isnull(anycompatible, anycompatible) returns anycompa
 -- ISNULL(int, '') is 0, as SQL Server turns '' into int.
 create or replace function isnull(integer, text) returns integer language sql immutable as
   $$select case when $2 = '' then coalesce($1, 0) else coalesce($1, $2::integer) end$$;
+-- ISNULL(string, number) is a string, as SQL Server gives the first argument's type; (text, text) keeps a string with
+-- an untyped second argument from being taken for a number.
+create or replace function isnull(text, integer) returns text language sql immutable as 'select coalesce($1, $2::text)';
+create or replace function isnull(text, text) returns text language sql immutable as 'select coalesce($1, $2)';
 create or replace function getdate() returns timestamp language sql stable as 'select localtimestamp';
 create or replace function len(text) returns int language sql immutable as 'select length(rtrim($1))';
 create or replace function charindex(text, text) returns int language sql immutable as 'select position($1 in $2)';
@@ -56,5 +60,12 @@ create or replace function tsql_like(integer, text) returns boolean language sql
 do $$begin
   if not exists (select 1 from pg_operator where oprname = '~~' and oprleft = 'integer'::regtype and oprright = 'text'::regtype) then
     create operator ~~ (leftarg = integer, rightarg = text, function = tsql_like);
+  end if;
+end$$;
+-- number = string: SQL Server compares them as numbers.
+create or replace function tsql_int_eq_text(integer, text) returns boolean language sql immutable as 'select $1 = $2::integer';
+do $$begin
+  if not exists (select 1 from pg_operator where oprname = '=' and oprleft = 'integer'::regtype and oprright = 'text'::regtype) then
+    create operator = (leftarg = integer, rightarg = text, function = tsql_int_eq_text);
   end if;
 end$$;

@@ -1,35 +1,54 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Data.SqlClient;
+using System.Reflection;
 using System.Data;
 using System.Linq;
 using Enterprise.Tests.Common;
 using JalviNo.Dinner.Store.Middleware;
 using JalviNo.Dinner.Store.Middleware.Models;
+using JalviNo.Dinner.Store.Services;
 using JalviNo.Dinner.Store.Services.Business;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Enterprise.Tests.StoreServices
 {
-    /// <summary>The store of the example's backoffice.sql (tenant 1001, branch 1, operator 901 "1001"), put in the tests' database.</summary>
-    public class BackOfficeStore
+    /// <summary>
+    /// The store of the example's backoffice.sql (tenant 1001, branch 1, operator 901 "1001") in a cloud database of its
+    /// own, made fresh from db/cloud.sql; the store services reach it while these tests run, alone.
+    /// </summary>
+    public class BackOfficeStore : IDisposable
     {
-        private static bool loaded;
+        public const string Database = "store_backoffice_tests";
+        private static readonly FieldInfo Setting = typeof(BaseService).GetField("_defaultConnectString", BindingFlags.NonPublic | BindingFlags.Static);
+        private readonly object shared = Setting.GetValue(null);
 
         public BackOfficeStore()
         {
-            if (loaded) return;
-            loaded = true;
-            TestDatabases.Psql("store_services_tests", "-f", System.IO.Path.Combine(TestDatabases.RepoRoot, "003_JalviNoDinnerStoreServices/example/backoffice.sql"));
+            TestDatabases.CreateFresh(Database, "db/cloud.sql", "003_JalviNoDinnerStoreServices/example/backoffice.sql");
+            var connection = new SqlConnectionStringBuilder(((ConnectionStringSettings)shared).ConnectionString) { InitialCatalog = Database };
+            Setting.SetValue(null, new ConnectionStringSettings("DefaultConnection", connection.ConnectionString));
         }
+
+        public void Dispose()
+        {
+            Setting.SetValue(null, shared);
+        }
+    }
+
+    [CollectionDefinition("StoreBackOffice", DisableParallelization = true)]
+    public class BackOfficeCollection : ICollectionFixture<BackOfficeStore>
+    {
     }
 
     /// <summary>
     /// The back office's dish, special-offer, stock, table, warning, sales and recharge-gift jobs on the store of
     /// backoffice.sql. Each call takes a new service object, as the host makes one a request.
     /// </summary>
-    [Collection("StoreServices")]
-    public class BackOfficeTests : IClassFixture<BackOfficeStore>
+    [Collection("StoreBackOffice")]
+    public class BackOfficeTests
     {
         private const string Tenant = "1001", Branch = "1", Oper = "1001", OperId = "901";
 
@@ -116,7 +135,7 @@ namespace Enterprise.Tests.StoreServices
         public void SoldDishIsNotDeleted()
         {
             var id = (string)Add(NewDish("卖过的菜"))["Id"];
-            TestDatabases.Psql("store_services_tests", "-c", "with m as (insert into \"SaleMasters\" (\"TenantId\") values (1001) returning \"Id\") insert into \"SaleFlows\" (\"TenantId\", \"MasterId\", \"ItemId\") select 1001, \"Id\", " + id + " from m");
+            TestDatabases.Psql(BackOfficeStore.Database, "-c", "with m as (insert into \"SaleMasters\" (\"TenantId\") values (1001) returning \"Id\") insert into \"SaleFlows\" (\"TenantId\", \"MasterId\", \"ItemId\") select 1001, \"Id\", " + id + " from m");
             var result = new DishServices().DeleteDish(OperId, Tenant, Branch, id);
             Assert.False(result.Success);
             Assert.Contains(Dishes(), d => (string)d["Id"] == id);

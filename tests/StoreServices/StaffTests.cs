@@ -11,8 +11,8 @@ namespace Enterprise.Tests.StoreServices
 {
     /// <summary>The back office's staff and permission jobs on the store of backoffice.sql: manager 901 (every cashier
     /// right), cashier 902 (rights 1 and 2, role 2 with shared store rights), foreman 903 (role 901 of the tenant).</summary>
-    [Collection("StoreServices")]
-    public class StaffTests : IClassFixture<BackOfficeStore>
+    [Collection("StoreBackOffice")]
+    public class StaffTests
     {
         private const string Tenant = "1001";
 
