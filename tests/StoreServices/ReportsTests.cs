@@ -126,6 +126,9 @@ namespace Enterprise.Tests.StoreServices
             // all stores: the employee's payments everywhere
             Assert.Equal(59m, (decimal)summary("0", "901").Single(p => (string)p["PaymentCode"] == "SXP_WX")["JalvinoAmount"]);
             Assert.Equal(29.5m, (decimal)summary(Branch, "901").Single(p => (string)p["PaymentCode"] == "SXP_WX")["JalvinoAmount"]);
+            // no merchant set: the platform is not asked
+            TestDatabases.Psql(BackOfficeStore.Database, "-c", "update \"Settings\" set \"Value\" = '' where \"TenantId\" = 1001");
+            Assert.DoesNotContain(summary(Branch, null), p => (string)p["PaymentCode"] == "SXP_WX");
         }
 
         [Fact]
