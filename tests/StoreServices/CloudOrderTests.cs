@@ -2,14 +2,18 @@ using System;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Net;
 using System.Text;
 using System.Threading;
 using Dapper;
+using Enterprise.Tests.Common;
 using JalviNo.Dinner.Store.Middleware.Models;
 using JalviNo.Dinner.Store.Middleware.Models.Printer;
 using JalviNo.Dinner.Store.Services.Business;
 using Newtonsoft.Json.Linq;
+using System.IO;
+using System.Web;
+using System.Web.SessionState;
+using JalviNo.Dinner.Store.Middleware.Models.Order;
 using Xunit;
 
 namespace Enterprise.Tests.StoreServices
@@ -30,18 +34,19 @@ namespace Enterprise.Tests.StoreServices
             lock (Random) return string.Concat(Enumerable.Range(0, digits).Select(_ => Random.Next(10)));
         }
 
+        private static readonly System.Net.Http.HttpClient Client = new System.Net.Http.HttpClient();
+
         private static string Http(string method, string path, string body = null)
         {
-            using (var client = new WebClient { Encoding = Encoding.UTF8 })
-            {
-                if (method == "GET") return client.DownloadString(Cloud + path);
-                client.Headers[HttpRequestHeader.ContentType] = "application/json";
-                return client.UploadString(Cloud + path, method, body ?? "");
-            }
+            var request = new System.Net.Http.HttpRequestMessage(new System.Net.Http.HttpMethod(method), Cloud + path);
+            if (method != "GET")
+                request.Content = new System.Net.Http.StringContent(body ?? "", Encoding.UTF8, "application/json");
+            using (var response = Client.SendAsync(request).Result)
+                return response.Content.ReadAsStringAsync().Result;
         }
 
         /// <summary>Puts an order of the demo's shape into the relay's cache for the store; answers its number.</summary>
-        private static string CacheOrder(string tenant, string branch)
+        private static string CacheOrder(string tenant, string branch, string paymode = "WM")
         {
             var order = (JObject)JObject.Parse(DemoData.getdemo())["Data"];
             var billno = "WCT01" + DateTime.Now.ToString("yyMMddHHmmss") + NewNumber(4);
@@ -49,6 +54,7 @@ namespace Enterprise.Tests.StoreServices
             order["tenantid"] = long.Parse(tenant);
             order["branchid"] = long.Parse(branch);
             order["sxid"] = "cu" + branch;
+            order["paymode"] = paymode;
             Http("PUT", "api/services/IOrderClientService/GetTableCachePayOrder?evmetor_mno=" + tenant + "&evmetor_sno=" + branch + "&orderId=" + billno, order.ToString());
             return billno;
         }
@@ -81,9 +87,9 @@ namespace Enterprise.Tests.StoreServices
             Assert.Equal("complete", Push(Tenant, branch, orderId));
 
             Assert.Equal(1, new PrintServices().GetPrinterNum(xinYe).TodayPrintNum);
-            Assert.Equal("54", (string)Messages("op" + branch).Single()["templateNo"]);
             // the 4-second poll finds it printed, commits the bill and marks the order taken
             Assert.True(SpinWait.SpinUntil(() => Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }) == 1, 15000));
+            Assert.Equal("54", (string)Messages("op" + branch).Single()["templateNo"]);
             var bill = JArray.Parse(Http("GET", "dxb/api/WAppReport/BillCommitV2?evmetor_mno=" + Tenant + "&evmetor_sno=" + branch)).Single();
             Assert.Contains(orderId, bill.ToString());
             Assert.Equal("4", (string)Messages("cu" + branch).Single()["templateNo"]);
@@ -126,6 +132,129 @@ namespace Enterprise.Tests.StoreServices
             Assert.Equal("6", (string)JObject.Parse(Http("GET", "api/order/OrderState?orderid=" + orderId))["Data"]);
             Assert.Equal(0, Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }));
             Assert.Empty(JArray.Parse(Http("GET", "dxb/api/WAppReport/BillCommitV2?evmetor_mno=" + tenant + "&evmetor_sno=" + branch)));
+        }
+
+        /// <summary>Does the web host's part: a request whose session holds the tenant's store.</summary>
+        private static void InStoreSession(string tenant)
+        {
+            // Mono's System.Web takes over the process' configuration once used; the test keeps the App.config.
+            var configSystem = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var saved = configSystem.GetValue(null);
+            var context = new HttpContext(new HttpRequest("", "http://store.example/", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("s", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            context.Session["SESSION_CURRENT_TENANT_STORE"] = new TenantShard { Id = long.Parse(tenant) };
+            HttpContext.Current = context;
+            configSystem.SetValue(null, saved);
+        }
+
+        [Fact]
+        public void UntakenOrderIsListedThenCommittedAndReprintedInTheStoresSession()
+        {
+            var branch = NewNumber(4);
+            var orderId = CacheOrder(Tenant, branch);
+            Assert.Equal("complete", Push(Tenant, branch, orderId));
+            var xinYe = "XY" + NewNumber(13);
+            new PrintServices().AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = xinYe, Name = "前台", PrintNum = 1, Pagesize = "page58" });
+            var services = new CloudServices();
+            Assert.Equal(orderId, services.GetOrderList(Tenant, branch, "", "2", "today", 1, 10, "", "").Single().BillNo);
+
+            HttpContext.Current = null;
+            Assert.False(services.ReprintPrint(Tenant, orderId, "open", "1001", "总店", branch, "1").Success);
+            InStoreSession(Tenant);
+            var reprinted = services.ReprintPrint(Tenant, orderId, "open", "1001", "总店", branch, "1");
+
+            Assert.True(reprinted.Success, reprinted.Message);
+            Assert.Equal(1, new PrintServices().GetPrinterNum(xinYe).TodayPrintNum);
+            Assert.Empty(services.GetOrderList(Tenant, branch, "", "2", "today", 1, 10, "", ""));
+            Assert.Equal(orderId, services.GetOrderList(Tenant, branch, orderId.Substring(5), "0", "today", 1, 10, "", "").Single().BillNo);
+        }
+
+        [Fact]
+        public void OrderWhosePrintFailedIsReprintedFromTheDevicesErrorList()
+        {
+            var branch = NewNumber(4);
+            var xinYe = "XY" + NewNumber(13);
+            new PrintServices().AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = xinYe, Name = "前台", PrintNum = 1, Pagesize = "page58" });
+            new CallbackServices().BindCallBack("op" + branch, Tenant, branch, "open" + branch);
+            var sign = "\"user\":\"u\",\"sign\":\"s\"";
+            Http("POST", "api/openapi/xprinter/delPrinters", "{" + sign + ",\"snlist\":[\"" + xinYe + "\"]}");
+            var orderId = CacheOrder(Tenant, branch);
+
+            Assert.Equal("complete", Push(Tenant, branch, orderId));
+            Assert.Equal("打印机未注册\t", (string)Messages("op" + branch).Single(m => (string)m["templateNo"] == "52")["keyword2"]);
+            Assert.Equal("6", (string)JObject.Parse(Http("GET", "api/order/OrderState?orderid=" + orderId))["Data"]);
+            Assert.Single(JalviNo.Dinner.Store.Services.Common.ComponentCache.Instance.GetAll("errorOrderList_" + xinYe));
+
+            Http("POST", "api/openapi/xprinter/addPrinters", "{" + sign + ",\"items\":[{\"sn\":\"" + xinYe + "\",\"name\":\"前台\"}]}");
+            InStoreSession(Tenant);
+            new CloudServices().DoErrorOrder(Tenant, branch, xinYe);
+
+            Assert.Empty(JalviNo.Dinner.Store.Services.Common.ComponentCache.Instance.GetAll("errorOrderList_" + xinYe));
+            Assert.Equal(1, new PrintServices().GetPrinterNum(xinYe).TodayPrintNum);
+        }
+
+        [Fact]
+        public void MemberOrderIsRefundedAsANegativeBillWithItsDishesReturned()
+        {
+            var branch = NewNumber(4);
+            var orderId = CacheOrder(Tenant, branch);
+            Push(Tenant, branch, orderId);
+
+            var refunded = new CloudServices().RefundOrder(Tenant, branch, orderId, "1001", "open", "总店");
+
+            Assert.True(refunded.Success, refunded.Message);
+            Assert.Equal(-1, Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }));
+            var bill = JArray.Parse(Http("GET", "dxb/api/WAppReport/BillCommitV2?evmetor_mno=" + Tenant + "&evmetor_sno=" + branch)).Single().ToString();
+            Assert.Contains("\"SourceBillNo\": \"" + orderId + "\"", bill);
+            var returned = JArray.Parse(Http("GET", "dxb/api/WAppReport/ReturnItemCommitV2?evmetor_mno=" + Tenant + "&evmetor_sno=" + branch)).Single();
+            Assert.True((decimal)returned["returnSaleQtyRealResult"]["info"][0]["qty"] < 0);
+        }
+
+        [Fact]
+        public void OnlinePaidOrderIsRefundedOnlyWhenThePayServiceAgrees()
+        {
+            const string tenant = "9004";
+            var branch = NewNumber(4);
+            var orderId = CacheOrder(tenant, branch, "WX");
+            Push(tenant, branch, orderId);
+            var services = new CloudServices();
+
+            Assert.Equal("未能检查到商户的思迅payID,不允许退单", services.RefundOrder(tenant, branch, orderId, "1001", "open", "总店").Message);
+            TestDatabases.Psql(StoreServicesDatabase.Name, "-c", "insert into \"Settings\" (\"TenantId\", \"Code\", \"Value\") values (9004, 'EvmetorPayCode', 'M1'), (9004, 'wx_app_id', 'wx1')"
+                + "; insert into \"Payments\" (\"TenantId\", \"Code\", \"Name\", \"CurrencyId\", \"PaymentType\") values (9004, 'SXP_WX', '思迅pay微信', 1, 5)");
+            Assert.Equal("退款被拒绝", services.RefundOrder(tenant, branch, orderId, "1001", "open", "总店").Message);
+
+            Http("POST", "evmetorpay/accept");
+            try
+            {
+                Assert.True(services.RefundOrder(tenant, branch, orderId, "1001", "open", "总店").Success);
+            }
+            finally
+            {
+                Http("POST", "evmetorpay/accept?accept=false");
+            }
+            Assert.Equal(-1, Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }));
+        }
+
+        [Fact]
+        public void Wct3ExceptionOrdersAreListedRetriedRemovedAndLookedUp()
+        {
+            var branch = NewNumber(4);
+            var billno = "WCT01" + DateTime.Now.ToString("yyMMddHHmmss") + "0001";
+            Http("PUT", "api/order/GetErrorBills/" + Tenant + "/" + branch, new JObject { ["Key"] = "k1", ["billno"] = billno, ["payno"] = "P1", ["tableno"] = "A1",
+                ["total_amount"] = 12.5, ["out_trade_no"] = "SX" + branch, ["pay_way"] = "WX", ["vip_name"] = "测试", ["memberNo"] = "138" }.ToString());
+            var services = new CloudServices();
+
+            var listed = (System.Collections.IEnumerable)services.GetWct3ExceptionOrder(Tenant, branch, "today").Data;
+            Assert.Contains("\"Cost\":\"12.50\"", Newtonsoft.Json.JsonConvert.SerializeObject(listed));
+            Assert.True(services.WCT3PayInfoQuery("SX" + branch).Message.Contains("支付状态:已支付"));
+            Assert.False(services.RetryWct3ExceptionOrder(Tenant, branch, billno, "k1", "no-such-pay").Success);
+            Assert.True(services.RetryWct3ExceptionOrder(Tenant, branch, billno, "k1", "P1").Success);
+            Assert.True(services.RemoveWct3ExceptionOrder(Tenant, branch, "k1").Success);
+            Assert.Equal(0, services.GetWct3ExceptionOrder(Tenant, branch, "").TotalNum);
+            Assert.False(services.RemoveWct3ExceptionOrder(Tenant, branch, "k1").Success);
+            Assert.Contains("\"State\":true", (string)services.GetDataFromBackend(Tenant, branch).Data);
         }
     }
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Net;
-using System.Text;
 using System.Threading;
 using Dapper;
 using Enterprise.Tests.Common;
@@ -23,12 +21,14 @@ namespace Enterprise.Tests.StoreServices
     /// <summary>The cloud store database of tests/App.config, made fresh from db/cloud.sql once for these tests.</summary>
     public class StoreServicesDatabase
     {
+        public static readonly string Name = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString).InitialCatalog;
+
         public StoreServicesDatabase()
         {
-            TestDatabases.CreateFresh("store_services_tests", "db/cloud.sql");
-            TestDatabases.Psql("store_services_tests", "-c", "insert into t_bd_branch_info values ('7001', '总店', 0)");
+            TestDatabases.CreateFresh(Name, "db/cloud.sql");
+            TestDatabases.Psql(Name, "-c", "insert into t_bd_branch_info values ('7001', '总店', 0)");
             // the payments a committed bill of tenant 9002 names: member savings, 思迅pay WeChat
-            TestDatabases.Psql("store_services_tests", "-c", "insert into \"Payments\" (\"TenantId\", \"Code\", \"Name\", \"CurrencyId\", \"PaymentType\") values (9002, 'sav', '储值卡', 1, 3), (9002, 'SXP_WX', '思迅pay微信', 1, 5)");
+            TestDatabases.Psql(Name, "-c", "insert into \"Payments\" (\"TenantId\", \"Code\", \"Name\", \"CurrencyId\", \"PaymentType\") values (9002, 'sav', '储值卡', 1, 3), (9002, 'SXP_WX', '思迅pay微信', 1, 5)");
             SqlConnection.ClearAllPools();
         }
     }
@@ -75,8 +75,8 @@ namespace Enterprise.Tests.StoreServices
 
         private static JArray Messages()
         {
-            using (var client = new WebClient { Encoding = Encoding.UTF8 })
-                return JArray.Parse(client.DownloadString(ConfigurationManager.AppSettings["MessageServer"]));
+            using (var client = new System.Net.Http.HttpClient())
+                return JArray.Parse(client.GetStringAsync(ConfigurationManager.AppSettings["MessageServer"]).Result);
         }
 
         [Fact]
