@@ -64,6 +64,7 @@ namespace JalviNo.Dinner.Store.Services.Example
             Show("XinYe status callback", callbacks.JalvinoCloudStoreCallBack(new PrintCallBackRequest { statuslist = new List<status> { new status { sn = XinYe, val = "2" } } }).Result);
             Show("JiaBo status callback", new JbCallbackServices().JalvinoCloudStoreCallBack(new JbPrintCallBackRequest { deviceID = JiaBo, status = "0" }).Result);
             new EventTrackingServices().InsertEventTracking(Tenant, Branch, "1001", "云打印", "打印机列表");
+            OnlineOrders.Run(Tenant, Branch, Show);
 
             Show("JiaBo DeletePrinter", jb.DeletePrinter(new PrinterRequest { Sn = JiaBo }));
             Show("XinYe DeletePrinter", print.DeletePrinter(new PrinterRequest { Sn = XinYe }));
