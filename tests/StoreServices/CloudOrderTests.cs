@@ -249,9 +249,18 @@ namespace Enterprise.Tests.StoreServices
             var listed = (System.Collections.IEnumerable)services.GetWct3ExceptionOrder(Tenant, branch, "today").Data;
             Assert.Contains("\"Cost\":\"12.50\"", Newtonsoft.Json.JsonConvert.SerializeObject(listed));
             Assert.True(services.WCT3PayInfoQuery("SX" + branch).Message.Contains("支付状态:已支付"));
+            // the pay information comes back cut into lines of at most 120 bytes, the later ones indented
+            var longNo = "SX" + new string('9', 100);
+            Http("PUT", "api/order/GetErrorBills/" + Tenant + "/" + branch, new JObject { ["Key"] = "k2", ["billno"] = billno, ["out_trade_no"] = longNo, ["pay_way"] = "WX" }.ToString());
+            var lines = (System.Collections.Generic.List<string>)new CloudServices().WCT3PayInfoQuery(longNo).Data;
+            Assert.True(lines.Count > 1);
+            Assert.All(lines, l => Assert.True(Encoding.Default.GetBytes(l).Length <= 120));
+            Assert.StartsWith(new string(' ', 16), lines[1]);
+            Assert.Equal(services.WCT3PayInfoQuery(longNo).Message, lines[0] + string.Concat(lines.Skip(1).Select(l => l.Substring(16))));
             Assert.False(services.RetryWct3ExceptionOrder(Tenant, branch, billno, "k1", "no-such-pay").Success);
             Assert.True(services.RetryWct3ExceptionOrder(Tenant, branch, billno, "k1", "P1").Success);
             Assert.True(services.RemoveWct3ExceptionOrder(Tenant, branch, "k1").Success);
+            Assert.True(services.RemoveWct3ExceptionOrder(Tenant, branch, "k2").Success);
             Assert.Equal(0, services.GetWct3ExceptionOrder(Tenant, branch, "").TotalNum);
             Assert.False(services.RemoveWct3ExceptionOrder(Tenant, branch, "k1").Success);
             Assert.Contains("\"State\":true", (string)services.GetDataFromBackend(Tenant, branch).Data);
