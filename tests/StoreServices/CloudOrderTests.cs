@@ -265,5 +265,29 @@ namespace Enterprise.Tests.StoreServices
             Assert.False(services.RemoveWct3ExceptionOrder(Tenant, branch, "k1").Success);
             Assert.Contains("\"State\":true", (string)services.GetDataFromBackend(Tenant, branch).Data);
         }
+
+        [Fact]
+        public void Wct3ExceptionOrderIsRefundedAndRemovedOnlyWhenThePayServiceAgrees()
+        {
+            const string tenant = "9005";
+            var branch = NewNumber(4);
+            var billno = CacheOrder(tenant, branch, "WX");
+            Http("PUT", "api/order/GetErrorBills/" + tenant + "/" + branch, new JObject { ["Key"] = "k9", ["billno"] = billno, ["payno"] = "P9", ["out_trade_no"] = "SX9" }.ToString());
+            TestDatabases.Psql(StoreServicesDatabase.Name, "-c", "insert into \"Settings\" (\"TenantId\", \"Code\", \"Value\") values (9005, 'EvmetorPayCode', 'M9')");
+            var services = new CloudServices();
+
+            Assert.Equal("退款被拒绝", services.ReturnWct3ExceptionOrder(tenant, branch, "k9", billno, "P9", "SX9", 10).Message);
+            Assert.Equal(1, services.GetWct3ExceptionOrder(tenant, branch, "").TotalNum);
+            Http("POST", "evmetorpay/accept");
+            try
+            {
+                Assert.Equal("操作成功", services.ReturnWct3ExceptionOrder(tenant, branch, "k9", billno, "P9", "SX9", 10).Message);
+            }
+            finally
+            {
+                Http("POST", "evmetorpay/accept?accept=false");
+            }
+            Assert.Equal(0, services.GetWct3ExceptionOrder(tenant, branch, "").TotalNum);
+        }
     }
 }
