@@ -155,7 +155,7 @@ namespace Enterprise.Tests.StoreServices
             var orderId = CacheOrder(Tenant, branch);
             Assert.Equal("complete", Push(Tenant, branch, orderId));
             var xinYe = "XY" + NewNumber(13);
-            new PrintServices().AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = xinYe, Name = "前台", PrintNum = 1, Pagesize = "page58" });
+            Assert.True(((WebResponseModel)new PrintServices().AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = xinYe, Name = "前台", PrintNum = 1, Pagesize = "page58" })).Success);
             var services = new CloudServices();
             Assert.Equal(orderId, services.GetOrderList(Tenant, branch, "", "2", "today", 1, 10, "", "").Single().BillNo);
 

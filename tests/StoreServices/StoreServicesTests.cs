@@ -33,8 +33,8 @@ namespace Enterprise.Tests.StoreServices
         }
     }
 
-    /// <summary>The store services' tests share their database, so they run one after another.</summary>
-    [CollectionDefinition("StoreServices")]
+    /// <summary>The store services' tests share their database and the services' process-wide caches: they run one after another, alone.</summary>
+    [CollectionDefinition("StoreServices", DisableParallelization = true)]
     public class StoreServicesCollection : ICollectionFixture<StoreServicesDatabase>
     {
     }
