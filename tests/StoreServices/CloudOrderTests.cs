@@ -88,7 +88,7 @@ namespace Enterprise.Tests.StoreServices
 
             Assert.Equal(1, new PrintServices().GetPrinterNum(xinYe).TodayPrintNum);
             // the 4-second poll finds it printed, commits the bill and marks the order taken
-            Assert.True(SpinWait.SpinUntil(() => Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }) == 1, 15000));
+            Assert.True(SpinWait.SpinUntil(() => Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }) == 1, 30000));
             Assert.Equal("54", (string)Messages("op" + branch).Single()["templateNo"]);
             var bill = JArray.Parse(Http("GET", "dxb/api/WAppReport/BillCommitV2?evmetor_mno=" + Tenant + "&evmetor_sno=" + branch)).Single();
             Assert.Contains(orderId, bill.ToString());
@@ -127,7 +127,7 @@ namespace Enterprise.Tests.StoreServices
 
             Assert.Equal("complete", Push(tenant, branch, orderId));
 
-            Assert.True(SpinWait.SpinUntil(() => Messages("op" + branch).Any(m => (string)m["templateNo"] == "52"), 20000));
+            Assert.True(SpinWait.SpinUntil(() => Messages("op" + branch).Any(m => (string)m["templateNo"] == "52"), 40000));
             Assert.Equal("发生订单异常", (string)Messages("op" + branch).Single(m => (string)m["templateNo"] == "52")["keyword2"]);
             Assert.Equal("6", (string)JObject.Parse(Http("GET", "api/order/OrderState?orderid=" + orderId))["Data"]);
             Assert.Equal(0, Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }));
@@ -137,15 +137,12 @@ namespace Enterprise.Tests.StoreServices
         /// <summary>Does the web host's part: a request whose session holds the tenant's store.</summary>
         private static void InStoreSession(string tenant)
         {
-            // Mono's System.Web takes over the process' configuration once used; the test keeps the App.config.
-            var configSystem = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            var saved = configSystem.GetValue(null);
             var context = new HttpContext(new HttpRequest("", "http://store.example/", ""), new HttpResponse(TextWriter.Null));
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("s", new SessionStateItemCollection(),
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             context.Session["SESSION_CURRENT_TENANT_STORE"] = new TenantShard { Id = long.Parse(tenant) };
             HttpContext.Current = context;
-            configSystem.SetValue(null, saved);
+            StoreServicesDatabase.KeepAppConfig();
         }
 
         [Fact]

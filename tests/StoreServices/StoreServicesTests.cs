@@ -21,7 +21,25 @@ namespace Enterprise.Tests.StoreServices
     /// <summary>The cloud store database of tests/App.config, made fresh from db/cloud.sql once for these tests.</summary>
     public class StoreServicesDatabase
     {
-        public static readonly string Name = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString).InitialCatalog;
+        public static readonly string Name = InitialCatalog();
+
+        private static string InitialCatalog()
+        {
+            KeepAppConfig();
+            return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString).InitialCatalog;
+        }
+
+        /// <summary>
+        /// Mono's System.Web (loaded by the Web API of other parts' tests, and by the store's web session here) takes
+        /// over the process' configuration; the services read theirs from the App.config, so it is put back.
+        /// </summary>
+        public static void KeepAppConfig()
+        {
+            var field = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var client = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
+            if (field.GetValue(null)?.GetType() != client)
+                field.SetValue(null, Activator.CreateInstance(client, true));
+        }
 
         public StoreServicesDatabase()
         {
