@@ -109,3 +109,31 @@ returns table (ch_queueno varchar, ch_typeno varchar, vch_typename varchar, int_
     and (coalesce($1, '') = '' or u.ch_typeno = $1) and (coalesce($2, '') = '' or u.ch_queueno = $2)
   order by u.int_flowid
 $$ language sql;
+
+-- 004 mobile-shop orders, payment, discounts, warnings: the operators (definition as on branch issue13) and their
+-- lowest discount, the dish memos of the bills, the served mark and discount kind of a bill's dish, members, discount
+-- projects, store vouchers, the pay orders of the scan-code payments, the coupons a bill used, sold-out warnings and
+-- the guests' feedback.
+create table if not exists cybr_sys_operator (vch_operid varchar(20) primary key, vch_operator varchar(40), vch_password varchar(100),
+    ch_modify_transprice varchar(1), ch_modify_stockprice varchar(1), disp_material_price_flag varchar(1),
+    disp_inprice_flag varchar(1), display_trans_price varchar(1));
+alter table cybr_sys_operator add column if not exists int_discount_limit integer default 100;
+alter table cybr_u_tmp_orderdish add column if not exists ch_outflag varchar(1) default 'N', add column if not exists ch_distype varchar(1);
+create table cybr_u_orderdish_memo (int_flowid serial primary key, ch_billno varchar(20), ch_tableno varchar(10), int_id integer,
+    int_pm_id integer, ch_type varchar(1), ch_no varchar(20), vch_print_memo varchar(100), num_num numeric(12,2) default 0,
+    num_price numeric(12,2) default 0, ch_qtyflag varchar(1), ch_hand varchar(1), ch_weigh varchar(1));
+create table cybr_m_member (vch_memberno varchar(20) primary key, vch_name varchar(40), vch_tel varchar(20), vch_openid varchar(60),
+    int_discount integer default 100, num_point numeric(12,2) default 0, ch_tempflag varchar(1) default '0', ch_state varchar(1) default '1');
+create table cybr_bt_dis_project (ch_projectno varchar(10) primary key, vch_name varchar(40), int_discount integer, ch_typeno varchar(10));
+create table cybr_u_voucher (ch_ticketno varchar(40) primary key, num_amount numeric(12,2), num_minamount numeric(12,2) default 0,
+    dt_end timestamp, ch_state varchar(1) default '0');
+create table cybr_u_pay_order (ch_payno varchar(20) primary key, ch_billno varchar(20), ch_tableno varchar(10), num_amount numeric(12,2),
+    vch_sxid varchar(60), vch_phone varchar(20), vch_ticketno varchar(40), num_ticketamt numeric(12,2) default 0, vch_payway varchar(20),
+    vch_paycode varchar(60), ch_state varchar(1) default '0', vch_operid varchar(20), dt_operdate timestamp default now());
+create table cybr_u_bill_ticket (int_flowid serial primary key, ch_billno varchar(20), ch_tableno varchar(10), vch_type varchar(10),
+    vch_code varchar(60), ch_dishno varchar(20), num_amount numeric(12,2) default 0, dt_operdate timestamp default now());
+create table cybr_u_dish_warn (ch_dishno varchar(20), vch_spec varchar(40) default '', int_begin integer, int_end integer,
+    num_warn numeric(12,2), num_warn_inform numeric(12,2), vch_operid varchar(20), dt_operdate timestamp default now(),
+    primary key (ch_dishno, vch_spec));
+create table cybr_u_feedback (int_flowid serial primary key, ch_billno varchar(20), ch_tableno varchar(10), int_score integer,
+    vch_content varchar(500), vch_phone varchar(20), dt_operdate timestamp default now());

@@ -3,9 +3,13 @@ using System.Collections.Generic;
 
 namespace JalviNo.Dinner.MobileShop.NetworkMiddleware.Model
 {
-    /// <summary>A member as the member services return it (JSON). IsTempMember "1" is a temporary member.</summary>
+    /// <summary>A member as the member services return it (JSON). IsTempMember "1" is a temporary member; Discount is his rate (90 = 10% off).</summary>
     public class MemberInfo
     {
+        public string MemberNo { get; set; }
+        public string MemberName { get; set; }
+        public string Tel { get; set; }
+        public int Discount { get; set; }
         public string IsTempMember { get; set; }
     }
 
@@ -167,13 +171,55 @@ namespace JalviNo.Dinner.MobileShop.NetworkMiddleware.Model
         public string dishes_memo_json { get; set; }
     }
 
+    /// <summary>Dishes moved from one bill to another; each dish names its id, number and how many move ("" = all).</summary>
+    public class BatchChangeDishModel
+    {
+        public string originalTableNo { get; set; }
+        public string originalWayNo { get; set; }
+        public string originalBillNo { get; set; }
+        public string newTableNo { get; set; }
+        public string newWayNo { get; set; }
+        public string newBillNo { get; set; }
+        public string operId { get; set; }
+        public List<PartRefundDishModel> dishes { get; set; }
+    }
+
+    /// <summary>A dish of a paid bill (payno) refunded in part, or a dish moved to another bill.</summary>
+    public class PartRefundDishModel
+    {
+        public string payno { get; set; }
+        public string dishIntId { get; set; }
+        public string dishNo { get; set; }
+        public string num { get; set; }
+    }
+
+    /// <summary>A set-meal ticket used on a bill.</summary>
+    public class TCTicketModel
+    {
+        public string ticketBarcode { get; set; }
+        public string billno { get; set; }
+        public string tableno { get; set; }
+    }
+
+    /// <summary>A Douyin voucher verified for a bill.</summary>
+    public class TiktokVoucherParamModel
+    {
+        public string ticket_code { get; set; }
+        public string billno { get; set; }
+        public string table_no { get; set; }
+    }
+
+    /// <summary>The bill whose sale information is asked, with the member card and the voucher to use.</summary>
+    public class QueryPayInfoModel
+    {
+        public string billno { get; set; }
+        public string tableno { get; set; }
+        public string cardno { get; set; }
+        public string ticketno { get; set; }
+    }
+
     /// <summary>The models below are handed on to the services unchanged.</summary>
     public class OtherPayMode { }
-    public class BatchChangeDishModel { }
-    public class PartRefundDishModel { }
-    public class TCTicketModel { }
-    public class TiktokVoucherParamModel { }
-    public class QueryPayInfoModel { }
     public class MemberRecharge { }
     public class MemberRegistModel { }
     public class StoringWineDetial { }

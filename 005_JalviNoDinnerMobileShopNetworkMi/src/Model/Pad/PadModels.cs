@@ -59,5 +59,10 @@ namespace JalviNo.Dinner.MobileShop.NetworkMiddleware.Model.Pad
     /// <summary>A guest's feedback on a meal, handed on to the order service.</summary>
     public class DiningFeedbackInfo
     {
+        public string billno { get; set; }
+        public string tableno { get; set; }
+        public int score { get; set; }
+        public string content { get; set; }
+        public string phone { get; set; }
     }
 }
