@@ -155,7 +155,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             });
         }
 
-        /// <summary>Prints the pre-bill (预结单) of the open bill.</summary>
+        /// <summary>Prints the pre-bill (预结单) of the open bill; the bill counts its pre-bills.</summary>
         public APIResult PreCheckOutPrint(string billno, string tableno, string operId) => PrintBill("PreCheckOutPrint", "预结单", "prebill", billno, tableno);
 
         /// <summary>Prints the whole order (整单) of the open bill again.</summary>
@@ -178,7 +178,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                         .Select(d => d.name + " x" + d.num + "  " + d.amount).Cast<string>();
                     var receipt = string.Join(Environment.NewLine, new[] { title, "桌台：" + bill.ch_tableno, "单号：" + bill.ch_billno }.Concat(lines).Concat(new[] { "合计：" + bill.num_cost }));
                     Print(conn, null, type, receipt);
-                    conn.Execute("UPDATE cybr_u_tmp_table SET int_print = int_print + 1 WHERE ch_billno = @billNo", new { billNo = (string)bill.ch_billno });
+                    if (type == "prebill")
+                    {
+                        conn.Execute("UPDATE cybr_u_tmp_table SET int_print = int_print + 1 WHERE ch_billno = @billNo", new { billNo = (string)bill.ch_billno });
+                    }
                     return Ok(receipt, "打印成功！");
                 }
             });
