@@ -205,7 +205,7 @@ namespace Enterprise.Tests.MobileShop
             Assert.True((bool)feedback["State"]);
             Assert.False((bool)empty["State"]);
             Assert.Equal("5|好吃", MobileShopStore.Scalar("select int_score || '|' || vch_content from cybr_u_feedback where ch_billno = 'BFB1'"));
-            Assert.False((bool)licence["State"]);
+            Assert.Equal("False|终端未授权", $"{licence["State"]}|{licence["Msg"]}");
         }
     }
 }
