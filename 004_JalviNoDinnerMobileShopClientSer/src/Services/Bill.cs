@@ -14,7 +14,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
 
         /// <summary>
         /// The open bill named by its number, else the one on the table (and way, for a shared table); billNo may also
-        /// be "table|way|bill". Null when there is none.
+        /// be "table|way|bill". Null when there is none, or when neither table nor bill is named.
         /// </summary>
         public static dynamic Find(IDbConnection conn, IDbTransaction tran, string tableNo, string wayNo, string billNo)
         {
@@ -25,7 +25,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 wayNo = parts[1];
                 billNo = parts[2];
             }
-            return conn.QueryFirstOrDefault("SELECT ch_billno, ch_tableno, COALESCE(ch_wayno, '') AS ch_wayno, int_person, num_cost, ch_payno FROM cybr_u_tmp_table "
+            return string.IsNullOrEmpty(tableNo) && string.IsNullOrEmpty(billNo) ? null : conn.QueryFirstOrDefault("SELECT ch_billno, ch_tableno, COALESCE(ch_wayno, '') AS ch_wayno, int_person, num_cost, ch_payno FROM cybr_u_tmp_table "
                 + "WHERE ch_state = '1' AND (@billNo = '' OR ch_billno = @billNo) AND (@tableNo = '' OR ch_tableno = @tableNo) "
                 + "AND (@wayNo = '' OR ch_wayno = @wayNo) ORDER BY ch_billno DESC",
                 new { tableNo = tableNo ?? "", wayNo = wayNo ?? "", billNo = billNo ?? "" }, tran);

@@ -83,14 +83,22 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             {
                 using (var conn = Open())
                 {
-                    var voucher = conn.QueryFirstOrDefault("SELECT num_amount, num_minamount, dt_end, ch_state FROM cybr_u_voucher WHERE ch_ticketno = @ticketNo", new { ticketNo });
-                    return voucher == null ? Fail("抵用券不存在！")
-                        : voucher.ch_state != "0" ? Fail("抵用券已使用！")
-                        : voucher.dt_end != null && voucher.dt_end < DateTime.Now ? Fail("抵用券已过期！")
-                        : costAmount < voucher.num_minamount ? Fail("消费金额未满 " + voucher.num_minamount + "，不能使用此抵用券！")
-                        : Ok(new { ticketNo, amount = (decimal)voucher.num_amount });
+                    decimal amount;
+                    var why = VoucherError(conn, costAmount, ticketNo, out amount);
+                    return why == null ? Ok(new { ticketNo, amount }) : Fail(why);
                 }
             });
+        }
+
+        /// <summary>Why the voucher can't be used on this cost, or null with its amount.</summary>
+        internal static string VoucherError(IDbConnection conn, decimal cost, string ticketNo, out decimal amount)
+        {
+            var voucher = conn.QueryFirstOrDefault("SELECT num_amount, num_minamount, dt_end, ch_state FROM cybr_u_voucher WHERE ch_ticketno = @ticketNo", new { ticketNo });
+            amount = voucher == null ? 0 : (decimal)voucher.num_amount;
+            return voucher == null ? "抵用券不存在！"
+                : voucher.ch_state != "0" ? "抵用券已使用！"
+                : voucher.dt_end != null && voucher.dt_end < DateTime.Now ? "抵用券已过期！"
+                : cost < voucher.num_minamount ? "消费金额未满 " + voucher.num_minamount + "，不能使用此抵用券！" : null;
         }
 
         /// <summary>Takes every discount off the table's open bill (kind, item or whole bill, as the pad names it, clears both).</summary>

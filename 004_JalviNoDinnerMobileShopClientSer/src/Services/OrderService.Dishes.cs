@@ -159,7 +159,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 using (var conn = Open())
                 using (var tran = conn.BeginTransaction())
                 {
-                    var bill = string.IsNullOrEmpty(tableNo) && string.IsNullOrEmpty(billNo) ? null : Bill.Find(conn, tran, tableNo, wayNo, billNo);
+                    var bill = Bill.Find(conn, tran, tableNo, wayNo, billNo);
                     if (bill == null || bill.ch_payno != null)
                     {
                         return Fail("账单不存在或已结账！");

@@ -46,16 +46,12 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     var tickets = conn.Query("SELECT vch_type AS type, vch_code AS code, num_amount AS amount FROM cybr_u_bill_ticket WHERE ch_billno = @billNo", seat).ToList();
                     var due = cost - memberDiscount - tickets.Sum(t => (decimal)t.amount);
                     decimal voucher = 0;
-                    if (voucherNo != null)
+                    var why = voucherNo == null ? null : DisCountsService.VoucherError(conn, due, voucherNo, out voucher);
+                    if (why != null)
                     {
-                        var checkedVoucher = new DisCountsService().CheckVoucher(null, due, voucherNo);
-                        if (!checkedVoucher.State)
-                        {
-                            return checkedVoucher;
-                        }
-                        voucher = Math.Min(due, (decimal)checkedVoucher.Data.GetType().GetProperty("amount").GetValue(checkedVoucher.Data));
+                        return Fail(why);
                     }
-                    return Ok(new { billno = seat.billNo, tableno = (string)bill.ch_tableno, cost, memberDiscount, tickets, voucher, amount = Math.Max(0, due - voucher) });
+                    return Ok(new { billno = seat.billNo, tableno = (string)bill.ch_tableno, cost, memberDiscount, tickets, voucher = Math.Min(due, voucher), amount = Math.Max(0, due - voucher) });
                 }
             });
         }
@@ -180,7 +176,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         /// <summary>Verifies a coupon with the cloud, once, and keeps its amount on the open bill.</summary>
         private static APIResult UseCoupon(IDbConnection conn, IDbTransaction tran, string type, string code, string tableNo, string billNo, string dishNo)
         {
-            var bill = string.IsNullOrEmpty(tableNo) && string.IsNullOrEmpty(billNo) ? null : Bill.Find(conn, tran, tableNo, "", billNo);
+            var bill = Bill.Find(conn, tran, tableNo, "", billNo);
             if (bill == null || bill.ch_payno != null)
             {
                 return Fail("账单不存在或已结账！");

@@ -23,7 +23,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
     {
         private static int sequence;
 
-        private static string NewNo(string prefix) => prefix + DateTime.Now.ToString("yyMMddHHmmss") + (Interlocked.Increment(ref sequence) % 1000).ToString("D3");
+        private static string NewNo(string prefix) => prefix + DateTime.Now.ToString("yyMMddHHmmss") + (Interlocked.Increment(ref sequence) % 10000).ToString("D4");
 
         /// <summary>The member by number, phone or WeChat id; Data is the member as JSON, null when there is none.</summary>
         public APIResult GetMemberInfo(string openid, string phone, string memberno = "", string sxid = "")
@@ -49,7 +49,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 using (var conn = Open())
                 using (var tran = conn.BeginTransaction())
                 {
-                    var bill = string.IsNullOrEmpty(tableno) ? null : Bill.Find(conn, tran, tableno, "", "");
+                    var bill = Bill.Find(conn, tran, tableno, "", "");
                     if (bill != null)
                     {
                         return bill.ch_payno == null ? Ok((string)bill.ch_billno) : Fail("此台已结账，请先清台！");
