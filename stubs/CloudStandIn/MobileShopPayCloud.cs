@@ -1,7 +1,7 @@
 // Stand-in for the pay, coupon, SMS and licence services that the mobile-shop order service (004 OrderService) calls.
 // Billing: a scan-code pay code counts as paid, and a member card holds a balance, only once a test or a README step
 // set it (POST api/Pay/Paid?payCode=&amount=, api/Pay/MemberBalance?memberno=&amount=); else payments answer unpaid
-// or refused. A refund gives back at most what a pay code was paid. Coupons (type tc, dy or mt) exist once published
+// or refused. A refund gives back at most what a pay code was paid, or credits a card it holds. Coupons (type tc, dy or mt) exist once published
 // (POST api/Coupon?type=&code=&amount=&dishno=) and verify once. SMS are kept per phone (GET api/Sms/Sent?tel=).
 // The device licence service always refuses.
 using System.Collections.Concurrent;
@@ -28,6 +28,13 @@ public class MobileShopPayCloud : IArea
         });
         router.Map("POST", "/api/Pay/MemberPay", call => Take(balances, call.Query["memberno"], Amount(call), "会员卡余额不足"));
         router.Map("POST", "/api/Pay/Refund", call => Take(paid, call.Query["payCode"], Amount(call), "支付平台拒绝退款"));
+        router.Map("POST", "/api/Pay/MemberRefund", call =>
+        {
+            if (!balances.ContainsKey(call.Query["memberno"] ?? ""))
+                return Result(false, null, "会员卡不存在");
+            balances.AddOrUpdate(call.Query["memberno"], 0, (_, held) => held + Amount(call));
+            return Result(true, null);
+        });
         router.Map("POST", "/api/Coupon/Verify", call =>
         {
             if (!coupons.TryGetValue(call.Query["type"] + "|" + call.Query["code"], out var coupon))

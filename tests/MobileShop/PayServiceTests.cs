@@ -37,7 +37,7 @@ namespace Enterprise.Tests.MobileShop
             $"{{\"tno\":\"{table}\",\"operId\":\"001\",\"Data\":{{\"payno\":\"{payNo}\"}}{more}}}";
 
         [Fact]
-        public async Task MemberPay_PaysFromTheCardOnlyWhenItHoldsEnough_ThenTheTableIsCleared()
+        public async Task MemberPay_PaysFromTheCardOnlyWhenItHoldsEnough_ThenTheTableIsCleared_AndARefundGoesBackToTheCard()
         {
             var bill = await Ordered("MP1");
             var request = $"{{\"memberno\":\"MMP1{run}\",\"amount\":58,\"ticketamt\":10,\"operId\":\"001\",\"Data\":{{\"tableno\":\"MP1\"}}}}";
@@ -48,9 +48,13 @@ namespace Enterprise.Tests.MobileShop
             await CloudSet($"api/Pay/MemberBalance?memberno=MMP1{run}&amount=100");
             var paid = await service.Post("api/Order/MemberPay", request);
             var cleared = await service.Get("api/Order/CheckoutClearTable?tableno=MP1");
+            var refunded = await service.Get($"api/Order/RefundOrder?payno={paid["Data"]}&refundType=batch");
+            await Ordered("MP2");
+            var paidAgain = await service.Post("api/Order/MemberPay", request.Replace("MP1\"}", "MP2\"}").Replace("\"amount\":58", "\"amount\":100").Replace("\"ticketamt\":10", "\"ticketamt\":0"));
 
             Assert.False((bool)tooLittle["State"] || (bool)noBalance["State"] || (bool)notPaidYet["State"]);
-            Assert.True((bool)paid["State"] && (bool)cleared["State"]);
+            Assert.True((bool)paid["State"] && (bool)cleared["State"] && (bool)refunded["State"]);
+            Assert.True((bool)paidAgain["State"], (string)paidAgain["Msg"]);
             Assert.Equal("68.00|68.00|member:58.00,ticket:10.00", MobileShopStore.Scalar($"select num_cost || '|' || num_realamt || '|' || (select string_agg(ch_paymodeno || ':' || num_realamount, ',' order by int_flowid) "
                 + $"from cybr_u_checkout_detail d where d.ch_payno = c.ch_payno) from cybr_u_checkout_master c where ch_billno = '{bill}'"));
             Assert.Equal("|0", MobileShopStore.Scalar("select coalesce(ch_billno, '') || '|' || int_person from cybr_bt_table where ch_tableno = 'MP1'"));

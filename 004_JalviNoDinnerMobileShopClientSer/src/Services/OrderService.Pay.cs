@@ -36,6 +36,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 {
                     return Fail(paid.Msg ?? "会员卡支付失败！");
                 }
+                var card = new { payNo, billNo = (string)bill.ch_billno, tableNo = (string)bill.ch_tableno, amount, memberno, operId };
+                conn.Execute("DELETE FROM cybr_u_pay_order WHERE ch_payno = @payNo AND ch_state = '0'", card, tran);
+                conn.Execute("INSERT INTO cybr_u_pay_order (ch_payno, ch_billno, ch_tableno, num_amount, vch_payway, vch_paycode, vch_operid) "
+                    + "VALUES (@payNo, @billNo, @tableNo, @amount, 'member', @memberno, @operId)", card, tran);
                 Settle(conn, tran, bill, payNo, operId, voucherTicketNo, Tuple.Create("member", amount), Tuple.Create("ticket", ticketamt),
                     Tuple.Create("voucher", voucherTicketAmount), Tuple.Create("free", miandanAmount));
                 return Ok(payNo, "支付成功！");
@@ -212,7 +216,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         private static void Print(IDbConnection conn, IDbTransaction tran, string type, string content) =>
             conn.Execute("INSERT INTO cybr_u_print_task (vch_type, vch_content) VALUES (@type, @content)", new { type, content }, tran);
 
-        /// <summary>Refunds a checkout whole (refundType batch or single: the checkout of that pay number); a scan-code payment is refunded by the pay service.</summary>
+        /// <summary>
+        /// Refunds a checkout whole (refundType batch or single: the checkout of that pay number): what was paid by scan code or
+        /// member card, less what was refunded before, goes back through the pay service; tickets and vouchers stay used.
+        /// </summary>
         public APIResult RefundOrder(string payno, string refundType)
         {
             return Run("RefundOrder", () =>
@@ -220,8 +227,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 using (var conn = Open())
                 using (var tran = conn.BeginTransaction())
                 {
-                    var checkout = conn.QueryFirstOrDefault("SELECT num_realamt FROM cybr_u_checkout_master WHERE ch_payno = @payno AND ch_state = '1'", new { payno }, tran);
-                    var why = checkout == null ? "结账单不存在或已退款！" : Refund(conn, tran, payno, (decimal)checkout.num_realamt);
+                    var refundable = conn.ExecuteScalar<decimal?>("SELECT c.num_realamt - COALESCE((SELECT SUM(d.num_realamount) FROM cybr_u_checkout_detail d "
+                        + "WHERE d.ch_payno = c.ch_payno AND d.ch_paymodeno IN ('ticket', 'voucher')), 0) FROM cybr_u_checkout_master c WHERE c.ch_payno = @payno AND c.ch_state = '1'",
+                        new { payno }, tran);
+                    var why = refundable == null ? "结账单不存在或已退款！" : Refund(conn, tran, payno, refundable.Value);
                     if (why != null)
                     {
                         return Fail(why);
@@ -234,11 +243,15 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             });
         }
 
-        /// <summary>Asks the pay service to give back an amount of the scan-code payment of the pay number; null when done or not paid that way.</summary>
+        /// <summary>
+        /// Asks the pay service to give back an amount of the scan-code or member-card payment of the pay number; null when
+        /// done or not paid that way.
+        /// </summary>
         private static string Refund(IDbConnection conn, IDbTransaction tran, string payno, decimal amount)
         {
-            var payCode = conn.ExecuteScalar<string>("SELECT vch_paycode FROM cybr_u_pay_order WHERE ch_payno = @payno AND ch_state = '1'", new { payno }, tran);
-            var refunded = string.IsNullOrEmpty(payCode) ? null : Cloud("api/Pay/Refund?payCode=" + Uri.EscapeDataString(payCode) + "&amount=" + amount, "{}");
+            var pay = conn.QueryFirstOrDefault("SELECT vch_payway, vch_paycode FROM cybr_u_pay_order WHERE ch_payno = @payno AND ch_state = '1'", new { payno }, tran);
+            var refunded = pay == null || string.IsNullOrEmpty((string)pay.vch_paycode) ? null
+                : Cloud((pay.vch_payway == "member" ? "api/Pay/MemberRefund?memberno=" : "api/Pay/Refund?payCode=") + Uri.EscapeDataString(pay.vch_paycode) + "&amount=" + amount, "{}");
             return refunded == null || refunded.State ? null : refunded.Msg ?? "退款失败！";
         }
 
