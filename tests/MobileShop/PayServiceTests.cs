@@ -71,12 +71,14 @@ namespace Enterprise.Tests.MobileShop
             var unpaid = await service.Post("api/Order/PayOrder", Pay("SP1", payNo, $",\"payCode\":\"PC-SP1{run}\",\"pay_way\":\"UnionPay\",\"total_cost\":68"));
             var union = await service.Get("api/Order/GetUnionPayHistoryOrder?uuid=pad1");
             var jalvino = await service.Get("api/Order/GetJalvinoPayHistoryOrder?uuid=pad1");
+            await CloudSet($"api/Pay/Paid?payCode=PC-SP1{run}&amount=60");
+            var tooLittle = await service.Post("api/Order/PayOrder", Pay("SP1", payNo, $",\"payCode\":\"PC-SP1{run}\",\"pay_way\":\"UnionPay\",\"total_cost\":60"));
             await CloudSet($"api/Pay/Paid?payCode=PC-SP1{run}&amount=68");
             var paid = await service.Post("api/Order/PayOrder", Pay("SP1", payNo, $",\"payCode\":\"PC-SP1{run}\",\"pay_way\":\"UnionPay\",\"total_cost\":68"));
             var again = await service.Post("api/Order/PayOrder", Pay("SP1", payNo, $",\"payCode\":\"PC-SP1{run}\",\"pay_way\":\"UnionPay\",\"total_cost\":68"));
 
             Assert.Equal(68m, (decimal)cached["Data"]["amount"]);
-            Assert.False((bool)unpaid["State"]);
+            Assert.False((bool)unpaid["State"] || (bool)tooLittle["State"]);
             Assert.Contains(payNo, union["Data"].Select(o => (string)o["payno"]));
             Assert.DoesNotContain(payNo, jalvino["Data"].Select(o => (string)o["payno"]));
             Assert.True((bool)paid["State"]);

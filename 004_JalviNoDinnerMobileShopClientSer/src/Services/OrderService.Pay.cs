@@ -106,7 +106,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
 
         /// <summary>
         /// The scan-code payment of a pay order came back: the pay way and code are kept on the order; when the pay service
-        /// says the code is paid for what is due (less what was rounded off), the bill is checked out.
+        /// says the code is paid for what the pay order asked (less what was rounded off or waived), the bill is checked out.
         /// </summary>
         public APIResult PayCallback(string sxid, string phoneno, string payCode, decimal total_cost, decimal mlje, string pay_way, string afterPay, string operId, decimal miandanAmount, string voucherTicketNo, decimal voucherTicketAmount, List<OtherPayMode> otherPayModeInfo, ReturnPayOrder sorder, string miandanReason, bool isPrePay)
         {
@@ -119,15 +119,15 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     {
                         return Fail("支付单不存在或已处理！");
                     }
+                    var order = conn.QueryFirst("SELECT ch_billno, ch_tableno, num_amount, num_ticketamt FROM cybr_u_pay_order WHERE ch_payno = @payNo", pay);
                     var paid = Cloud("api/Pay/Query?payCode=" + Uri.EscapeDataString(pay.payCode));
                     var amount = paid.State && paid.Data is JObject data && (bool)data["paid"] ? (decimal)data["amount"] : 0;
-                    if (amount <= 0 || amount < total_cost - mlje - miandanAmount - voucherTicketAmount)
+                    if (amount <= 0 || amount < order.num_amount - mlje - miandanAmount - voucherTicketAmount)
                     {
                         return Fail("支付未完成！");
                     }
                     using (var tran = conn.BeginTransaction())
                     {
-                        var order = conn.QueryFirst("SELECT ch_billno, ch_tableno, num_ticketamt FROM cybr_u_pay_order WHERE ch_payno = @payNo", pay, tran);
                         var bill = Bill.Find(conn, tran, order.ch_tableno, "", order.ch_billno);
                         if (bill == null || bill.ch_payno != null)
                         {
