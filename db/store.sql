@@ -111,14 +111,14 @@ returns table (ch_queueno varchar, ch_typeno varchar, vch_typename varchar, int_
 $$ language sql;
 
 -- 004 mobile-shop orders, payment, discounts, warnings: the operators (definition as on branch issue13) and their
--- lowest discount, the dish memos of the bills, the served mark and discount kind of a bill's dish, members, discount
+-- lowest discount, the dish memos of the bills, the served mark of a bill's dish, members, discount
 -- projects, store vouchers, the pay orders of the scan-code payments, the coupons a bill used, sold-out warnings and
 -- the guests' feedback.
 create table if not exists cybr_sys_operator (vch_operid varchar(20) primary key, vch_operator varchar(40), vch_password varchar(100),
     ch_modify_transprice varchar(1), ch_modify_stockprice varchar(1), disp_material_price_flag varchar(1),
     disp_inprice_flag varchar(1), display_trans_price varchar(1));
 alter table cybr_sys_operator add column if not exists int_discount_limit integer default 100;
-alter table cybr_u_tmp_orderdish add column if not exists ch_outflag varchar(1) default 'N', add column if not exists ch_distype varchar(1);
+alter table cybr_u_tmp_orderdish add column if not exists ch_outflag varchar(1) default 'N';
 create table cybr_u_orderdish_memo (int_flowid serial primary key, ch_billno varchar(20), ch_tableno varchar(10), int_id integer,
     int_pm_id integer, ch_type varchar(1), ch_no varchar(20), vch_print_memo varchar(100), num_num numeric(12,2) default 0,
     num_price numeric(12,2) default 0, ch_qtyflag varchar(1), ch_hand varchar(1), ch_weigh varchar(1));

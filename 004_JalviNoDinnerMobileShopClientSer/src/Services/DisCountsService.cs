@@ -17,7 +17,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
 
         public APIResult Whole(string uuid, string billno, string tableno, decimal int_discount, string as_reason, string operId, string memberno)
         {
-            return Discount("Whole", billno, tableno, int_discount, "", "W", as_reason, operId, memberno);
+            return Discount("Whole", billno, tableno, int_discount, "", as_reason, operId, memberno);
         }
 
         public APIResult Project(string uuid, string billno, string tableno, string projectno, string as_reason, string operId, string memberno)
@@ -28,12 +28,12 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 {
                     var project = conn.QueryFirstOrDefault("SELECT int_discount, COALESCE(ch_typeno, '') AS ch_typeno FROM cybr_bt_dis_project WHERE ch_projectno = @projectno", new { projectno });
                     return project == null ? Fail("折扣方案不存在！")
-                        : Discount("Project", billno, tableno, (decimal)(int)project.int_discount, (string)project.ch_typeno, "P", as_reason, operId, memberno);
+                        : Discount("Project", billno, tableno, (decimal)(int)project.int_discount, (string)project.ch_typeno, as_reason, operId, memberno);
                 }
             });
         }
 
-        private static APIResult Discount(string name, string billno, string tableno, decimal rate, string typeNo, string kind, string reason, string operId, string memberno)
+        private static APIResult Discount(string name, string billno, string tableno, decimal rate, string typeNo, string reason, string operId, string memberno)
         {
             return Run(name, () =>
             {
@@ -46,10 +46,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     {
                         return Fail(why ?? "账单不存在或已结账！");
                     }
-                    conn.Execute("UPDATE cybr_u_tmp_orderdish SET int_discount = @rate, ch_distype = @kind, vch_reason = @reason, vch_memberno = @memberno "
+                    conn.Execute("UPDATE cybr_u_tmp_orderdish SET int_discount = @rate, vch_reason = @reason, vch_memberno = @memberno "
                         + "WHERE ch_billno = @billNo AND ch_tableno = @tableNo AND COALESCE(ch_presentflag, 'N') <> 'Y' "
                         + "AND (@typeNo = '' OR ch_dishno IN (SELECT ch_dishno FROM cybr_bt_dish WHERE ch_typeno = @typeNo))",
-                        new { rate = (int)rate, kind, reason, memberno, billNo = (string)bill.ch_billno, tableNo = (string)bill.ch_tableno, typeNo }, tran);
+                        new { rate = (int)rate, reason, memberno, billNo = (string)bill.ch_billno, tableNo = (string)bill.ch_tableno, typeNo }, tran);
                     var cost = Bill.Recost(conn, tran, bill.ch_billno, bill.ch_tableno);
                     tran.Commit();
                     return Ok(cost, "打折成功！");
@@ -114,7 +114,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     {
                         return Fail("账单不存在或已结账！");
                     }
-                    conn.Execute("UPDATE cybr_u_tmp_orderdish SET int_discount = 100, ch_distype = NULL WHERE ch_billno = @billNo AND ch_tableno = @tableNo",
+                    conn.Execute("UPDATE cybr_u_tmp_orderdish SET int_discount = 100 WHERE ch_billno = @billNo AND ch_tableno = @tableNo",
                         new { billNo = (string)bill.ch_billno, tableNo = (string)bill.ch_tableno }, tran);
                     var cost = Bill.Recost(conn, tran, bill.ch_billno, bill.ch_tableno);
                     tran.Commit();

@@ -51,7 +51,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 if (operType == "1")
                 {
                     var why = DisCountsService.LimitError(conn, tran, operValue, operId);
-                    return why != null ? Fail(why) : Change(conn, tran, "int_discount = @rate, ch_distype = 'D', vch_reason = @reason", new { dish.int_flowid, rate = (int)operValue, reason }, "打折成功！");
+                    return why != null ? Fail(why) : Change(conn, tran, "int_discount = @rate, vch_reason = @reason", new { dish.int_flowid, rate = (int)operValue, reason }, "打折成功！");
                 }
                 return operType != "2" || operValue < 0 ? Fail("调整类型或金额不正确！")
                     : Change(conn, tran, "num_price = @operValue, vch_reason = @reason", new { dish.int_flowid, operValue, reason }, "调价成功！");
