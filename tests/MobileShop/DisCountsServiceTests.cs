@@ -91,7 +91,7 @@ namespace Enterprise.Tests.MobileShop
             Assert.Contains("W21", secondPage["Data"].Select(w => (string)w["dishNo"]));
             Assert.True((bool)cancelled["State"]);
             Assert.False((bool)cancelledAgain["State"]);
-            Assert.Equal("0", MobileShopStore.Scalar("select count(*) from cybr_u_dish_warn where ch_dishno = 'W01'"));
+            Assert.Equal("0", MobileShopStore.Scalar("select count(*) from cybr_bt_dish_warn where ch_dishno = 'W01'"));
         }
     }
 }

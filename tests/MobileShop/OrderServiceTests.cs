@@ -72,7 +72,7 @@ namespace Enterprise.Tests.MobileShop
         public async Task Confirm_PutsAnOrderOnTheBillOnce_AndRefusesADishSoldOut()
         {
             Table("CF1", "CF2");
-            MobileShopStore.Sql("insert into cybr_bt_dish (ch_dishno, vch_dishname) values ('CFD', '限量菜'); insert into cybr_u_dish_warn (ch_dishno, int_begin, int_end, num_warn) values ('CFD', 0, 24, 1)");
+            MobileShopStore.Sql("insert into cybr_bt_dish (ch_dishno, vch_dishname) values ('CFD', '限量菜'); insert into cybr_bt_dish_warn (ch_dishno, num_num) values ('CFD', 1)");
 
             var first = await Confirm("CF1", "uid-cf1");
             var again = await Confirm("CF1", "uid-cf1");
@@ -83,7 +83,7 @@ namespace Enterprise.Tests.MobileShop
             Assert.Equal(2, (await Detail("CF1"))["dishes"].Count());
             Assert.False((bool)soldOut["State"]);
             Assert.Contains("已沽清", (string)soldOut["Msg"]);
-            Assert.Equal("1.00", MobileShopStore.Scalar("select num_warn from cybr_u_dish_warn where ch_dishno = 'CFD'"));
+            Assert.Equal("1.00", MobileShopStore.Scalar("select num_num from cybr_bt_dish_warn where ch_dishno = 'CFD'"));
         }
 
         [Fact]

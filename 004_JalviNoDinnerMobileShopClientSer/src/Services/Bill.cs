@@ -9,8 +9,16 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
     /// </summary>
     internal static class Bill
     {
-        /// <summary>What a dish row comes to: nothing when presented, else what is left of it at its discount plus its memos' prices.</summary>
-        public const string LineAmount = "CASE WHEN COALESCE(d.ch_presentflag, 'N') = 'Y' THEN 0 ELSE ROUND((d.num_num - d.num_back) * d.num_price * d.int_discount / 100, 2) + d.num_price_add END";
+        /// <summary>
+        /// What a dish row comes to without its memos: nothing when presented, else what is left of it at its discount,
+        /// plus its set-meal adjustment. A bill's memos (cybr_u_orderdish_memo) add their quantity times price, as the
+        /// handhelds of 001 count them.
+        /// </summary>
+        public const string LineAmount = "CASE WHEN COALESCE(d.ch_presentflag, 'N') = 'Y' THEN 0 "
+            + "ELSE ROUND((d.num_num - d.num_back) * d.num_price * d.int_discount / 100, 2) + COALESCE(d.num_changamt, 0) END";
+
+        /// <summary>What the memos of dish row d come to.</summary>
+        public const string MemoAmount = "(SELECT COALESCE(SUM(m.num_num * m.num_price), 0) FROM cybr_u_orderdish_memo m WHERE m.ch_billno = d.ch_billno AND m.int_id = d.int_id)";
 
         /// <summary>
         /// The open bill named by its number, else the one on the table (and way, for a shared table); billNo may also
@@ -31,12 +39,15 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 new { tableNo = tableNo ?? "", wayNo = wayNo ?? "", billNo = billNo ?? "" }, tran);
         }
 
-        /// <summary>Totals the bill's confirmed dishes into num_cost; answers the total.</summary>
+        /// <summary>Totals the bill's confirmed dishes and the memos not held with a pay-first dish into num_cost; answers the total.</summary>
         public static decimal Recost(IDbConnection conn, IDbTransaction tran, string billNo, string tableNo)
         {
             var bill = new { billNo, tableNo };
             var cost = conn.ExecuteScalar<decimal>("SELECT COALESCE(SUM(" + LineAmount + "), 0) FROM cybr_u_tmp_orderdish d "
-                + "WHERE d.ch_billno = @billNo AND d.ch_tableno = @tableNo AND COALESCE(d.ch_orderstate, '1') <> '0'", bill, tran);
+                + "WHERE d.ch_billno = @billNo AND d.ch_tableno = @tableNo AND COALESCE(d.ch_orderstate, '1') <> '0'", bill, tran)
+                + conn.ExecuteScalar<decimal>("SELECT COALESCE(SUM(m.num_num * m.num_price), 0) FROM cybr_u_orderdish_memo m WHERE m.ch_billno = @billNo "
+                + "AND m.ch_tableno = @tableNo AND NOT EXISTS (SELECT 1 FROM cybr_u_tmp_orderdish d WHERE d.ch_billno = m.ch_billno AND d.int_id = m.int_id "
+                + "AND d.ch_orderstate = '0')", bill, tran);
             conn.Execute("UPDATE cybr_u_tmp_table SET num_cost = @cost WHERE ch_billno = @billNo AND ch_tableno = @tableNo", new { cost, billNo, tableNo }, tran);
             return cost;
         }

@@ -6,8 +6,9 @@ using System.Linq;
 namespace JalviNo.Dinner.MobileShop.ClientService.Services
 {
     /// <summary>
-    /// Sold-out warnings (cybr_u_dish_warn): how many of a dish and spec may still be ordered between two hours of the
-    /// day; ordering counts them down (OrderService) and refuses what is left short.
+    /// Sold-out warnings, on the sold-out list of the handhelds (cybr_bt_dish_warn, one a dish): how many of the dish (of
+    /// one spec, or all) may still be ordered between two hours of the day; ordering counts them down (OrderService, and
+    /// 001's OrderService) and refuses what is left short.
     /// </summary>
     public class DishWarnService : StoreService, IDishWarnService
     {
@@ -30,8 +31,8 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                         return Fail("菜品不存在！");
                     }
                     var warn = new { dishNo, dishSpec = dishSpec ?? "", begin, end, num_warn, num_warn_inform, operId };
-                    conn.Execute("DELETE FROM cybr_u_dish_warn WHERE ch_dishno = @dishNo AND vch_spec = @dishSpec", warn, tran);
-                    conn.Execute("INSERT INTO cybr_u_dish_warn (ch_dishno, vch_spec, int_begin, int_end, num_warn, num_warn_inform, vch_operid) "
+                    conn.Execute("DELETE FROM cybr_bt_dish_warn WHERE ch_dishno = @dishNo", warn, tran);
+                    conn.Execute("INSERT INTO cybr_bt_dish_warn (ch_dishno, vch_spec, int_begin, int_end, num_num, num_warn_inform, vch_operid) "
                         + "VALUES (@dishNo, @dishSpec, @begin, @end, @num_warn, @num_warn_inform, @operId)", warn, tran);
                     tran.Commit();
                     return Ok(dishNo, "预警成功！");
@@ -45,7 +46,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             {
                 using (var conn = Open())
                 {
-                    return conn.Execute("DELETE FROM cybr_u_dish_warn WHERE ch_dishno = @dishNo AND vch_spec = @dishSpec", new { dishNo, dishSpec = dishSpec ?? "" }) > 0
+                    return conn.Execute("DELETE FROM cybr_bt_dish_warn WHERE ch_dishno = @dishNo AND COALESCE(vch_spec, '') = @dishSpec", new { dishNo, dishSpec = dishSpec ?? "" }) > 0
                         ? Ok(dishNo, "取消预警成功！") : Fail("此菜没有预警！");
                 }
             });
@@ -63,8 +64,8 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 using (var conn = Open())
                 {
                     return Ok(conn.Query("SELECT w.ch_dishno AS dishNo, d.vch_dishname AS dishName, w.vch_spec AS dishSpec, w.int_begin AS beginDate, "
-                        + "w.int_end AS endDate, w.num_warn, w.num_warn_inform, w.vch_operid AS operId FROM cybr_u_dish_warn w "
-                        + "LEFT JOIN cybr_bt_dish d ON d.ch_dishno = w.ch_dishno ORDER BY w.ch_dishno, w.vch_spec" + page, new { skip, take }).ToList());
+                        + "w.int_end AS endDate, w.num_num AS num_warn, w.num_warn_inform, w.vch_operid AS operId FROM cybr_bt_dish_warn w "
+                        + "LEFT JOIN cybr_bt_dish d ON d.ch_dishno = w.ch_dishno ORDER BY w.ch_dishno" + page, new { skip, take }).ToList());
                 }
             });
         }

@@ -71,7 +71,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
 
         /// <summary>What the dishes held for a pay-first order come to.</summary>
         private static decimal Held(IDbConnection conn, IDbTransaction tran, string payNo) =>
-            conn.ExecuteScalar<decimal>("SELECT COALESCE(SUM(" + Bill.LineAmount + "), 0) FROM cybr_u_tmp_orderdish d WHERE d.ch_payno = @payNo AND d.ch_orderstate = '0'", new { payNo }, tran);
+            conn.ExecuteScalar<decimal>("SELECT COALESCE(SUM(" + Bill.LineAmount + " + " + Bill.MemoAmount + "), 0) FROM cybr_u_tmp_orderdish d WHERE d.ch_payno = @payNo AND d.ch_orderstate = '0'", new { payNo }, tran);
 
         /// <summary>Checks the bill out: its held dishes count, the payments are written, the voucher is used up.</summary>
         private static void Settle(IDbConnection conn, IDbTransaction tran, dynamic bill, string payNo, string operId, string voucherNo, params Tuple<string, decimal>[] payments)
@@ -176,7 +176,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     {
                         return Fail("账单不存在！");
                     }
-                    var lines = conn.Query("SELECT COALESCE(b.vch_dishname, d.ch_dishno) AS name, d.num_num - d.num_back AS num, " + Bill.LineAmount + " AS amount "
+                    var lines = conn.Query("SELECT COALESCE(b.vch_dishname, d.ch_dishno) AS name, d.num_num - d.num_back AS num, " + Bill.LineAmount + " + " + Bill.MemoAmount + " AS amount "
                         + "FROM cybr_u_tmp_orderdish d LEFT JOIN cybr_bt_dish b ON b.ch_dishno = d.ch_dishno WHERE d.ch_billno = @billNo AND d.ch_tableno = @tableNo "
                         + "AND COALESCE(d.ch_orderstate, '1') <> '0' ORDER BY d.int_id", new { billNo = (string)bill.ch_billno, tableNo = (string)bill.ch_tableno })
                         .Select(d => d.name + " x" + d.num + "  " + d.amount).Cast<string>();

@@ -123,7 +123,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 {
                     return Fail(why);
                 }
-                var amount = conn.ExecuteScalar<decimal>("SELECT SUM(" + Bill.LineAmount + ") FROM cybr_u_tmp_orderdish d WHERE d.ch_payno = @payNo", new { payNo }, tran);
+                var amount = Held(conn, tran, payNo);
                 conn.Execute("INSERT INTO cybr_u_pay_order (ch_payno, ch_billno, ch_tableno, num_amount, vch_operid) VALUES (@payNo, @billNo, @tableNo, @amount, @operId)",
                     new { payNo, billNo = (string)bill.ch_billno, tableNo = (string)bill.ch_tableno, amount, operId }, tran);
                 return Ok(new List<object> { new { payno = payNo, ticket_amt = (string)null, num_amt = amount } });
@@ -186,6 +186,9 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             });
         }
 
+        /// <summary>A sold-out count holds for the dish's spec (or all its specs) between its hours.</summary>
+        private const string SoldOutNow = "COALESCE(vch_spec, '') IN ('', @spec) AND @hour >= COALESCE(int_begin, 0) AND @hour < COALESCE(int_end, 24)";
+
         /// <summary>Writes the dishes and their memos; answers why a dish can't be had (sold out), else null.</summary>
         private static string AddDishes(IDbConnection conn, IDbTransaction tran, List<cybr_u_tmp_orderdish> dishes, List<cybr_u_orderdish_memo> memos,
             string state, string payNo, string uid, string operId, string memberNo)
@@ -194,13 +197,12 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             foreach (var dish in dishes)
             {
                 var warn = new { dish.dishno, spec = dish.spec ?? "", dish.num, hour };
-                var left = conn.ExecuteScalar<decimal?>("SELECT num_warn FROM cybr_u_dish_warn WHERE ch_dishno = @dishno AND vch_spec = @spec "
-                    + "AND @hour >= int_begin AND @hour < int_end", warn, tran);
+                var left = conn.ExecuteScalar<decimal?>("SELECT num_num FROM cybr_bt_dish_warn WHERE ch_dishno = @dishno AND " + SoldOutNow, warn, tran);
                 if (left != null && left < dish.num)
                 {
                     return (dish.dishname ?? dish.dishno) + " 已沽清（剩余 " + left + "）！";
                 }
-                conn.Execute("UPDATE cybr_u_dish_warn SET num_warn = num_warn - @num WHERE ch_dishno = @dishno AND vch_spec = @spec AND @hour >= int_begin AND @hour < int_end", warn, tran);
+                conn.Execute("UPDATE cybr_bt_dish_warn SET num_num = num_num - @num WHERE ch_dishno = @dishno AND " + SoldOutNow, warn, tran);
             }
             conn.Execute("INSERT INTO cybr_u_tmp_orderdish (ch_billno, ch_tableno, int_id, ch_dishno, vch_spec, num_num, num_price, num_price_org, num_price_add, "
                 + "int_discount, vch_memberno, ch_consult, ch_suitflag, ch_suitno, ch_specialflag, ch_presentflag, ch_hungflag, vch_operid, ch_payno, wirless_no, "
@@ -213,10 +215,9 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     d.ch_consult, d.suitflag, d.suitno, d.special, present = d.presentFlag == "Y" ? "Y" : "N", d.hangUp, operId, payNo, d.wayno,
                     d.vch_print_memo, d.ordishno, d.dishflag, d.reason, uid, state, d.amt_change, now = DateTime.Now
                 }), tran);
-            conn.Execute("INSERT INTO cybr_u_orderdish_memo (ch_billno, ch_tableno, int_id, int_pm_id, ch_type, ch_no, vch_print_memo, num_num, num_price, "
-                + "ch_qtyflag, ch_hand, ch_weigh) VALUES (@billno, @tableno, @id, @int_pm_id, @type, @no, @print_memo, @num, @price, @qtyflag, @hand, @weigh)",
-                memos.Select(m => new { billno = dishes[0].billno, tableno = dishes[0].tableno, m.id, m.int_pm_id, m.type, m.no, m.print_memo, m.num, m.price, m.qtyflag, m.hand, m.weigh }),
-                tran);
+            conn.Execute("INSERT INTO cybr_u_orderdish_memo (ch_billno, ch_tableno, int_id, int_pm_id, ch_type, ch_no, vch_print_memo, num_num, num_price) "
+                + "VALUES (@billno, @tableno, @id, @int_pm_id, @type, @no, @print_memo, @num, @price)",
+                memos.Select(m => new { billno = dishes[0].billno, tableno = dishes[0].tableno, m.id, m.int_pm_id, m.type, m.no, m.print_memo, m.num, m.price }), tran);
             return null;
         }
 
@@ -246,7 +247,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     {
                         var dishes = conn.Query("SELECT d.int_id AS intId, d.ch_dishno AS dishNo, b.vch_dishname AS dishName, d.vch_spec AS spec, d.num_num AS num, "
                             + "d.num_back AS backNum, d.num_price AS price, d.int_discount AS discount, d.num_price_add AS addPrice, d.ch_presentflag AS present, "
-                            + "d.ch_outflag AS makeOut, d.vch_orspe AS memo, " + Bill.LineAmount + " AS amount FROM cybr_u_tmp_orderdish d "
+                            + "d.ch_outflag AS makeOut, d.vch_orspe AS memo, " + Bill.LineAmount + " + " + Bill.MemoAmount + " AS amount FROM cybr_u_tmp_orderdish d "
                             + "LEFT JOIN cybr_bt_dish b ON b.ch_dishno = d.ch_dishno WHERE d.ch_billno = @billNo AND d.ch_tableno = @tableNo "
                             + "AND COALESCE(d.ch_orderstate, '1') <> '0' ORDER BY d.int_id", seat).ToList();
                         return Ok(new { billno = seat.billNo, tableno = seat.tableNo, wayno = (string)bill.ch_wayno, person = (int)bill.int_person, cost = (decimal)bill.num_cost, payno = (string)bill.ch_payno, dishes });
