@@ -73,10 +73,17 @@ public static class Program
             answer = new Answer(500, System.Text.Json.JsonSerializer.Serialize(new { error = ex.Message }));
         }
         var bytes = Encoding.UTF8.GetBytes(answer.Body ?? "");
-        context.Response.StatusCode = answer.Status;
-        context.Response.ContentType = answer.ContentType;
-        context.Response.ContentLength64 = bytes.Length;
-        context.Response.OutputStream.Write(bytes);
-        context.Response.Close();
+        try
+        {
+            context.Response.StatusCode = answer.Status;
+            context.Response.ContentType = answer.ContentType;
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes);
+            context.Response.Close();
+        }
+        catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException || ex is InvalidOperationException)
+        {
+            // The listener has answered this request itself already (e.g. 411 to a POST without a length).
+        }
     }
 }
