@@ -46,7 +46,7 @@ namespace Enterprise.Tests.StoreServices
         }
 
         /// <summary>Puts an order of the demo's shape into the relay's cache for the store; answers its number.</summary>
-        private static string CacheOrder(string tenant, string branch, string paymode = "WM")
+        private static string CacheOrder(string tenant, string branch, string paymode = "WM", int dishes = 1)
         {
             var order = (JObject)JObject.Parse(DemoData.getdemo())["Data"];
             var billno = "WCT01" + DateTime.Now.ToString("yyMMddHHmmss") + NewNumber(4);
@@ -55,6 +55,13 @@ namespace Enterprise.Tests.StoreServices
             order["branchid"] = long.Parse(branch);
             order["sxid"] = "cu" + branch;
             order["paymode"] = paymode;
+            var items = (JArray)order["SaleOrder"]["ItemList"];
+            for (var i = 1; i < dishes; i++)
+            {
+                var dish = items[0].DeepClone();
+                dish["ItemId"] = 1721026 + i;
+                items.Add(dish);
+            }
             Http("PUT", "api/services/IOrderClientService/GetTableCachePayOrder?evmetor_mno=" + tenant + "&evmetor_sno=" + branch + "&orderId=" + billno, order.ToString());
             return billno;
         }
@@ -113,6 +120,21 @@ namespace Enterprise.Tests.StoreServices
             Assert.Equal(2, Scalar<int>("select count(1) from yunx_store_orders_map where orderId = @orderId", new { orderId }));
             var jiaBoPrint = Scalar<string>("select m.printId from yunx_store_orders_map m join yunx_store_devices d on d.Id = m.device_id where m.orderId = @orderId and d.p_no = @jiaBo", new { orderId, jiaBo });
             Assert.True(new JbPrintServices().GetOrderState(jiaBoPrint).Data);
+        }
+
+        [Fact]
+        public void KitchenPrinterPrintsEachDishThenTheWholeOrder()
+        {
+            var branch = NewNumber(4);
+            var xinYe = "XY" + NewNumber(13);
+            var print = new PrintServices();
+            print.AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = xinYe, Name = "厨房", PrintNum = 1, Pagesize = "page58" });
+            print.SetKitchenParam(new PrinterRequest { Sn = xinYe, KitchenSettingParam = new KitchenSetting { KitchenPrintType = "3", PrintMastSheet = true } });
+            var orderId = CacheOrder(Tenant, branch, "WM", 2);
+
+            Assert.Equal("complete", Push(Tenant, branch, orderId));
+
+            Assert.Equal(3, print.GetPrinterNum(xinYe).TodayPrintNum);
         }
 
         [Fact]
