@@ -30,10 +30,11 @@ namespace JalviNo.Dinner.Store.Services.Example
             order["branchid"] = long.Parse(branch);
             Send(HttpMethod.Put, relay + "api/services/IOrderClientService/GetTableCachePayOrder?evmetor_mno=" + tenant + "&evmetor_sno=" + branch + "&orderId=" + orderId, order.ToString());
 
-            var services = new CloudServices();
-            show("CloudPrintPush", ((System.Threading.Tasks.Task<string>)services.CloudPrintPush(new PrintPushRequest { tenantId = tenant, branchId = branch, orderId = orderId, source = 1 })).Result);
+            // one service object a request, as the web host makes them: the pushed order's polls go on using theirs
+            show("CloudPrintPush", ((System.Threading.Tasks.Task<string>)new CloudServices().CloudPrintPush(new PrintPushRequest { tenantId = tenant, branchId = branch, orderId = orderId, source = 1 })).Result);
             Thread.Sleep(6000);
-            show("GetOrderList", services.GetOrderList(tenant, branch, "", "0", "today", 1, 10, "", ""));
+            var services = new CloudServices();
+            show("GetOrderList", services.GetOrderList(tenant, branch, "", "", "today", 1, 10, "", ""));
             InStoreSession(tenant);
             show("ReprintPrint", services.ReprintPrint(tenant, orderId, "openid-1", "1001", "总店", branch, "1"));
             show("RefundOrder", services.RefundOrder(tenant, branch, orderId, "1001", "openid-1", "总店"));
