@@ -145,3 +145,22 @@ alter table cybr_u_tmp_orderdish add column int_hasten integer default 0, add co
 create table cybr_u_orderdish_memo (ch_billno varchar(20), ch_tableno varchar(10), int_id integer, int_pm_id integer,
     ch_type varchar(1), ch_no varchar(10), vch_print_memo varchar(100), num_num numeric(12,2), num_price numeric(12,2));
 create table cybr_bt_dish_warn (ch_dishno varchar(20) primary key, num_num numeric(12,2) default 0);
+
+-- 004 mobile-shop orders, payment, discounts, warnings: the operators' lowest discount, the sold-out list's hours,
+-- warning count and spec (the 001 block's cybr_bt_dish_warn), members, discount projects, store vouchers, the pay
+-- orders of the scan-code and member-card payments, the coupons a bill used and the guests' feedback.
+alter table cybr_sys_operator add column int_discount_limit integer default 100;
+alter table cybr_bt_dish_warn add column vch_spec varchar(40) default '', add column int_begin integer default 0,
+    add column int_end integer default 24, add column num_warn_inform numeric(12,2) default 0, add column vch_operid varchar(20);
+create table cybr_m_member (vch_memberno varchar(20) primary key, vch_name varchar(40), vch_tel varchar(20), vch_openid varchar(60),
+    int_discount integer default 100, num_point numeric(12,2) default 0, ch_tempflag varchar(1) default '0', ch_state varchar(1) default '1');
+create table cybr_bt_dis_project (ch_projectno varchar(10) primary key, vch_name varchar(40), int_discount integer, ch_typeno varchar(10));
+create table cybr_u_voucher (ch_ticketno varchar(40) primary key, num_amount numeric(12,2), num_minamount numeric(12,2) default 0,
+    dt_end timestamp, ch_state varchar(1) default '0');
+create table cybr_u_pay_order (ch_payno varchar(20) primary key, ch_billno varchar(20), ch_tableno varchar(10), num_amount numeric(12,2),
+    vch_sxid varchar(60), vch_phone varchar(20), vch_ticketno varchar(40), num_ticketamt numeric(12,2) default 0, vch_payway varchar(20),
+    vch_paycode varchar(60), ch_state varchar(1) default '0', vch_operid varchar(20), dt_operdate timestamp default now());
+create table cybr_u_bill_ticket (int_flowid serial primary key, ch_billno varchar(20), ch_tableno varchar(10), vch_type varchar(10),
+    vch_code varchar(60), ch_dishno varchar(20), num_amount numeric(12,2) default 0, dt_operdate timestamp default now());
+create table cybr_u_feedback (int_flowid serial primary key, ch_billno varchar(20), ch_tableno varchar(10), int_score integer,
+    vch_content varchar(500), vch_phone varchar(20), dt_operdate timestamp default now());

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Net;
-using System.Text;
 using System.Threading;
 using Dapper;
 using Enterprise.Tests.Common;
@@ -23,18 +21,38 @@ namespace Enterprise.Tests.StoreServices
     /// <summary>The cloud store database of tests/App.config, made fresh from db/cloud.sql once for these tests.</summary>
     public class StoreServicesDatabase
     {
+        public static readonly string Name = InitialCatalog();
+
+        private static string InitialCatalog()
+        {
+            KeepAppConfig();
+            return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString).InitialCatalog;
+        }
+
+        /// <summary>
+        /// Mono's System.Web (loaded by the Web API of other parts' tests, and by the store's web session here) takes
+        /// over the process' configuration; the services read theirs from the App.config, so it is put back.
+        /// </summary>
+        public static void KeepAppConfig()
+        {
+            var field = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var client = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
+            if (field.GetValue(null)?.GetType() != client)
+                field.SetValue(null, Activator.CreateInstance(client, true));
+        }
+
         public StoreServicesDatabase()
         {
-            TestDatabases.CreateFresh("store_services_tests", "db/cloud.sql");
-            TestDatabases.Psql("store_services_tests", "-c", "insert into t_bd_branch_info values ('7001', '总店', 0)");
+            TestDatabases.CreateFresh(Name, "db/cloud.sql");
+            TestDatabases.Psql(Name, "-c", "insert into t_bd_branch_info values ('7001', '总店', 0)");
             // the payments a committed bill of tenant 9002 names: member savings, 思迅pay WeChat
-            TestDatabases.Psql("store_services_tests", "-c", "insert into \"Payments\" (\"TenantId\", \"Code\", \"Name\", \"CurrencyId\", \"PaymentType\") values (9002, 'sav', '储值卡', 1, 3), (9002, 'SXP_WX', '思迅pay微信', 1, 5)");
+            TestDatabases.Psql(Name, "-c", "insert into \"Payments\" (\"TenantId\", \"Code\", \"Name\", \"CurrencyId\", \"PaymentType\") values (9002, 'sav', '储值卡', 1, 3), (9002, 'SXP_WX', '思迅pay微信', 1, 5)");
             SqlConnection.ClearAllPools();
         }
     }
 
-    /// <summary>The store services' tests share their database, so they run one after another.</summary>
-    [CollectionDefinition("StoreServices")]
+    /// <summary>The store services' tests share their database and the services' process-wide caches: they run one after another, alone.</summary>
+    [CollectionDefinition("StoreServices", DisableParallelization = true)]
     public class StoreServicesCollection : ICollectionFixture<StoreServicesDatabase>
     {
     }
@@ -75,8 +93,8 @@ namespace Enterprise.Tests.StoreServices
 
         private static JArray Messages()
         {
-            using (var client = new WebClient { Encoding = Encoding.UTF8 })
-                return JArray.Parse(client.DownloadString(ConfigurationManager.AppSettings["MessageServer"]));
+            using (var client = new System.Net.Http.HttpClient())
+                return JArray.Parse(client.GetStringAsync(ConfigurationManager.AppSettings["MessageServer"]).Result);
         }
 
         [Fact]
