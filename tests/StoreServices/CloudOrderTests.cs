@@ -164,7 +164,7 @@ namespace Enterprise.Tests.StoreServices
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             context.Session["SESSION_CURRENT_TENANT_STORE"] = new TenantShard { Id = long.Parse(tenant) };
             HttpContext.Current = context;
-            StoreServicesDatabase.KeepAppConfig();
+            TestConfig.KeepAppConfig();
         }
 
         [Fact]

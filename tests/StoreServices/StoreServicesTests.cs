@@ -25,20 +25,8 @@ namespace Enterprise.Tests.StoreServices
 
         private static string InitialCatalog()
         {
-            KeepAppConfig();
+            TestConfig.KeepAppConfig();
             return new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString).InitialCatalog;
-        }
-
-        /// <summary>
-        /// Mono's System.Web (loaded by the Web API of other parts' tests, and by the store's web session here) takes
-        /// over the process' configuration; the services read theirs from the App.config, so it is put back.
-        /// </summary>
-        public static void KeepAppConfig()
-        {
-            var field = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            var client = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
-            if (field.GetValue(null)?.GetType() != client)
-                field.SetValue(null, Activator.CreateInstance(client, true));
         }
 
         public StoreServicesDatabase()

@@ -17,6 +17,7 @@ namespace Enterprise.Tests.UpgradeTool
 
         public UpgradeToolDatabaseTests()
         {
+            TestConfig.KeepAppConfig();
             TestDatabases.CreateFresh("upgrade_tool_tests", "db/store.sql");
             System.Data.SqlClient.SqlConnection.ClearAllPools();
         }

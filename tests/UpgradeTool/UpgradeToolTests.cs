@@ -7,6 +7,7 @@ using EVMETOR.UpgradeTool;
 using EVMETOR.UpgradeTool.Common;
 using Microsoft.Web.Administration;
 using Microsoft.Win32;
+using Enterprise.Tests.Common;
 using Xunit;
 
 namespace Enterprise.Tests.UpgradeTool
@@ -20,6 +21,7 @@ namespace Enterprise.Tests.UpgradeTool
 
         public UpgradeToolTests()
         {
+            TestConfig.KeepAppConfig();
             Directory.CreateDirectory(work);
             SILogger.LogPath = work;
         }
@@ -205,5 +207,11 @@ namespace Enterprise.Tests.UpgradeTool
                 Assert.True(longText.Width > shortText.Width && shortText.Width > 0);
             }
         }
+    }
+
+    /// <summary>The upgrade helpers read the App.config of the process: their tests run alone, so no other part's System.Web takes it over meanwhile.</summary>
+    [CollectionDefinition("UpgradeTool", DisableParallelization = true)]
+    public class UpgradeToolCollection
+    {
     }
 }
