@@ -19,7 +19,7 @@ namespace JalviNo.Dinner.WCT3.ClientService.Services
         {
             try
             {
-                return Conn.Query<BranchInfo>("SELECT branch_no, branch_name FROM t_hq_branch_info").FirstOrDefault();
+                return Conn.Query<BranchInfo>("SELECT ch_branchno AS branch_no, vch_company AS branch_name FROM t_hq_branch_info ORDER BY ch_branchno").FirstOrDefault();
             }
             finally
             {
