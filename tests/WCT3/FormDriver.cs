@@ -7,7 +7,8 @@ namespace Enterprise.Tests.WCT3
 {
     /// <summary>
     /// Answers the helper's windows while a call runs its modal loops: every 200 ms each visible form that has an
-    /// answer (by type name) gets it once; the names of the forms met are kept in order.
+    /// answer (by type name) gets it once, any other is closed, so that no modal loop waits for a click; the names of
+    /// the forms met are kept in order.
     /// </summary>
     sealed class FormDriver : IDisposable
     {
@@ -22,11 +23,12 @@ namespace Enterprise.Tests.WCT3
                 foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !answered.Contains(f)).ToList())
                 {
                     Action<Form> answer;
-                    if (!answers.TryGetValue(form.GetType().Name, out answer))
-                        continue;
                     answered.Add(form);
                     Seen.Add(form.GetType().Name);
-                    answer(form);
+                    if (answers.TryGetValue(form.GetType().Name, out answer))
+                        answer(form);
+                    else
+                        form.Close();
                 }
             };
             timer.Start();
