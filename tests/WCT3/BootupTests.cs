@@ -50,6 +50,15 @@ namespace Enterprise.Tests.WCT3
             Bootup.Close();
         }
 
+        object Scalar(string sql)
+        {
+            using (var conn = new SqlConnection(store.GetConnectionString()))
+            {
+                conn.Open();
+                return new SqlCommand(sql, conn).ExecuteScalar();
+            }
+        }
+
         static bool Start(FormDriver driver, string mode = null)
         {
             using (driver)
@@ -100,9 +109,14 @@ namespace Enterprise.Tests.WCT3
             Bootup.SaveDBConfig(store);
             Assert.Equal("1", Bootup.SaveWCT3Account(Phone, Password));
             ClientContext.Current.ConnectionString = null;
+            TestDatabases.Psql("wct3helper", "-c", "INSERT INTO cybr_bt_dish VALUES ('D1', '宫保鸡丁', 28); INSERT INTO t_wct_dish_price_flow (ch_dishno, num_price1, dt_effect) "
+                + "VALUES ('D1', 30, now() - interval '1 day'), ('D1', 32, now() - interval '1 hour'), ('D1', 99, now() + interval '1 day')");
             var driver = new FormDriver(Answers());
 
             Assert.True(Start(driver));
+
+            Assert.Equal(32m, Scalar("SELECT num_price1 FROM cybr_bt_dish"));
+            Assert.Equal(1L, Scalar("SELECT count(*) FROM t_wct_dish_price_flow WHERE ch_state = 'N'"));
 
             Assert.DoesNotContain("LoginDialog", driver.Seen);
             Assert.DoesNotContain("DatabaseConfigDialog", driver.Seen);
@@ -170,12 +184,7 @@ namespace Enterprise.Tests.WCT3
             Assert.Equal("S10001", saved.ShopId);
             Assert.Equal(Password, saved.PassWord);
 
-            string stored;
-            using (var conn = new SqlConnection(ClientContext.Current.ConnectionString))
-            {
-                conn.Open();
-                stored = (string)new SqlCommand("SELECT password FROM wct3.accounts", conn).ExecuteScalar();
-            }
+            string stored = (string)Scalar("SELECT password FROM wct3.accounts");
             Assert.NotEqual(Password, stored);
             Assert.Equal(Password, Bootup.DecryptPassword(stored));
 
