@@ -1,15 +1,10 @@
-using System;
+// The registry helper of the POS-client framework (not shipped), used by the upgrade tool (010) and the WCT3 store
+// helper (008): values read and written by their full key path, e.g. "HKEY_LOCAL_MACHINE\\SOFTWARE\\...".
 using Microsoft.Win32;
 
-/// <summary>
-/// Reads and writes registry values by full key path ("HKEY_LOCAL_MACHINE\\SOFTWARE\\..."), the way the helper's
-/// single-instance record and the upgrade tool's install records are kept.
-/// </summary>
 public static class SIRegHelper
 {
-    /// <summary>
-    /// The value of valueName under the key, or defaultValue when the key, the value or the access is missing.
-    /// </summary>
+    /// <summary>The value of valueName under the key, or defaultValue when the key or value is absent.</summary>
     public static string GetRegistryKey(string fullKeyPath, string valueName, string defaultValue)
     {
         try
@@ -17,15 +12,13 @@ public static class SIRegHelper
             object value = Registry.GetValue(fullKeyPath, valueName, defaultValue);
             return value == null ? defaultValue : value.ToString();
         }
-        catch (Exception)
+        catch (System.Exception)
         {
             return defaultValue;
         }
     }
 
-    /// <summary>
-    /// Writes the value, creating the key; false when the registry refuses it.
-    /// </summary>
+    /// <summary>Writes valueName under the key (created if missing); false when it can't be written.</summary>
     public static bool SetRegistryKey(string fullKeyPath, string valueName, string value)
     {
         try
@@ -33,7 +26,7 @@ public static class SIRegHelper
             Registry.SetValue(fullKeyPath, valueName, value);
             return true;
         }
-        catch (Exception)
+        catch (System.Exception)
         {
             return false;
         }

@@ -38,6 +38,8 @@ namespace Enterprise.Tests.WCT3
             ClientContext.Current.UseOutService = false;
             ClientContext.Current.ConnectionString = null;
             Bootup.Init(false);
+            // Other parts' tests may leave responses of the cloud stand-in open, and Mono allows two connections per host.
+            System.Net.ServicePointManager.FindServicePoint(new Uri(Cloud)).ConnectionLimit = 50;
             ClientContext.Current.APIUrl = Cloud + "wct3/";
             ClientContext.Current.WebUrl = Cloud + "wct3user/";
             foreach (string dir in new[] { Application.StartupPath, AppDomain.CurrentDomain.BaseDirectory })
