@@ -42,14 +42,24 @@ namespace Enterprise.Tests.WCT3
             System.Net.ServicePointManager.FindServicePoint(new Uri(Cloud)).ConnectionLimit = 50;
             ClientContext.Current.APIUrl = Cloud + "wct3/";
             ClientContext.Current.WebUrl = Cloud + "wct3user/";
-            foreach (string dir in new[] { Application.StartupPath, AppDomain.CurrentDomain.BaseDirectory })
-                if (Directory.Exists(Path.Combine(dir, "config")))
-                    Directory.Delete(Path.Combine(dir, "config"), true);
+            DeleteConfig();
         }
 
         public void Dispose()
         {
             Bootup.Close();
+            DeleteConfig();
+        }
+
+        /// <summary>
+        /// The helper keeps its files under config/ of Application.StartupPath (the test host's folder here) and of
+        /// the base directory.
+        /// </summary>
+        static void DeleteConfig()
+        {
+            foreach (string dir in new[] { Application.StartupPath, AppDomain.CurrentDomain.BaseDirectory })
+                if (Directory.Exists(Path.Combine(dir, "config")))
+                    Directory.Delete(Path.Combine(dir, "config"), true);
         }
 
         object Scalar(string sql)
