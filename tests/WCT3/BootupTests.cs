@@ -146,6 +146,21 @@ namespace Enterprise.Tests.WCT3
         }
 
         [Fact]
+        public void ModeGivenToStartWinsAndHeadOfficeRunsTheHeadOfficeForm()
+        {
+            Bootup.SaveWCT3HelpMode("3");
+            Bootup.SaveDBConfig(store);
+            Bootup.SaveWCT3Account(Phone, Password);
+
+            Assert.True(Start(new FormDriver(Answers()), "1"));
+
+            Assert.NotNull(Bootup._centerForm);
+            Assert.Null(Bootup._branchForm);
+            Assert.Equal("center", ClientContext.Current.BranchNo);
+            Assert.Equal("", ClientContext.Current.RealBranchNo);
+        }
+
+        [Fact]
         public void StoredWrongPasswordAsksForTheAccountAndCancelEndsTheStart()
         {
             Bootup.SaveWCT3HelpMode("3");
