@@ -20,8 +20,10 @@ namespace Enterprise.Tests.WCT3
     /// <summary>
     /// The WCT3 store helper's start-up API (008 Bootup) against a fresh store database reached through the SQL Server
     /// stand-in (SQLSERVER_STANDIN, default 127.0.0.1) and the WCT3 area of the cloud stand-in (CLOUD_STANDIN, default
-    /// http://127.0.0.1:8700/). Its windows are answered by FormDriver; they need a display (Xvfb).
+    /// http://127.0.0.1:8700/). Its windows are answered by FormDriver; they need a display (Xvfb). The helper's
+    /// state is process-wide (ClientContext, open forms, the settings read at first use), so these run alone.
     /// </summary>
+    [Collection("WCT3 helper")]
     public class BootupTests : IDisposable
     {
         const string Phone = "13800000001", Password = "123456";
@@ -121,7 +123,7 @@ namespace Enterprise.Tests.WCT3
             Bootup.SaveDBConfig(store);
             Assert.Equal("1", Bootup.SaveWCT3Account(Phone, Password));
             ClientContext.Current.ConnectionString = null;
-            TestDatabases.Psql("wct3helper", "-c", "INSERT INTO cybr_bt_dish VALUES ('D1', '宫保鸡丁', 28); INSERT INTO t_wct_dish_price_flow (ch_dishno, num_price1, dt_effect) "
+            TestDatabases.Psql("wct3helper", "-c", "INSERT INTO cybr_bt_dish (ch_dishno, vch_dishname, num_price1) VALUES ('D1', '宫保鸡丁', 28); INSERT INTO t_wct_dish_price_flow (ch_dishno, num_price1, dt_effect) "
                 + "VALUES ('D1', 30, now() - interval '1 day'), ('D1', 32, now() - interval '1 hour'), ('D1', 99, now() + interval '1 day')");
             var driver = new FormDriver(Answers());
 
@@ -247,6 +249,11 @@ namespace Enterprise.Tests.WCT3
             Assert.True(ClientContext.Current.UseOutService);
             Assert.Equal("outside", Bootup.GetWctConfig().PhoneNo);
         }
+    }
+
+    [CollectionDefinition("WCT3 helper", DisableParallelization = true)]
+    public class WCT3HelperCollection
+    {
     }
 
     /// <summary>
