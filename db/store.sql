@@ -164,3 +164,19 @@ create table cybr_u_bill_ticket (int_flowid serial primary key, ch_billno varcha
     vch_code varchar(60), ch_dishno varchar(20), num_amount numeric(12,2) default 0, dt_operdate timestamp default now());
 create table cybr_u_feedback (int_flowid serial primary key, ch_billno varchar(20), ch_tableno varchar(10), int_score integer,
     vch_content varchar(500), vch_phone varchar(20), dt_operdate timestamp default now());
+
+-- 008/009 WCT3 store helper: the helper's WCT3 account (wct3.accounts), and the dish price changes that
+-- DishPriceFlowEffect publishes when they come due; the branch of modes 2/3 is t_hq_branch_info's.
+create schema wct3;
+create table wct3.accounts (shopid varchar(50), username varchar(100), password varchar(200), phoneno varchar(20),
+    endtime timestamp, authstate int not null default 0);
+create table t_wct_dish_price_flow (id serial primary key, ch_dishno varchar(20) not null, num_price1 numeric(12,2) not null,
+    dt_effect timestamp not null, ch_state char(1) not null default 'N');
+-- Each dish takes the latest of its due, unapplied price changes; the due changes are then marked applied ('Y').
+create or replace function pr_wct_dish_price_flow_effect() returns void as $$
+    update cybr_bt_dish d set num_price1 = f.num_price1
+    from (select distinct on (ch_dishno) ch_dishno, num_price1 from t_wct_dish_price_flow
+          where ch_state = 'N' and dt_effect <= now() order by ch_dishno, dt_effect desc, id desc) f
+    where d.ch_dishno = f.ch_dishno;
+    update t_wct_dish_price_flow set ch_state = 'Y' where ch_state = 'N' and dt_effect <= now();
+$$ language sql;
