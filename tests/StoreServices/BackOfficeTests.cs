@@ -23,10 +23,12 @@ namespace Enterprise.Tests.StoreServices
     {
         public const string Database = "store_backoffice_tests";
         private static readonly FieldInfo Setting = typeof(BaseService).GetField("_defaultConnectString", BindingFlags.NonPublic | BindingFlags.Static);
-        private readonly object shared = Setting.GetValue(null);
+        private readonly object shared;
 
         public BackOfficeStore()
         {
+            TestConfig.KeepAppConfig();
+            shared = Setting.GetValue(null);
             TestDatabases.CreateFresh(Database, "db/cloud.sql", "003_JalviNoDinnerStoreServices/example/backoffice.sql");
             var connection = new SqlConnectionStringBuilder(((ConnectionStringSettings)shared).ConnectionString) { InitialCatalog = Database };
             Setting.SetValue(null, new ConnectionStringSettings("DefaultConnection", connection.ConnectionString));
