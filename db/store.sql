@@ -180,3 +180,36 @@ create or replace function pr_wct_dish_price_flow_effect() returns void as $$
     where d.ch_dishno = f.ch_dishno;
     update t_wct_dish_price_flow set ch_state = 'Y' where ch_state = 'N' and dt_effect <= now();
 $$ language sql;
+
+-- 009 WCT3 helper's shop services (ShopServicecs): the product and version the helper reports, the bill check of a
+-- table's bill, the takeaway pickup addresses and the invoice data of a checkout.
+create table t_wxsf_prod_ver (int_id serial primary key, vch_prodname varchar(40) not null, vch_version varchar(20) not null,
+    vch_prodcode varchar(20) not null);
+insert into t_wxsf_prod_ver (vch_prodname, vch_version, vch_prodcode) values ('食通天8', '8.0', 'issrestv8');
+create table t_wm_fixed_address_qrcode (code varchar(20) primary key, address varchar(200), shortname varchar(40),
+    ch_stopflag varchar(1) not null default 'N');
+create or replace function pr_wxsf_get_prod_ver()
+returns table (int_id int, vch_prodname varchar, vch_version varchar, vch_prodcode varchar) as $$
+  select int_id, vch_prodname, vch_version, vch_prodcode from t_wxsf_prod_ver order by int_id
+$$ language sql;
+-- flag 0: the bill is open (at the table, when one is given); 1: it is closed; 2: there is no such bill.
+create or replace function pr_wct_billcheck(tableno text, billno text) returns table (flag text, message text) as $$
+  select case when t.ch_billno is null then '2' when t.ch_state = '1' then '0' else '1' end,
+         case when t.ch_billno is null then '账单不存在' when t.ch_state = '1' then '账单未结' else '账单已结账' end
+  from (select 1) one left join lateral (select * from cybr_u_tmp_table b where b.ch_billno = $2
+        and (coalesce($1, '') = '' or b.ch_tableno = $1) order by b.ch_state desc limit 1) t on true
+$$ language sql;
+create or replace function pr_wct_add_wm_fixed_address(code text, address text, shortname text) returns void as $$
+  insert into t_wm_fixed_address_qrcode (code, address, shortname) values ($1, $2, $3)
+  on conflict (code) do update set address = excluded.address, shortname = excluded.shortname, ch_stopflag = 'N'
+$$ language sql;
+create or replace function pr_wct_stop_wm_fixed_address(code text, stopflag text) returns void as $$
+  update t_wm_fixed_address_qrcode set ch_stopflag = $2 where t_wm_fixed_address_qrcode.code = $1
+$$ language sql;
+create or replace function pr_wct_get_invoice_parameter(payno text)
+returns table (retcode text, message text, ch_payno varchar, ch_billno varchar, ch_tableno varchar, num_realamt numeric,
+    dt_operdate timestamp) as $$
+  select case when m.ch_payno is null then '0' else '1' end, case when m.ch_payno is null then '付款单不存在' else '' end,
+         m.ch_payno, m.ch_billno, m.ch_tableno, m.num_realamt, m.dt_operdate
+  from (select 1) one left join cybr_u_checkout_master m on m.ch_payno = $1 and m.ch_state = '1'
+$$ language sql;

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using JalviNo.Dinner.WCT3.ClientMiddleWare;
 using JalviNo.Dinner.WCT3.ClientService;
 using JalviNo.Dinner.WCT3.ClientService.Common;
+using JalviNo.Dinner.WCT3.ClientService.ServiceContainer;
 
 namespace JalviNo.Dinner.WCT3.Client
 {
@@ -12,6 +13,7 @@ namespace JalviNo.Dinner.WCT3.Client
     public class MainForm : Form
     {
         readonly Label status = new Label { Name = "lblStatus", Location = new Point(20, 20), Size = new Size(460, 260) };
+        ServiceClient serviceClient;
 
         public MainForm()
         {
@@ -26,6 +28,8 @@ namespace JalviNo.Dinner.WCT3.Client
         {
             base.OnLoad(e);
             ShowStatus();
+            serviceClient = new ServiceClient();
+            serviceClient.Start();
         }
 
         void ShowStatus()
@@ -38,11 +42,14 @@ namespace JalviNo.Dinner.WCT3.Client
         }
 
         /// <summary>
-        /// Ends the helper's service side of this window; exit true when the helper closes.
+        /// Closes the service client that the window started when it loaded; exit true when the helper closes.
         /// </summary>
         public void CloseServiceClient(bool exit)
         {
             ClientLogger.Info("关闭服务客户端" + (exit ? "，退出助手" : ""));
+            if (serviceClient != null)
+                serviceClient.Close();
+            serviceClient = null;
         }
     }
 }

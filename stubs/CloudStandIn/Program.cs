@@ -48,6 +48,7 @@ public static class Program
 
         var listener = new HttpListener();
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Prefixes.Add($"http://localhost:{port}/");
         listener.Start();
         Console.WriteLine($"CloudStandIn listening on http://127.0.0.1:{port}/");
         while (true)

@@ -24,7 +24,7 @@ namespace Enterprise.Tests.WCT3
     /// state is process-wide (ClientContext, open forms, the settings read at first use), so these run alone.
     /// </summary>
     [Collection("WCT3 helper")]
-    public class BootupTests : IDisposable
+    public partial class BootupTests : IDisposable
     {
         const string Phone = "13800000001", Password = "123456";
         static readonly string Server = Environment.GetEnvironmentVariable("SQLSERVER_STANDIN") ?? "127.0.0.1";
@@ -44,6 +44,7 @@ namespace Enterprise.Tests.WCT3
             System.Net.ServicePointManager.FindServicePoint(new Uri(Cloud)).ConnectionLimit = 50;
             ClientContext.Current.APIUrl = Cloud + "wct3/";
             ClientContext.Current.WebUrl = Cloud + "wct3user/";
+            ClientContext.Current.WebSocketUrl = Cloud;
             DeleteConfig();
         }
 

@@ -15,6 +15,16 @@ namespace JalviNo.Dinner.SocketMiddleware.Model
     /// </summary>
     public class PaiHaoQuery
     {
+        public string ch_queueno { get; set; }
+        public string ch_typeno { get; set; }
+        public string vch_typename { get; set; }
+        public int int_person { get; set; }
+        public string vch_mobile { get; set; }
+        public string vch_memberno { get; set; }
+        public string ch_state { get; set; }
+        public int int_callcount { get; set; }
+        public long int_wait { get; set; }
+        public System.DateTime dt_operdate { get; set; }
     }
 
     /// <summary>
@@ -24,6 +34,11 @@ namespace JalviNo.Dinner.SocketMiddleware.Model
     {
         public string retcode { get; set; }
         public string message { get; set; }
+        public string ch_payno { get; set; }
+        public string ch_billno { get; set; }
+        public string ch_tableno { get; set; }
+        public decimal? num_realamt { get; set; }
+        public System.DateTime? dt_operdate { get; set; }
     }
 
     /// <summary>
