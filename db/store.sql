@@ -213,3 +213,8 @@ returns table (retcode text, message text, ch_payno varchar, ch_billno varchar, 
          m.ch_payno, m.ch_billno, m.ch_tableno, m.num_realamt, m.dt_operdate
   from (select 1) one left join cybr_u_checkout_master m on m.ch_payno = $1 and m.ch_state = '1'
 $$ language sql;
+
+-- 009 WCT3 helper's member service: a member's WeChat sxid, stored-value balance (num_realamount of it paid in) and
+-- when the member last changed (MemberCacheMgr reloads a member whose dt_update is newer than its cached one).
+alter table cybr_m_member add column vch_sxid varchar(60), add column num_amount numeric(12,2) not null default 0,
+    add column num_realamount numeric(12,2) not null default 0, add column dt_update timestamp not null default now();
