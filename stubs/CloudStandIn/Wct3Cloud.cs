@@ -4,7 +4,8 @@
 // The service relay: a call posted to api/services/{interface}/{method}?evmetor_mno=&evmetor_sno= (JSON arguments) waits,
 // 30 s at most, until the helper of that shop and branch has taken it (long poll of api/relay/next) and answered it
 // (api/relay/answer?id=); its answer is returned as it is. The store web site's BranchAPI gives the Meituan takeaway
-// token that was set for a branch (POST with branchno and token).
+// token that was set for a branch (POST with branchno and token). The store data that a helper uploads
+// (wct3/api/upload/branchdata, jfscdata) is kept per shop and branch and given back by GET (?ShopId=&BranchNo=).
 using System.Collections.Concurrent;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -25,10 +26,22 @@ public class Wct3Cloud : IArea
     private readonly ConcurrentDictionary<string, TaskCompletionSource<string>> relayAnswers = new();
     private readonly ConcurrentDictionary<string, CancellationTokenSource> relayPolls = new();
     private readonly ConcurrentDictionary<string, string> wmTokens = new();
+    private readonly ConcurrentDictionary<string, JsonNode> uploads = new();
 
     public void Register(Router router)
     {
         RegisterRelay(router);
+        foreach (var path in new[] { "/wct3/api/upload/branchdata", "/wct3/api/upload/jfscdata" })
+        {
+            router.Map("POST", path, call =>
+            {
+                var sent = JsonNode.Parse(call.Body);
+                uploads[path + "|" + sent["ShopId"] + "|" + sent["BranchNo"]] = sent["Data"];
+                return Result(true, 0, "上传成功", null);
+            });
+            router.Map("GET", path, call => new Answer(200,
+                uploads.GetValueOrDefault(path + "|" + call.Query["ShopId"] + "|" + call.Query["BranchNo"])?.ToJsonString() ?? "null"));
+        }
         router.Map("POST", "/wct3user/api/user/login", call =>
         {
             var args = JsonNode.Parse(call.Body);
