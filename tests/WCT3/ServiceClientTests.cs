@@ -22,20 +22,28 @@ namespace Enterprise.Tests.WCT3
                     JsonConvert.SerializeObject(args)));
         }
 
-        [Fact]
-        public void ShopServicesAnswerTheCloudThroughTheServiceClient()
+        /// <summary>
+        /// Starts the single-store helper from saved settings, on a store database holding what sql adds.
+        /// </summary>
+        void StartSaved(string sql)
         {
             Bootup.SaveWCT3HelpMode("3");
             Bootup.SaveDBConfig(store);
             Bootup.SaveWCT3Account(Phone, Password);
-            TestDatabases.Psql("wct3helper", "-c", "INSERT INTO cybr_u_tmp_table (ch_billno, ch_tableno, ch_state) VALUES ('B1', 'T1', '1'), ('B2', 'T2', '0');"
+            TestDatabases.Psql("wct3helper", "-c", sql);
+            Assert.True(Start(new FormDriver(Answers())));
+        }
+
+        [Fact]
+        public void ShopServicesAnswerTheCloudThroughTheServiceClient()
+        {
+            StartSaved("INSERT INTO cybr_u_tmp_table (ch_billno, ch_tableno, ch_state) VALUES ('B1', 'T1', '1'), ('B2', 'T2', '0');"
                 + "INSERT INTO cybr_bt_queue_type (ch_typeno, vch_typename, int_minperson, int_maxperson) VALUES ('A', '小桌', 1, 4);"
                 + "INSERT INTO cybr_u_checkout_master (ch_payno, ch_billno, ch_tableno, num_realamt) VALUES ('P1', 'B2', 'T2', 88);"
                 + "INSERT INTO t_hq_dish_mtq_use (memo) VALUES ('0,8898656,9030156'), ('88986560');"
                 + "INSERT INTO cybr_sys_parameter (vch_parameter, vch_value) VALUES ('sys_web_port', '" + new Uri(Cloud).Port + "')");
             using (var client = new WebClient())
                 client.UploadString(Cloud + "BranchAPI/GetWMToken?branchno=0001&token=wm-token", "");
-            Assert.True(Start(new FormDriver(Answers())));
 
             JObject check = Relay("ShopCheck", new { billno = "B1", tableno = "T1" });
             Assert.Equal("issrestv8@8.0", (string)check["Data"]);

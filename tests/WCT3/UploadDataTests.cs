@@ -1,5 +1,4 @@
 using System.Threading;
-using Enterprise.Tests.Common;
 using JalviNo.Dinner.WCT3.Client;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -26,15 +25,11 @@ namespace Enterprise.Tests.WCT3
         [Fact]
         public void StartUploadDataSendsTheBranchWithItsDishesAndTablesAndThePointsMallDishes()
         {
-            Bootup.SaveWCT3HelpMode("3");
-            Bootup.SaveDBConfig(store);
-            Bootup.SaveWCT3Account(Phone, Password);
-            TestDatabases.Psql("wct3helper", "-c", "INSERT INTO cybr_bt_dish_type (ch_typeno, vch_typename) VALUES ('01', '热菜');"
+            StartSaved("INSERT INTO cybr_bt_dish_type (ch_typeno, vch_typename) VALUES ('01', '热菜');"
                 + "INSERT INTO cybr_bt_dish (ch_dishno, vch_dishname, ch_typeno, num_price1, ch_suitflag, ch_stopflag) VALUES "
                 + "('D1', '宫保鸡丁', '01', 28, 'N', 'N'), ('D2', '双人套餐', '01', 88, 'Y', 'N'), ('D3', '停售菜', '01', 10, 'N', 'Y');"
                 + "INSERT INTO cybr_bt_table_type (ch_typeno, vch_typename) VALUES ('T', '大厅');"
                 + "INSERT INTO cybr_bt_table (ch_tableno, vch_tablename, ch_typeno, ch_stopflag) VALUES ('A1', '大厅1', 'T', 'N'), ('A2', '停用', 'T', 'Y')");
-            Assert.True(Start(new FormDriver(Answers())));
 
             Bootup.StartUploadData();
 

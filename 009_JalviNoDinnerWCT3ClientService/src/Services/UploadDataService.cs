@@ -46,34 +46,16 @@ namespace JalviNo.Dinner.WCT3.ClientService.Services
             }
         }
 
-        public List<ItemInfo> GetItemInfo()
-        {
-            return List<ItemInfo>("SELECT ch_dishno, vch_dishname, ch_typeno, vch_spec, num_price1, ch_suitflag, ch_stopflag FROM cybr_bt_dish WHERE ch_stopflag = 'N' AND ch_suitflag = 'N' ORDER BY ch_dishno");
-        }
+        const string Dishes = "SELECT ch_dishno, vch_dishname, ch_typeno, vch_spec, num_price1, ch_suitflag, ch_stopflag FROM cybr_bt_dish ";
 
-        public List<ItemInfo> GetItemInfo_ALl()
-        {
-            return List<ItemInfo>("SELECT ch_dishno, vch_dishname, ch_typeno, vch_spec, num_price1, ch_suitflag, ch_stopflag FROM cybr_bt_dish ORDER BY ch_dishno");
-        }
-
-        public List<ItemInfo> GetItemSuit()
-        {
-            return List<ItemInfo>("SELECT ch_dishno, vch_dishname, ch_typeno, vch_spec, num_price1, ch_suitflag, ch_stopflag FROM cybr_bt_dish WHERE ch_stopflag = 'N' AND ch_suitflag = 'Y' ORDER BY ch_dishno");
-        }
-
-        public List<ItemType> GetItemType()
-        {
-            return List<ItemType>("SELECT ch_typeno, vch_typename FROM cybr_bt_dish_type ORDER BY ch_typeno");
-        }
-
+        public List<ItemInfo> GetItemInfo() { return List<ItemInfo>(Dishes + "WHERE ch_stopflag = 'N' AND ch_suitflag = 'N' ORDER BY ch_dishno"); }
+        public List<ItemInfo> GetItemInfo_ALl() { return List<ItemInfo>(Dishes + "ORDER BY ch_dishno"); }
+        public List<ItemInfo> GetItemSuit() { return List<ItemInfo>(Dishes + "WHERE ch_stopflag = 'N' AND ch_suitflag = 'Y' ORDER BY ch_dishno"); }
+        public List<ItemType> GetItemType() { return List<ItemType>("SELECT ch_typeno, vch_typename FROM cybr_bt_dish_type ORDER BY ch_typeno"); }
+        public List<TableType> GetTableType() { return List<TableType>("SELECT ch_typeno, vch_typename FROM cybr_bt_table_type ORDER BY ch_typeno"); }
         public List<TableInfo> GetTableInfo()
         {
             return List<TableInfo>("SELECT ch_tableno, vch_tablename, ch_typeno, ch_areano, int_person FROM cybr_bt_table WHERE ch_stopflag = 'N' ORDER BY ch_tableno");
-        }
-
-        public List<TableType> GetTableType()
-        {
-            return List<TableType>("SELECT ch_typeno, vch_typename FROM cybr_bt_table_type ORDER BY ch_typeno");
         }
 
         public APIResult UploadBranchData()
