@@ -82,7 +82,7 @@ public class Wct3Cloud : IArea
             var relayed = new RelayCall(Guid.NewGuid().ToString("N"), names[0], names.Length > 1 ? names[1] : "", call.Body,
                 call.Query["evmetor_mno"] ?? "", call.Query["evmetor_sno"] ?? "");
             var answer = relayAnswers[relayed.Id] = new TaskCompletionSource<string>();
-            relayQueues.GetOrAdd(relayed.Tenant + "|" + relayed.Branch, _ => new BlockingCollection<RelayCall>()).Add(relayed);
+            relayQueues.GetOrAdd(Store(call), _ => new BlockingCollection<RelayCall>()).Add(relayed);
             bool answered = answer.Task.Wait(TimeSpan.FromSeconds(30));
             relayAnswers.TryRemove(relayed.Id, out _);
             return answered ? new Answer(200, answer.Task.Result) : Result(false, 504, "助手未连接或未应答", null);
