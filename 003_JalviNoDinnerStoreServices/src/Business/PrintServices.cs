@@ -145,6 +145,8 @@ namespace JalviNo.Dinner.Store.Services.Business
                                 PageSize = printer.Pagesize
                             };
                             conn.Insert(storeDevices);
+                            // Drops the cached device list, so that the next print finds the new printer.
+                            ComponentCache.Instance.Remove("DeviceListCache");
                             model.Success = true;
                             model.Message = "添加打印机完成";
                         }
