@@ -31,7 +31,8 @@ namespace Enterprise.Tests.StoreServices
 
         private static string NewNumber(int digits)
         {
-            lock (Random) return string.Concat(Enumerable.Range(0, digits).Select(_ => Random.Next(10)));
+            // no leading zero: the services keep branch numbers as integers
+            lock (Random) return string.Concat(Enumerable.Range(0, digits).Select(i => Random.Next(i == 0 ? 1 : 0, 10)));
         }
 
         private static readonly System.Net.Http.HttpClient Client = new System.Net.Http.HttpClient();
