@@ -753,7 +753,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 int NumberOfDaysPerDate = 6;
                 string currentHour = DateTime.Now.ToString("HH");
                 int end = Convert.ToInt32(currentHour);
-                int begin = end - NumberOfDaysPerDate + 1;
+                int begin = end - NumberOfDaysPerDate;
                 if (begin < 0)
                 {
                     begin = 0;
