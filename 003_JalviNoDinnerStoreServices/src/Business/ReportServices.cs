@@ -386,8 +386,8 @@ namespace JalviNo.Dinner.Store.Services.Business
                 sqlSb = string.Format(@"select 
 							  (select top 1 Name from Items where TenantId={0} and Id=SaleFlows.ItemId) as DishName,
 							  abs(Price) as Price,
-							  abs(Qty) as Qty,
-							  abs(Amount) as Amount,
+							  abs(Qty) as DishQty,
+							  abs(Amount) as SaleAmount,
 							  MasterId
 							  From SaleFlows where TenantId={0} and MasterId in
 							  (select 
