@@ -166,7 +166,8 @@ namespace JalviNo.Dinner.Store.Services.Business
                             int jobtimes = 3;
                             FluentScheduler.JobManager.AddJob(() =>
                             {
-                                try
+                                // the polls of the order's printers run at the same time and share db: one at a time
+                                lock (db) try
                                 {
                                     Serilog.Log.Information("10、小票打印_调度检测_次数:{Times}_{OrderId}", job_times, data.orderId);
 
