@@ -1547,7 +1547,8 @@ namespace JalviNo.Dinner.Store.Services.Business
 
                                         FluentScheduler.JobManager.AddJob(() =>
                                         {
-                                            try
+                                            // as in CloudPrintPush: the polls of the printers share db
+                                            lock (db) try
                                             {
                                                 if (job_times > 3)
                                                 {
