@@ -19,19 +19,8 @@ using Xunit;
 namespace Enterprise.Tests.StoreServices
 {
     /// <summary>The cloud store database of tests/App.config, made fresh from db/cloud.sql once for these tests.</summary>
-    public class StoreServicesDatabase : IDisposable
+    public class StoreServicesDatabase
     {
-        /// <summary>
-        /// The order polls and print retries the services scheduled run on after their tests; Mono's test host can
-        /// crash when it unloads the test domain under a running one, so the last test waits for them to end.
-        /// </summary>
-        public void Dispose()
-        {
-            var schedules = (System.Collections.ICollection)typeof(FluentScheduler.JobManager)
-                .GetField("Schedules", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-            SpinWait.SpinUntil(() => schedules.Count == 0, TimeSpan.FromMinutes(3));
-        }
-
         public static readonly string Name = InitialCatalog();
 
         private static string InitialCatalog()

@@ -105,9 +105,6 @@ namespace Enterprise.Tests.UpgradeTool
             Assert.True(SIRunEXE.CheckExistByProcessName("sleep"));
             Assert.False(SIRunEXE.CheckExistByProcessName("no-such-process"));
             Assert.Throws<Exception>(() => SIRunEXE.Run(Path.Combine(work, "absent.exe"), ""));
-            // Mono's test domain must not unload while the started process is still being watched.
-            while (SIRunEXE.CheckExistByProcessName("sleep"))
-                System.Threading.Thread.Sleep(100);
         }
 
         [Fact]
