@@ -59,7 +59,9 @@ namespace Enterprise.Tests.StoreServices
             Assert.Equal("上错菜", (string)second[0]["ReturnReason"]);
             Assert.Equal(2m, (decimal)second[1]["DisAmt"]);
             Assert.Equal("会员一", (string)second[1]["MemberName"]);
-            Assert.Equal(new[] { 2m, 10m }, new[] { (decimal)second[1]["DishItem"].Single()["DishQty"], (decimal)second[1]["DishItem"].Single()["SaleAmount"] });
+            var dish = second[1]["DishItem"].Single();
+            Assert.Equal(2m, (decimal)dish["DishQty"]);
+            Assert.Equal(10m, (decimal)dish["SaleAmount"]);
             Assert.Empty(Orders(3, 2)["OrderList"]);
         }
 
