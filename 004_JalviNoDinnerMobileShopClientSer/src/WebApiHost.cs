@@ -85,11 +85,20 @@ namespace JalviNo.Dinner.MobileShop.ClientService
             catch (Exception ex)
             {
                 JalviNo.Dinner.MobileShop.ClientMiddleware.Common.ClientLogger.Info("WebApiHost " + context.Request.Url, ex);
-                context.Response.StatusCode = 500;
+                Answer(() => context.Response.StatusCode = 500);
             }
-            finally
+            Answer(context.Response.Close);
+        }
+
+        /// <summary>Writes to the answer, unless the listener has already answered and closed it (e.g. 411 to a POST without Content-Length): the request is then dropped.</summary>
+        private static void Answer(Action write)
+        {
+            try
             {
-                context.Response.Close();
+                write();
+            }
+            catch (ObjectDisposedException)
+            {
             }
         }
 

@@ -63,12 +63,13 @@ insert into cybr_sys_emp values ('E1', '李四', 'Y'), ('E2', '王五', 'N');");
         private Task<JObject> Get(string pathAndQuery) => service.Get("api/Config/" + pathAndQuery);
 
         [Fact]
-        public async Task Regist_IsRefusedWithoutALicence()
+        public async Task Regist_AnswersTheCloudLicenceServiceWhichRefuses()
         {
             var result = await Get("Regist?uuid=pad1&name=pad");
 
             Assert.False((bool)result["State"]);
             Assert.Equal("10000001888", (string)result["Code"]);
+            Assert.Equal("终端[pad1]注册失败：终端未授权", (string)result["Msg"]);
         }
 
         [Fact]
@@ -145,8 +146,12 @@ insert into cybr_sys_emp values ('E1', '李四', 'Y'), ('E2', '王五', 'N');");
         {
             var result = await Get("DownloadData?uuid=pad1&dataType=Dishinfos");
             var rows = result["Data"];
+            var firstPage = await Get("DownloadData?uuid=pad1&dataType=Dishinfos|1&pageCnt=1");
+            var secondPage = await Get("DownloadData?uuid=pad1&dataType=Dishinfos|2&pageCnt=1");
 
             Assert.Equal(new[] { "D1", "D2", "D3" }, rows.Where(r => (string)r["category"] == "").Select(r => (string)r["ID"]));
+            Assert.Equal(2, firstPage["Data"].Single()["Spec"].Count());
+            Assert.Equal("D2", (string)secondPage["Data"].Single()["ID"]);
             var specs = rows.First()["Spec"].ToDictionary(s => (string)s["Name"], s => (decimal)s["Price"]);
             Assert.Equal(2, specs.Count);
             Assert.Equal(38m, specs["大份"]);

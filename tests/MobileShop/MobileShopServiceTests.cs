@@ -1,9 +1,11 @@
 using JalviNo.Dinner.MobileShop.ClientService;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Xunit;
@@ -65,6 +67,46 @@ namespace Enterprise.Tests.MobileShop
             var result = await service.Get("api/Order/GetClientData?strParam=ping");
 
             Assert.StartsWith("ServerDate:ping and ClientDate:", (string)result["Data"]);
+        }
+
+        /// <summary>The program as its user starts it (on port 8711, from a copy of its settings), sent a POST without Content-Length, which the listener itself answers with 411.</summary>
+        [Fact]
+        public async Task ARequestTheListenerHasAnsweredIsDroppedAndTheProgramGoesOn()
+        {
+            const string exe = "JalviNo.Dinner.MobileShop.ClientService.exe";
+            var bin = AppDomain.CurrentDomain.BaseDirectory;
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mobileshop-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.Copy(Path.Combine(bin, exe), Path.Combine(dir, exe));
+            File.WriteAllText(Path.Combine(dir, exe + ".config"), File.ReadAllText(Path.Combine(bin, exe + ".config")).Replace("\"8710\"", "\"8711\""));
+            var info = new ProcessStartInfo("mono", exe) { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true };
+            info.EnvironmentVariables["MONO_PATH"] = bin;
+            using (var program = Process.Start(info))
+            {
+                try
+                {
+                    Assert.Contains("127.0.0.1:8711", program.StandardOutput.ReadLine());
+                    using (var client = new TcpClient("127.0.0.1", 8711))
+                    {
+                        var request = Encoding.ASCII.GetBytes("POST /api/Order/GetClientData?strParam=x HTTP/1.1\r\nHost: 127.0.0.1\r\n\r\n");
+                        client.GetStream().Write(request, 0, request.Length);
+                        Assert.Contains(" 411 ", new StreamReader(client.GetStream()).ReadLine());
+                    }
+                    await Task.Delay(1000);
+
+                    var answer = JObject.Parse(await service.Client.GetStringAsync("http://127.0.0.1:8711/api/Order/GetClientData?strParam=ping"));
+
+                    Assert.StartsWith("ServerDate:ping", (string)answer["Data"]);
+                }
+                finally
+                {
+                    if (!program.HasExited)
+                    {
+                        program.Kill();
+                    }
+                    program.WaitForExit();
+                    Directory.Delete(dir, true);
+                }
+            }
         }
 
         [Fact]

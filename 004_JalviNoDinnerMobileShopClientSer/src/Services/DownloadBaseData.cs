@@ -33,6 +33,9 @@ UNION ALL
 SELECT t.ch_typeno, t.ch_typeno, t.vch_typename, t.ch_typeno, '0', t.ch_seriesno, s.vch_seriesname, t.vch_typename, NULL, NULL, NULL, NULL, t.dt_modify
 FROM cybr_bt_dish_type t LEFT JOIN cybr_bt_dish_series s ON s.ch_seriesno = t.ch_seriesno WHERE t.dt_modify > @since) dishes";
 
+        /// <summary>A page of dishes counts dishes (and categories), each dish with all its specs.</summary>
+        private const string DishUnit = "category, TypeNo, ID";
+
         private const string TableTypes = "SELECT ch_typeno AS TypeNo, vch_typename AS TypeName, vch_picname AS PicName, dt_modify AS DBVersion FROM cybr_bt_table_type WHERE dt_modify > @since";
         private const string Tables = "SELECT ch_tableno AS TableNo, vch_tablename AS TableName, ch_typeno AS TypeNo, ch_areano AS AreaNo, int_person AS Person, dt_modify AS DBVersion FROM cybr_bt_table WHERE COALESCE(ch_stopflag, 'N') <> 'Y' AND dt_modify > @since";
         private const string DishTypes = "SELECT ch_typeno AS TypeNo, vch_typename AS TypeName, ch_seriesno AS SeriesNo, dt_modify AS DBVersion FROM cybr_bt_dish_type WHERE dt_modify > @since";
@@ -71,7 +74,7 @@ FROM cybr_bt_dish_type t LEFT JOIN cybr_bt_dish_series s ON s.ch_seriesno = t.ch
             StoreDatabase.Page("GetShareTableWayInfo", "SELECT ch_wayno AS WayNo, vch_wayname AS WayName FROM cybr_bt_table_way", "ch_wayno", param);
 
         public APIResult GetDishs<T>(T param) where T : Request<DefaultRequest> =>
-            StoreDatabase.Page("GetDishs", Dishes.Replace("@since IS NULL", "1 = 1"), "category, TypeNo, ID, DishSpec", param, All);
+            StoreDatabase.Page("GetDishs", Dishes.Replace("@since IS NULL", "1 = 1"), "category, TypeNo, ID, DishSpec", param, All, DishUnit);
 
         public APIResult GetEatWays<T>(T param) where T : Request<DefaultRequest> =>
             StoreDatabase.Page("GetEatWays", "SELECT ch_dishno AS DishNo, ch_eatwayno AS EatWayNo, vch_eatwayname AS EatWayName, num_price_add AS PriceAdd FROM cybr_bt_eatway", "ch_dishno, ch_eatwayno", param);
@@ -124,6 +127,6 @@ FROM cybr_bt_dish_suit a JOIN cybr_bt_dish b ON b.ch_dishno = a.ch_dishno WHERE 
 
         /// <summary>The dishes and dish types changed since; the series have no version and come with the full download only.</summary>
         public APIResult GetDishesIncrement<T>(T param) where T : Request<DefaultRequest> =>
-            StoreDatabase.Page("GetDishesIncrement", Dishes.Replace("@since IS NULL", "1 = 0"), "category, TypeNo, ID, DishSpec", param, Since(param));
+            StoreDatabase.Page("GetDishesIncrement", Dishes.Replace("@since IS NULL", "1 = 0"), "category, TypeNo, ID, DishSpec", param, Since(param), DishUnit);
     }
 }

@@ -236,7 +236,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         {
             return Run("CheckDeviceAuthorizationInfo", () =>
             {
-                var licence = Cloud("api/Device/CheckAuthorization?clientid=" + Uri.EscapeDataString(GlobalSettings.GetClientID()) + "&uuid=" + Uri.EscapeDataString(uuid ?? ""));
+                var licence = DeviceLicence(uuid);
                 return licence.State ? licence : Fail(licence.Msg ?? "终端未授权！");
             });
         }

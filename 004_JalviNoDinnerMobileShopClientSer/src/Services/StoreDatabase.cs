@@ -39,21 +39,28 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
 
         /// <summary>
         /// One page (PageIndex, PageSize of the request) of the rows of select, in the given order; Code is "notend"
-        /// while more rows follow.
+        /// while more rows follow. With unit, a page counts units (the distinct values of those columns) instead of
+        /// rows, so that all the rows of a unit come on one page.
         /// </summary>
-        public static APIResult Page<T>(string name, string select, string orderBy, T param, object args = null) where T : Request<DefaultRequest>
+        public static APIResult Page<T>(string name, string select, string orderBy, T param, object args = null, string unit = null) where T : Request<DefaultRequest>
         {
             return Run(name, () =>
             {
                 var size = param.PageSize > 0 ? param.PageSize : 100;
+                var skip = (Math.Max(param.PageIndex, 1) - 1) * size;
                 var query = new DynamicParameters(args);
-                query.Add("skip", (Math.Max(param.PageIndex, 1) - 1) * size);
+                query.Add("skip", skip);
                 query.Add("take", size + 1);
                 using (var conn = Open())
                 {
-                    var rows = conn.Query(select + " ORDER BY " + orderBy + " OFFSET @skip ROWS FETCH NEXT @take ROWS ONLY", query).ToList();
-                    var more = rows.Count > size;
-                    if (more)
+                    if (unit != null)
+                    {
+                        select = "SELECT * FROM (SELECT units.*, DENSE_RANK() OVER (ORDER BY " + unit + ") AS unit_no FROM (" + select
+                            + ") units) paged WHERE unit_no > @skip AND unit_no <= @skip + @take";
+                    }
+                    var rows = conn.Query(select + " ORDER BY " + orderBy + (unit == null ? " OFFSET @skip ROWS FETCH NEXT @take ROWS ONLY" : ""), query).ToList();
+                    var more = unit == null ? rows.Count > size : rows.RemoveAll(r => Convert.ToInt64(r.unit_no) > skip + size) > 0;
+                    if (more && unit == null)
                     {
                         rows.RemoveAt(size);
                     }

@@ -42,6 +42,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
             return string.IsNullOrEmpty(body) ? Fail("连接云端失败") : JsonConvert.DeserializeObject<APIResult>(body);
         }
 
+        /// <summary>The device's licence, as the cloud's licence service answers it for this store's client ID.</summary>
+        protected static APIResult DeviceLicence(string uuid) =>
+            Cloud("api/Device/CheckAuthorization?clientid=" + Uri.EscapeDataString(GlobalSettings.GetClientID()) + "&uuid=" + Uri.EscapeDataString(uuid ?? ""));
+
         /// <summary>
         /// Opens the table for a new bill: the table must exist, be unlocked and free. Answers the bill number, or
         /// null with the reason in why.

@@ -11,7 +11,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
     /// Terminal registration, operator login, the branches a handheld binds to, the list of base data to download
     /// and the order-notice server, on the store database.
     /// </summary>
-    public class SystemOperServices : ISystemOperServices
+    public class SystemOperServices : StoreService, ISystemOperServices
     {
         /// <summary>The base data a handheld downloads (DownloadData's data types), in download order.</summary>
         private static readonly string[] DownloadTypes =
@@ -22,12 +22,16 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         };
 
         /// <summary>
-        /// A terminal is admitted against the store's licence for mobile terminals, which the hardware lock of the
-        /// store holds; no lock and so no licence can be had here, so every terminal is refused.
+        /// A terminal is admitted against the store's licence for it: the cloud's licence service answers for this
+        /// store's client ID and the device.
         /// </summary>
         public APIResult Regist<T>(T param) where T : Request<DefaultRequest>
         {
-            return StoreDatabase.Fail("终端[" + param.DeviceId + "]注册失败：门店未获得移动终端授权！");
+            return Run("Regist", () =>
+            {
+                var licence = DeviceLicence(param.DeviceId);
+                return licence.State ? licence : Fail("终端[" + param.DeviceId + "]注册失败：" + (licence.Msg ?? "门店未获得移动终端授权！"));
+            });
         }
 
         public APIResult GetBranchList<T>(T param) where T : Request<DefaultRequest>
