@@ -87,6 +87,26 @@ namespace Enterprise.Tests.MobileShop
         }
 
         [Fact]
+        public async Task PayOrder_SettlesOnlyWhatWasPaidFor_OneBillACodeAndTheWholeBill()
+        {
+            await Ordered("PY1");
+            await Ordered("PY2");
+            await Ordered("PY3");
+            var first = (string)(await service.Post("api/Order/CachePayOrder", Pay("PY1")))["Data"]["payno"];
+            var second = (string)(await service.Post("api/Order/CachePayOrder", Pay("PY2")))["Data"]["payno"];
+            var held = (string)(await service.Post("api/Order/RequestOfflineData", OrderServiceTests.Order("PY3")))["Data"][0]["payno"];
+            await CloudSet($"api/Pay/Paid?payCode=PC-PY1{run}&amount=68");
+            await CloudSet($"api/Pay/Paid?payCode=PC-PY3{run}&amount=68");
+            var paid = await service.Post("api/Order/PayOrder", Pay("PY1", first, $",\"payCode\":\"PC-PY1{run}\",\"pay_way\":\"JalvinoPay\",\"total_cost\":68"));
+            var codeUsed = await service.Post("api/Order/PayOrder", Pay("PY2", second, $",\"payCode\":\"PC-PY1{run}\",\"pay_way\":\"JalvinoPay\",\"total_cost\":68"));
+            var heldOnly = await service.Post("api/Order/PayOrder", Pay("PY3", held, $",\"payCode\":\"PC-PY3{run}\",\"pay_way\":\"JalvinoPay\",\"total_cost\":68"));
+
+            Assert.True((bool)paid["State"]);
+            Assert.Equal("支付未完成！|支付未完成！", $"{codeUsed["Msg"]}|{heldOnly["Msg"]}");
+            Assert.Equal("PY1:68.00", MobileShopStore.Scalar("select string_agg(ch_tableno || ':' || num_realamt, ',') from cybr_u_checkout_master where ch_tableno like 'PY%'"));
+        }
+
+        [Fact]
         public async Task PartRefundOrderAndRefundOrder_GiveBackWhatThePayServiceWasPaid_Once()
         {
             var bill = await Ordered("RF1");
@@ -192,6 +212,20 @@ namespace Enterprise.Tests.MobileShop
             Assert.Equal("dy:DY1:D1:15.00,dy:DY2:D1:30.00,mt:MT1:D2:12.00,mt:MT2:D1:30.00,tc:TC1::20.00", MobileShopStore.Scalar("select string_agg(vch_type || ':' || vch_code || ':' || coalesce(ch_dishno, '') || ':' || num_amount, ',' order by vch_type, vch_code) "
                 + $"from cybr_u_bill_ticket where ch_billno = '{bill}'"));
             Assert.Equal("128.00", MobileShopStore.Scalar($"select num_cost from cybr_u_tmp_table where ch_billno = '{bill}'"));
+        }
+
+        [Fact]
+        public async Task TiktokGroupTicketPayForMultDishes_WithTheTableOnly_PutsTheDishesOnItsBill()
+        {
+            var bill = await Ordered("CP2");
+            await CloudSet("api/Coupon?type=dy&code=DY3&amount=38");
+            var dishes = "[{\"itemno\":\"D1\",\"item_name\":\"宫保鸡丁\",\"ordernum\":1,\"saleprice\":30,\"dy_tgq_no\":\"DY3\"}]";
+
+            var result = await service.Post("api/Order/TiktokGroupTicketPayForMultDishes", new JObject { ["billno"] = "", ["table_no"] = "CP2", ["dishes_json"] = dishes }.ToString());
+
+            Assert.True((bool)result["State"], (string)result["Msg"]);
+            Assert.Equal("1:D1,2:D2,3:D1", MobileShopStore.Scalar($"select string_agg(int_id || ':' || ch_dishno, ',' order by int_id) from cybr_u_tmp_orderdish where ch_billno = '{bill}' and ch_tableno = 'CP2'"));
+            Assert.Equal("98.00", MobileShopStore.Scalar($"select num_cost from cybr_u_tmp_table where ch_billno = '{bill}'"));
         }
 
         [Fact]

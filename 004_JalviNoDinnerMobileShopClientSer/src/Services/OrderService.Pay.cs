@@ -106,7 +106,8 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
 
         /// <summary>
         /// The scan-code payment of a pay order came back: the pay way and code are kept on the order; when the pay service
-        /// says the code is paid for what the pay order asked (less what was rounded off or waived), the bill is checked out.
+        /// says the code is paid for what the bill now comes to with its held dishes (less tickets, voucher, what was rounded
+        /// off or waived), the bill is checked out. A code pays one pay order: one already on a paid order pays no other.
         /// </summary>
         public APIResult PayCallback(string sxid, string phoneno, string payCode, decimal total_cost, decimal mlje, string pay_way, string afterPay, string operId, decimal miandanAmount, string voucherTicketNo, decimal voucherTicketAmount, List<OtherPayMode> otherPayModeInfo, ReturnPayOrder sorder, string miandanReason, bool isPrePay)
         {
@@ -121,8 +122,9 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     }
                     var order = conn.QueryFirst("SELECT ch_billno, ch_tableno, num_amount, num_ticketamt FROM cybr_u_pay_order WHERE ch_payno = @payNo", pay);
                     var paid = Cloud("api/Pay/Query?payCode=" + Uri.EscapeDataString(pay.payCode));
-                    var amount = paid.State && paid.Data is JObject data && (bool)data["paid"] ? (decimal)data["amount"] : 0;
-                    if (amount <= 0 || amount < order.num_amount - mlje - miandanAmount - voucherTicketAmount)
+                    var usedElsewhere = conn.ExecuteScalar<int>("SELECT COUNT(*) FROM cybr_u_pay_order WHERE vch_paycode = @payCode AND ch_payno <> @payNo AND ch_state <> '0'", pay) > 0;
+                    var amount = !usedElsewhere && paid.State && paid.Data is JObject data && (bool)data["paid"] ? (decimal)data["amount"] : 0;
+                    if (amount <= 0)
                     {
                         return Fail("支付未完成！");
                     }
@@ -132,6 +134,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                         if (bill == null || bill.ch_payno != null)
                         {
                             return Fail("账单不存在或已结账！");
+                        }
+                        if (amount < Bill.Recost(conn, tran, bill.ch_billno, bill.ch_tableno) + Held(conn, tran, pay.payNo) - order.num_ticketamt - mlje - miandanAmount - voucherTicketAmount)
+                        {
+                            return Fail("支付未完成！");
                         }
                         Settle(conn, tran, bill, pay.payNo, operId, voucherTicketNo, Tuple.Create(pay_way ?? "scan", amount), Tuple.Create("ticket", (decimal)order.num_ticketamt),
                             Tuple.Create("voucher", voucherTicketAmount), Tuple.Create("free", miandanAmount + mlje));

@@ -175,6 +175,14 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                     {
                         return Fail("账单不存在或已结账！");
                     }
+                    if (string.IsNullOrEmpty(dishes[0].billno))
+                    {
+                        // Found by its table: the dishes and their memos go on that bill, numbered after its dishes.
+                        string billNo = bill.ch_billno, tableNo = bill.ch_tableno;
+                        var last = conn.ExecuteScalar<int>("SELECT COALESCE(MAX(int_id), 0) FROM cybr_u_tmp_orderdish WHERE ch_billno = @billNo", new { billNo }, tran);
+                        dishes.ForEach(d => { d.billno = billNo; d.tableno = tableNo; d.id += last; });
+                        memos.ForEach(m => m.id += last);
+                    }
                     var result = order(conn, tran, bill, dishes, memos);
                     if (result.State)
                     {
