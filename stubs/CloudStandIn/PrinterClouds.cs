@@ -1,6 +1,6 @@
 // Stand-in for the cloud-printer APIs that the store services (003) call, and the WeChat template-message server:
 // - XinYe (xpyun, JSON POSTs under /api/openapi/xprinter/): add, rename, delete printers, voice, clear the queue, print
-//   receipts and labels, order state, the day's order counts, printer status;
+//   receipts and labels, order state, the day's order counts, printer status (a GET of print?sn= answers what printed);
 // - JiaBo (poscom, form POSTs under /apisc/): add, edit, delete devices, voice and volume, cancel prints, print
 //   messages and templates, device status, and the GET of a print's state;
 // - the message server (POST /wx/message, the templates the services push; GET answers what was sent).
@@ -39,6 +39,11 @@ public class PrinterClouds : IArea
         router.Map("POST", xy + "delPrinterQueue", call => XinYe(call, body => OnXinYe(body, p => true)));
         router.Map("POST", xy + "print", call => XinYe(call, body => OnXinYe(body, p => Print(p, (string)body["sn"], (string)body["content"], false))));
         router.Map("POST", xy + "printLabel", call => XinYe(call, body => OnXinYe(body, p => Print(p, (string)body["sn"], (string)body["content"], true))));
+        router.Map("GET", xy + "print", call =>
+        {
+            var jobs = xinYe.TryGetValue(call.Query["sn"] ?? "", out var p) ? p.Jobs : new();
+            lock (jobs) return new Answer(200, new JsonArray(jobs.Select(j => (JsonNode)j.Content).ToArray()).ToJsonString());
+        });
         router.Map("POST", xy + "queryOrderStatis", call => XinYe(call, body => OnXinYe(body, p =>
         {
             var day = DateTime.Parse((string)body["date"]).Date;

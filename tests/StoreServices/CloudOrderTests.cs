@@ -46,8 +46,9 @@ namespace Enterprise.Tests.StoreServices
                 return response.Content.ReadAsStringAsync().Result;
         }
 
-        /// <summary>Puts an order of the demo's shape into the relay's cache for the store; answers its number.</summary>
-        private static string CacheOrder(string tenant, string branch, string paymode = "WM", int dishes = 1)
+        /// <summary>Puts an order of the demo's shape into the relay's cache for the store; answers its number. Its dishes
+        /// are the demo's first one under other numbers, unless <paramref name="shape"/> changes them.</summary>
+        private static string CacheOrder(string tenant, string branch, string paymode = "WM", int dishes = 1, Action<JArray> shape = null)
         {
             var order = (JObject)JObject.Parse(DemoData.getdemo())["Data"];
             var billno = "WCT01" + DateTime.Now.ToString("yyMMddHHmmss") + NewNumber(4);
@@ -63,6 +64,7 @@ namespace Enterprise.Tests.StoreServices
                 dish["ItemId"] = 1721026 + i;
                 items.Add(dish);
             }
+            shape?.Invoke(items);
             Http("PUT", "api/services/IOrderClientService/GetTableCachePayOrder?evmetor_mno=" + tenant + "&evmetor_sno=" + branch + "&orderId=" + billno, order.ToString());
             return billno;
         }
@@ -136,6 +138,37 @@ namespace Enterprise.Tests.StoreServices
             Assert.Equal("complete", Push(Tenant, branch, orderId));
 
             Assert.Equal(3, print.GetPrinterNum(xinYe).TodayPrintNum);
+        }
+
+        [Fact]
+        public void PrinterAfterAByCategoryKitchenPrinterPrintsTheWholeOrder()
+        {
+            var branch = NewNumber(4);
+            var kitchen = "XY" + NewNumber(13);
+            var label = "30" + NewNumber(13);
+            var print = new PrintServices();
+            print.AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = kitchen, Name = "厨房", PrintNum = 1, Pagesize = "page58" });
+            print.SetKitchenParam(new PrinterRequest { Sn = kitchen, KitchenSettingParam = new KitchenSetting { KitchenPrintType = "2" } });
+            print.AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = label, Name = "标签", PrintNum = 1, Pagesize = "page58" });
+            print.SaveLabelPrintTmp(new PrinterRequest { Sn = label, LaeblPrintTmp = JalviNo.Dinner.Store.Services.Common.ComponentCache.Instance.GetDefaultLablePrintTmp() });
+            var orderId = CacheOrder(Tenant, branch, "WM", 2, items =>
+            {
+                foreach (var (dish, name, quantity, price, category) in new[] { (items[0], "宫保鸡丁", 2, 28, 1), (items[1], "酸梅汤", 3, 6, 2) })
+                {
+                    dish["ItemName"] = name;
+                    dish["SaleQuantity"] = quantity;
+                    dish["SalePrice"] = price;
+                    dish["SaleAmount"] = quantity * price;
+                    dish["ItemData"]["CategoryId"] = category;
+                }
+            });
+
+            Assert.Equal("complete", Push(Tenant, branch, orderId));
+
+            Assert.Equal(2, print.GetPrinterNum(kitchen).TodayPrintNum);
+            var labels = (string)JArray.Parse(Http("GET", "api/openapi/xprinter/print?sn=" + label)).Single();
+            Assert.Equal(5, labels.Split(new[] { "<PAGE>" }, StringSplitOptions.None).Length - 1);
+            Assert.Contains("宫保鸡丁", labels);
         }
 
         [Fact]

@@ -414,12 +414,12 @@ namespace JalviNo.Dinner.Store.Services.Business
                         }
                         result = SendPrint(devices, order, title, kitchenSetting);
                         if (result.Code != 0)
-                            return result;
+                            break;
                     }
-                    if (kitchenSetting.PrintMastSheet)  //总单打印
+                    // the whole order again, for the master sheet and for the printers after this one
+                    order.OrderDetailed.itemlist = ExtensionsTool.ToObject<List<Itemlist>>(sourceOrderItems);
+                    if (kitchenSetting.PrintMastSheet && result.Code == 0)  //总单打印
                     {
-                        order.OrderDetailed.itemlist.Clear();
-                        order.OrderDetailed.itemlist = ExtensionsTool.ToObject<List<Itemlist>>(sourceOrderItems);
                         result = SendPrint(devices, order, title, new KitchenSetting() { KitchenPrintType = "1", PrintItemPrice = true, PrintSheetNo = true, PrintTaleNoOrGoodsNo = true, PrintTitle = true, PrintTotal = true, PrintVipInfo = true });
                     }
                     if (result.Code != 0)
@@ -439,12 +439,12 @@ namespace JalviNo.Dinner.Store.Services.Business
                         }
                         result = SendPrint(devices, order, title, kitchenSetting);
                         if (result.Code != 0)
-                            return result;
+                            break;
                     }
-                    if (kitchenSetting.PrintMastSheet)  //总单打印
+                    // the whole order again, for the master sheet and for the printers after this one
+                    order.OrderDetailed.itemlist = ExtensionsTool.ToObject<List<Itemlist>>(sourceOrderItems);
+                    if (kitchenSetting.PrintMastSheet && result.Code == 0)  //总单打印
                     {
-                        order.OrderDetailed.itemlist.Clear();
-                        order.OrderDetailed.itemlist = ExtensionsTool.ToObject<List<Itemlist>>(sourceOrderItems);
                         result = SendPrint(devices, order, title, new KitchenSetting() { KitchenPrintType = "1", PrintItemPrice = true, PrintSheetNo = true, PrintTaleNoOrGoodsNo = true, PrintTitle = true, PrintTotal = true, PrintVipInfo = true });
                     }
                     if (result.Code != 0)

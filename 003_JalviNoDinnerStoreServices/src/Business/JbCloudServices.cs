@@ -189,7 +189,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 {
                     // The item list is snapshotted as JSON because the loop below overwrites
                     // order.OrderDetailed.itemlist in place; the snapshot restores it for the
-                    // master sheet.
+                    // master sheet and for the printers after this one.
                     string strItemList = order.OrderDetailed.itemlist.ToJson();
                     // GroupBy is deferred, but it buffers the source at the first MoveNext, so
                     // clearing the same list inside the loop does not cut the grouping short.
@@ -202,26 +202,23 @@ namespace JalviNo.Dinner.Store.Services.Business
                             order.OrderDetailed.itemlist.Add(singItem);
                         }
                         response = SendPrint(devices, order, title, kitchenSetting);
-                        // The first failing ticket stops the rest, and the order is left holding
-                        // only that group's items.
+                        // The first failing ticket stops the rest, and no master sheet is printed.
                         if (response.Code != 0)
                         {
-                            return response;
+                            break;
                         }
                     }
+                    // In every case itemlist is left as the restored full list, but as new
+                    // objects, not the caller's originals.
+                    order.OrderDetailed.itemlist = strItemList.ToObject<List<Itemlist>>();
                     // The master sheet prints with every field on, and its response replaces that
                     // of the last ticket.
-                    if (kitchenSetting.PrintMastSheet)
+                    if (kitchenSetting.PrintMastSheet && response.Code == 0)
                     {
-                        order.OrderDetailed.itemlist.Clear();
-                        // After all tickets, itemlist is left as the restored full list, but as
-                        // new objects, not the caller's originals.
-                        order.OrderDetailed.itemlist = strItemList.ToObject<List<Itemlist>>();
                         response = SendPrint(devices, order, title, new KitchenSetting() { KitchenPrintType = "1", PrintItemPrice = true, PrintSheetNo = true, PrintTaleNoOrGoodsNo = true, PrintTitle = true, PrintTotal = true, PrintVipInfo = true });
                     }
 
-                    // When PrintMastSheet is off, response is still the last ticket's, already
-                    // nonzero-checked in the loop, so this only catches the master sheet failing.
+                    // Without a master sheet, response is the last ticket's, failing or not.
                     if (response.Code != 0)
                     {
                         return response;
@@ -241,15 +238,14 @@ namespace JalviNo.Dinner.Store.Services.Business
                         response = SendPrint(devices, order, title, kitchenSetting);
                         if (response.Code != 0)
                         {
-                            return response;
+                            break;
                         }
                     }
+                    order.OrderDetailed.itemlist = strItemList.ToObject<List<Itemlist>>();
                     // Unlike type "2", a failing master sheet here falls through to the final
                     // return with the same response.
-                    if (kitchenSetting.PrintMastSheet)
+                    if (kitchenSetting.PrintMastSheet && response.Code == 0)
                     {
-                        order.OrderDetailed.itemlist.Clear();
-                        order.OrderDetailed.itemlist = strItemList.ToObject<List<Itemlist>>();
                         response = SendPrint(devices, order, title, new KitchenSetting() { KitchenPrintType = "1", PrintItemPrice = true, PrintSheetNo = true, PrintTaleNoOrGoodsNo = true, PrintTitle = true, PrintTotal = true, PrintVipInfo = true });
                     }
                 }
