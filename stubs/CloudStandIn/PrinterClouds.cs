@@ -4,7 +4,8 @@
 // - JiaBo (poscom, form POSTs under /apisc/): add, edit, delete devices, voice and volume, cancel prints, print
 //   messages and templates, device status, and the GET of a print's state;
 // - the message server (POST /wx/message, the templates the services push; GET answers what was sent).
-// A registered printer is online and prints what it is sent at once; an unknown one answers the API's error codes.
+// A registered printer is online and prints what it is sent at once; an unknown one answers the API's error codes, as
+// does an add with an empty number or name (1009).
 using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 using System.Web;
@@ -31,7 +32,7 @@ public class PrinterClouds : IArea
         const string xy = "/api/openapi/xprinter/";
         router.Map("POST", xy + "addPrinters", call => XinYe(call, body =>
             Batch(body["items"].AsArray().Select(i => ((string)i["sn"], (string)i["name"])), (sn, name) =>
-                xinYe.TryAdd(sn, new Printer { Name = name }) ? null : "1011")));
+                string.IsNullOrEmpty(sn) || string.IsNullOrEmpty(name) ? "1009" : xinYe.TryAdd(sn, new Printer { Name = name }) ? null : "1011")));
         router.Map("POST", xy + "delPrinters", call => XinYe(call, body =>
             Batch(body["snlist"].AsArray().Select(s => ((string)s, "")), (sn, _) => xinYe.TryRemove(sn, out var _) ? null : "1010")));
         router.Map("POST", xy + "setVoiceType", call => XinYe(call, body => OnXinYe(body, p => { p.Voice = (int)body["voiceType"]; return true; })));
@@ -55,7 +56,8 @@ public class PrinterClouds : IArea
             Xy(0, "ok", new JsonArray(body["snlist"].AsArray().Select(s => (JsonNode)(xinYe.ContainsKey((string)s) ? 1 : 0)).ToArray()))));
 
         router.Map("POST", "/apisc/adddev", call => JiaBo(call, (f, sn) =>
-            jiaBo.TryAdd(sn, new Printer { Name = f["devName"] }) ? Jb(1, "添加成功") : Jb(2, "设备已存在")));
+            string.IsNullOrEmpty(sn) || string.IsNullOrEmpty(f["devName"]) ? Jb(1009, "用户添加打印机时，打印机编号或名称不能为空")
+            : jiaBo.TryAdd(sn, new Printer { Name = f["devName"] }) ? Jb(1, "添加成功") : Jb(2, "设备已存在")));
         router.Map("POST", "/apisc/editdev", call => JiaBo(call, (f, sn) => OnJiaBo(sn, p => { p.Name = f["devName"]; return Jb(1, "修改成功"); })));
         router.Map("POST", "/apisc/deldev", call => JiaBo(call, (f, sn) => jiaBo.TryRemove(sn, out var _) ? Jb(1, "删除成功") : Jb(-2, "设备不存在")));
         router.Map("POST", "/apisc/setVoiceType", call => JiaBo(call, (f, sn) => OnJiaBo(sn, p => { p.Voice = int.Parse(f["voiceType"] ?? "0"); return Jb(0, "设置成功"); })));

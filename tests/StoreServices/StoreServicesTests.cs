@@ -96,6 +96,9 @@ namespace Enterprise.Tests.StoreServices
             var again = (WebResponseModel)print.AddPrinter(Printer(sn, branch));
             Assert.False(again.Success);
             Assert.Contains("已存在", again.Message);
+            var empty = (WebResponseModel)print.AddPrinter(Printer("", branch));
+            Assert.False(empty.Success);
+            Assert.Contains("1009".GetError(), empty.Message);
 
             Assert.True(((WebResponseModel)print.SetPrintName(new PrinterRequest { Sn = sn, Name = "厨房", PrintNum = 2, branchNo = branch, Pagesize = "page80" })).Success);
             Assert.True(((WebResponseModel)print.SetPrintVoice(new PrinterRequest { Sn = sn, VoiceType = 1 })).Success);
