@@ -8,7 +8,8 @@ using JalviNo.Dinner.Store.Services.Business;
 namespace JalviNo.Dinner.Store.Services.Example
 {
     /// <summary>The back office's reports over yesterday's sales of backoffice.sql; the pay platform (the cloud
-    /// stand-in) is first told of the store's 思迅pay WeChat payment of 29.50.</summary>
+    /// stand-in) is first told of the store's 思迅pay WeChat payment of 29.50 (once, by its trade number, however often
+    /// the example runs).</summary>
     public static class Reports
     {
         const string Tenant = "1001", Branch = "1";
@@ -18,7 +19,7 @@ namespace JalviNo.Dinner.Store.Services.Example
             string day = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), begin = day + " 00:00:00", end = day + " 23:59:59";
             using (var client = new WebClient())
                 client.UploadString(ConfigurationManager.AppSettings["JalvinoPayUrl"] + "/record",
-                    "{\"merc_id\":\"M1001\",\"store\":\"0001\",\"employee\":\"\",\"payway\":\"WX\",\"amount\":2950,\"date\":\"" + day.Replace("-", "") + "\"}");
+                    "{\"out_trade_no\":\"SX" + day.Replace("-", "") + "0001\",\"merc_id\":\"M1001\",\"store\":\"0001\",\"employee\":\"\",\"payway\":\"WX\",\"amount\":2950,\"date\":\"" + day.Replace("-", "") + "\"}");
 
             Program.Show("TimeStatistics", new ReportServices().TimeStatistics(Tenant, Branch, begin, end));
             Program.Show("OrderStatisticalDetail page 1", new ReportServices().OrderStatisticalDetail(new OrderStatisticalDetailRequest { tenantId = Tenant, branchno = Branch, StartDate = begin, EndDate = end, PageIndex = 1, PageSize = 2 }));

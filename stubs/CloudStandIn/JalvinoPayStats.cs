@@ -2,7 +2,8 @@
 // ReportServices.PaySummary through JalvinoPayApiServices) asks for: service fin-trans-horstat-query, posted to the
 // setting JalvinoPayUrl (here http://127.0.0.1:8700/jalvinopay). A billing service, so nothing is paid here: the
 // platform knows only the payments that a test's or the example's own call to jalvinopay/record told it of
-// ({merc_id, store, employee, payway, amount in fen, date yyyyMMdd}); the statistics sum those by pay way.
+// ({out_trade_no, merc_id, store, employee, payway, amount in fen, date yyyyMMdd}), each trade once by its trade number;
+// the statistics sum those by pay way.
 using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 
@@ -10,13 +11,14 @@ namespace CloudStandIn;
 
 public class JalvinoPayStats : IArea
 {
-    private readonly ConcurrentQueue<JsonNode> payments = new();
+    private readonly ConcurrentDictionary<string, JsonNode> payments = new();
 
     public void Register(Router router)
     {
         router.Map("POST", "/jalvinopay/record", call =>
         {
-            payments.Enqueue(JsonNode.Parse(call.Body));
+            var payment = JsonNode.Parse(call.Body);
+            payments.TryAdd((string)payment["out_trade_no"], payment);
             return new Answer(200, "{}");
         });
         router.Map("POST", "/jalvinopay", call =>
@@ -28,7 +30,7 @@ public class JalvinoPayStats : IArea
             string merchant = (string)biz["merc_id"], first = (string)biz["stat_type_value"] ?? "", second = (string)biz["stat_type_value2"] ?? "";
             string from = (string)biz["start_date"], to = (string)biz["end_date"];
             int type = (int)biz["stat_type"];
-            var totals = payments
+            var totals = payments.Values
                 .Where(p => (string)p["merc_id"] == merchant && string.CompareOrdinal((string)p["date"], from) >= 0 && string.CompareOrdinal((string)p["date"], to) <= 0)
                 .Where(p => type == 52 || (type == 53 && (string)p["store"] == first) || (type == 54 && (string)p["employee"] == first)
                             || (type == 5001 && (string)p["store"] == first && (string)p["employee"] == second))

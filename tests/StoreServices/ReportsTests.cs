@@ -120,7 +120,7 @@ namespace Enterprise.Tests.StoreServices
             using (var client = new WebClient())
                 foreach (var store in new[] { "0001", "0002" })
                     client.UploadString(ConfigurationManager.AppSettings["JalvinoPayUrl"] + "/record",
-                        "{\"merc_id\":\"" + merchant + "\",\"store\":\"" + store + "\",\"employee\":\"901\",\"payway\":\"WX\",\"amount\":2950,\"date\":\"" + date + "\"}");
+                        "{\"out_trade_no\":\"" + merchant + store + "\",\"merc_id\":\"" + merchant + "\",\"store\":\"" + store + "\",\"employee\":\"901\",\"payway\":\"WX\",\"amount\":2950,\"date\":\"" + date + "\"}");
             Func<string, string, JToken> summary = (branch, employee) => Json(new ReportServices().PaySummary(new PaySummaryRequest { tenantId = Tenant, branchno = branch, employeeId = employee, StartDate = Day, EndDate = Day }));
 
             var store1 = summary(Branch, null);
