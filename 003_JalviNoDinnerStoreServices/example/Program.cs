@@ -12,7 +12,8 @@ namespace JalviNo.Dinner.Store.Services.Example
     /// <summary>
     /// Does the back office's part: a store (tenant 1001, branch 01) manages its XinYe, label and JiaBo cloud printers,
     /// prints on them directly and through the print scheduler, binds a WeChat operator and takes the printers' status
-    /// callbacks. Each step prints what the service answered.
+    /// callbacks; at its end it takes off every printer it added and unbinds the operator, so that it runs again alike.
+    /// Each step prints what the service answered.
     /// </summary>
     public static class Program
     {
@@ -75,6 +76,10 @@ namespace JalviNo.Dinner.Store.Services.Example
 
             Show("JiaBo DeletePrinter", jb.DeletePrinter(new PrinterRequest { Sn = JiaBo }));
             Show("XinYe DeletePrinter", print.DeletePrinter(new PrinterRequest { Sn = XinYe }));
+            Show("label DeletePrinter", print.DeletePrinter(new PrinterRequest { Sn = Label }));
+            Show("scheduler XinYe DeletePrinter", print.DeletePrinter(new PrinterRequest { Sn = SchedulerXinYe }));
+            Show("scheduler JiaBo DeletePrinter", jb.DeletePrinter(new PrinterRequest { Sn = SchedulerJiaBo }));
+            Show("OperUnbind", callbacks.OperUnbind("openid-1", Tenant, Branch));
         }
 
         static ReceiptEntity.ReceiptField<string> Field(string content)
