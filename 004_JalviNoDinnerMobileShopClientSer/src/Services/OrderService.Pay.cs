@@ -26,7 +26,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         {
             return PayBill("MemberPay", order, (conn, tran, bill, payNo) =>
             {
-                var due = Bill.Recost(conn, tran, bill.ch_billno, bill.ch_tableno) + Held(conn, tran, payNo) - ticketamt - voucherTicketAmount - miandanAmount;
+                var due = Due(conn, tran, bill, payNo) - ticketamt - voucherTicketAmount - miandanAmount;
                 if (amount < due)
                 {
                     return Fail("支付金额不足，应付 " + due + "！");
@@ -73,6 +73,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         private static decimal Held(IDbConnection conn, IDbTransaction tran, string payNo) =>
             conn.ExecuteScalar<decimal>("SELECT COALESCE(SUM(" + Bill.LineAmount + " + " + Bill.MemoAmount + "), 0) FROM cybr_u_tmp_orderdish d WHERE d.ch_payno = @payNo AND d.ch_orderstate = '0'", new { payNo }, tran);
 
+        /// <summary>What the bill comes to with the dishes held for the pay order (its cost is totalled anew).</summary>
+        private static decimal Due(IDbConnection conn, IDbTransaction tran, dynamic bill, string payNo) =>
+            Bill.Recost(conn, tran, bill.ch_billno, bill.ch_tableno) + Held(conn, tran, payNo);
+
         /// <summary>Checks the bill out: its held dishes count, the payments are written, the voucher is used up.</summary>
         private static void Settle(IDbConnection conn, IDbTransaction tran, dynamic bill, string payNo, string operId, string voucherNo, params Tuple<string, decimal>[] payments)
         {
@@ -95,7 +99,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
         {
             return PayBill("CachePayOrder", order, (conn, tran, bill, payNo) =>
             {
-                var amount = Bill.Recost(conn, tran, bill.ch_billno, bill.ch_tableno) + Held(conn, tran, payNo) - ticketamt;
+                var amount = Due(conn, tran, bill, payNo) - ticketamt;
                 var pay = new { payNo, billNo = (string)bill.ch_billno, tableNo = (string)bill.ch_tableno, amount, sxid, phoneno, ticketno, ticketamt, operId };
                 conn.Execute("DELETE FROM cybr_u_pay_order WHERE ch_payno = @payNo AND ch_state = '0'", pay, tran);
                 conn.Execute("INSERT INTO cybr_u_pay_order (ch_payno, ch_billno, ch_tableno, num_amount, vch_sxid, vch_phone, vch_ticketno, num_ticketamt, vch_operid) "
@@ -135,7 +139,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                         {
                             return Fail("账单不存在或已结账！");
                         }
-                        if (amount < Bill.Recost(conn, tran, bill.ch_billno, bill.ch_tableno) + Held(conn, tran, pay.payNo) - order.num_ticketamt - mlje - miandanAmount - voucherTicketAmount)
+                        if (amount < Due(conn, tran, bill, pay.payNo) - order.num_ticketamt - mlje - miandanAmount - voucherTicketAmount)
                         {
                             return Fail("支付未完成！");
                         }

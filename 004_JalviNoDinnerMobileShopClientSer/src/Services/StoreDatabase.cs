@@ -53,12 +53,10 @@ namespace JalviNo.Dinner.MobileShop.ClientService.Services
                 query.Add("take", size + 1);
                 using (var conn = Open())
                 {
-                    if (unit != null)
-                    {
-                        select = "SELECT * FROM (SELECT units.*, DENSE_RANK() OVER (ORDER BY " + unit + ") AS unit_no FROM (" + select
-                            + ") units) paged WHERE unit_no > @skip AND unit_no <= @skip + @take";
-                    }
-                    var rows = conn.Query(select + " ORDER BY " + orderBy + (unit == null ? " OFFSET @skip ROWS FETCH NEXT @take ROWS ONLY" : ""), query).ToList();
+                    var page = unit == null ? select + " ORDER BY " + orderBy + " OFFSET @skip ROWS FETCH NEXT @take ROWS ONLY"
+                        : "SELECT * FROM (SELECT units.*, DENSE_RANK() OVER (ORDER BY " + unit + ") AS unit_no FROM (" + select
+                            + ") units) paged WHERE unit_no > @skip AND unit_no <= @skip + @take ORDER BY " + orderBy;
+                    var rows = conn.Query(page, query).ToList();
                     var more = unit == null ? rows.Count > size : rows.RemoveAll(r => Convert.ToInt64(r.unit_no) > skip + size) > 0;
                     if (more && unit == null)
                     {
