@@ -1,12 +1,13 @@
 -- Example data of the PRIVATO example (after db/store.sql): a small store with two areas, six tables (A03 and A04
 -- open), dishes in three series (01 and 02 downloadable to the handhelds), a package, cooking notes, return reasons,
--- operator 0001 (password 123) and the system operator 0000 (password 8888); passwords as SIEncrypt.IsscyEncrypt
--- stores them.
+-- operator 0001 (password 123, allowed to change and cancel tables) and the system operator 0000 (password 8888);
+-- passwords as SIEncrypt.IsscyEncrypt stores them.
 insert into cybr_sys_parameter (vch_parameter, vch_value, vch_explain, vch_type) values
     ('bl_system_password', 'cXRVJg==', '系统管理员密码', 'PRIVATO'),
     ('bill_query_mode', '0', '账单查询方式(0:显示菜品明细)', 'PRIVATO'),
     ('dcb_download_series_bl', '01,02', '点菜宝可下载大类', 'PRIVATO');
 insert into cybr_sys_operator (vch_operid, vch_operator, vch_password) values ('0001', '张三', 'eH5e');
+insert into cybr_sys_oper_purview values ('0001', '0704', 'Y'), ('0001', '0707', 'Y');
 insert into cybr_sys_emp (vch_empno, vch_empname, ch_state) values ('0001', '张三', 'Y'), ('0002', '李四', 'N');
 insert into cybr_bt_table_area values ('01', '大厅'), ('02', '包房');
 insert into cybr_bt_table_type values ('01', '四人台', ''), ('02', '包厢', '');

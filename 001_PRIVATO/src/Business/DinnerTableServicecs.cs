@@ -207,6 +207,15 @@ namespace PRIVATO.Business
             if (checkResult != null)
             {
                 var PowerResult = Convert.ToInt32(checkResult);
+                // The system operator 0000 has every right and no purview rows.
+                if (PowerResult <= 0 && table.OperId.Trim() != "0000")
+                {
+                    return new PRIVATO.Model.SQLResult<bool>
+                    {
+                        Data = false,
+                        ErrMessage = "转台失败，没有转台权限！"
+                    };
+                }
             }
             var dFromTableInfo = _dbHelper.ExecuteQueryAsDataTable(string.Format(@"Select a.int_id as int_id, trim(b.ch_billno) as ch_billno,  trim(ch_typeno) as ch_typeno ,vch_tablename,
                 a.ch_lockflag as ch_lockflag from cybr_bt_table a,cybr_u_tmp_table b where trim(b.ch_tableno) = '{0}' AND coalesce(a.ch_billno,'') = b.ch_billno 
@@ -432,6 +441,15 @@ namespace PRIVATO.Business
             if (checkResult != null)
             {
                 var PowerResult = Convert.ToInt32(checkResult);
+                // The system operator 0000 has every right and no purview rows.
+                if (PowerResult <= 0 && table.OperId.Trim() != "0000")
+                {
+                    return new PRIVATO.Model.SQLResult<bool>
+                    {
+                        Data = false,
+                        ErrMessage = "撤台失败，没有撤台权限！"
+                    };
+                }
             }
             var dTableInfo = _dbHelper.ExecuteQueryAsDataTable(string.Format(@"Select trim(a.ch_billno) as ch_billno, b.ch_lockflag as ch_lockflag from cybr_u_tmp_table a, cybr_bt_table b 
                 where trim(a.ch_billno) = trim(b.ch_billno) AND trim(a.ch_tableno) = trim(b.ch_tableno) AND trim(a.ch_tableno) = '{0}' AND b.ch_temp = 'N' AND a.ch_state = '1'  --and  coalesce( ch_payno,'') = '' ", EscapeSql(table.TableNo.Trim())));

@@ -778,7 +778,7 @@ namespace PRIVATO.Serivce
                 m_returnCmdList.Add("  请先输入台号^_^");
                 return;
             }
-            var _sqlResult = ChangeTable("", _orTable, _ntbNo, "");
+            var _sqlResult = ChangeTable("", _orTable, _ntbNo, GetOperatorID());
             // On success a second line follows naming both tables. On failure the reply is the
             // single error line, which gets the leading carriage return in Receive.
             m_returnCmdList.Add(_sqlResult.Data ? "换台成功^O^" : "换台失败:" + _sqlResult.ErrMessage);
