@@ -281,19 +281,25 @@ namespace PRIVATO.Serivce
             // an R file.
             if (longParm == 10 || longParm == 11)
             {
-                if (longParm == 10)
+                try
                 {
-                    DL(true);
+                    if (longParm == 10)
+                    {
+                        DL(true);
+                    }
+                    else
+                    {
+                        DowloadTxtService.Instance.DownloadText();
+                        DL(false);
+                    }
+                    // 0x0500 is the message both sides use; the lParam tells WX.exe which file is
+                    // ready.
+                    PostMessage(m_wxHandle, 0x0500, 0, longParm);//发送消息给无线点菜
                 }
-                else
+                finally
                 {
-                    DowloadTxtService.Instance.DownloadText();
-                    DL(false);
+                    m_isProcessing = false;
                 }
-                // 0x0500 is the message both sides use; the lParam tells WX.exe which file is
-                // ready.
-                PostMessage(m_wxHandle, 0x0500, 0, longParm);//发送消息给无线点菜
-                m_isProcessing = false;
                 return;
             }
             m_receivedCmdList.Clear();
