@@ -185,10 +185,9 @@ namespace PRIVATO.Serivce
             }
             finally
             {
-                // If the file stream was never opened, sw is null here, and the resulting
-                // exception escapes to DownloadText.
-                sw.Close();
-                fs.Close();
+                // If the file stream was never opened, sw and fs are null here and are skipped.
+                if (sw != null) sw.Close();
+                if (fs != null) fs.Close();
             }
         }
 
@@ -316,7 +315,7 @@ namespace PRIVATO.Serivce
                         StringBuilder sbDishMemos = new StringBuilder() { };
                         foreach (DataRow drDishMemos in tempDataTable.Rows)
                         {
-                            requireTmp = drDishMemos["ch_memono"].TryStr();
+                            requireTmp = drDishMemos["ch_memono"].TryStr().Trim().PadLeft(3, '0');
                             requireIDTemp = DCBService.GetIdMappingCode("zf", requireTmp);
                             var requireString = requireIDTemp.ToString();
                             // A mapped number longer than 3 digits is dropped, not truncated, so
@@ -351,8 +350,8 @@ namespace PRIVATO.Serivce
             }
             finally
             {
-                fsw.Close();
-                fs.Close();
+                if (fsw != null) fsw.Close();
+                if (fs != null) fs.Close();
             }
         }
 
@@ -404,8 +403,7 @@ namespace PRIVATO.Serivce
                     var requireSpack = drItemPackage["dcbno"].TryStr().Trim();
                     temp = requireSpack.Trim();
                     // The package code must be 1 or 2 characters and must not start with 0. It is
-                    // padded to 2 here, but the line itself is written with requireSpack, the
-                    // unpadded original.
+                    // padded to 2 wherever it is written.
                     if (string.IsNullOrEmpty(temp) || temp.Length > 2)
                     {
                         faildNum++;
@@ -464,7 +462,7 @@ namespace PRIVATO.Serivce
                         sbDishPackage.Clear();
                         // Every content line starts with the package code, so the device can join
                         // it back to its package.
-                        sbDishPackage.Append(requireSpack);
+                        sbDishPackage.Append(requireSpack.PadLeft(2, '0'));
 
                         //菜类 [5] 
                         temp = drItemPackageCont["dcbno"].TryStr().Trim();
@@ -510,9 +508,8 @@ namespace PRIVATO.Serivce
                         sbDishPackage.Append(temp);
 
                         //单位 [2] 
-                        temp = drItemPackageCont["unit"].TryStr().Trim();
-                        // The unit is padded to 4 bytes but never cut, so a longer unit widens the
-                        // line.
+                        temp = drItemPackageCont["unit"].TryStr().Trim().GetSubStr(4, "");
+                        // The unit is cut to 4 bytes and padded to 4 bytes.
                         if (temp.GetByteCount() < 4)
                             temp = temp + "".PadRight(4 - temp.GetByteCount());
                         sbDishPackage.Append(temp);
@@ -534,7 +531,7 @@ namespace PRIVATO.Serivce
                     if (faildNum == 0)
                     {
                         count++;
-                        fsw1.WriteLine(string.Format("{0}{1}", requireSpack, requireName));
+                        fsw1.WriteLine(string.Format("{0}{1}", requireSpack.PadLeft(2, '0'), requireName));
                         listPackageContent.ForEach(
                             (s) => fsw2.WriteLine(s)
                             );
@@ -552,10 +549,10 @@ namespace PRIVATO.Serivce
             }
             finally
             {
-                fsw1.Close();
-                fs1.Close();
-                fsw2.Close();
-                fs2.Close();
+                if (fsw1 != null) fsw1.Close();
+                if (fs1 != null) fs1.Close();
+                if (fsw2 != null) fsw2.Close();
+                if (fs2 != null) fs2.Close();
             }
         }
 
