@@ -30,7 +30,7 @@ namespace handwritelib
             foreach (var item in p)
             {
                 string name = item.Name.Trim();
-                Type t1 = item.PropertyType;
+                Type t1 = Nullable.GetUnderlyingType(item.PropertyType) ?? item.PropertyType;
 
                 // Only the first occurrence of "Name": is used. The match is case-sensitive and
                 // allows no space before the colon.
@@ -112,7 +112,7 @@ namespace handwritelib
                 // the property set written for each item.
                 T v = Activator.CreateInstance<T>();
                 PropertyInfo[] p = v.GetType().GetProperties();
-                string message = SISString.TryStr(obj.Message, "");
+                string message = JsonEscape(SISString.TryStr(obj.Message, ""));
 
                 // MsgCode is written as a bare number; a code above 0 means success and 0 or below
                 // means failure.
@@ -170,11 +170,11 @@ namespace handwritelib
                                     if (tm == "")
                                     {
                                         // All other types are written as quoted ToString() text.
-                                        tm = "\"" + name + "\":\"" + tobj.ToString() + "\"";
+                                        tm = "\"" + name + "\":\"" + JsonEscape(tobj.ToString()) + "\"";
                                     }
                                     else
                                     {
-                                        tm = tm + ",\"" + name + "\":\"" + tobj.ToString() + "\"";
+                                        tm = tm + ",\"" + name + "\":\"" + JsonEscape(tobj.ToString()) + "\"";
                                     }
                                 }
 
@@ -219,6 +219,28 @@ namespace handwritelib
                 // data.
                 return "{\"MsgCode\":\"0\",\"Message\":\"序列化返回信息出错！\",\"Data\":null}";
             }
+        }
+
+        private static string JsonEscape(string s)
+        {
+            if (s == null) return s;
+            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    case '\n': sb.Append("\\n"); break;
+                    case '\r': sb.Append("\\r"); break;
+                    case '\t': sb.Append("\\t"); break;
+                    default:
+                        if (c < 0x20) sb.Append("\\u" + ((int)c).ToString("x4"));
+                        else sb.Append(c);
+                        break;
+                }
+            }
+            return sb.ToString();
         }
     }
 
