@@ -41,6 +41,7 @@ namespace handwritelib.UI
             set
             {
                 _btnText = value;
+                this.Invalidate();
             }
         }
 
@@ -71,6 +72,7 @@ namespace handwritelib.UI
             set
             {
                 _borderColor = value;
+                this.Invalidate();
             }
         }
 
@@ -106,6 +108,7 @@ namespace handwritelib.UI
             set
             {
                 _fillColor = value;
+                this.Invalidate();
             }
         }
 
@@ -121,6 +124,7 @@ namespace handwritelib.UI
             set
             {
                 _selected = value;
+                this.Invalidate();
             }
         }
 
@@ -136,6 +140,7 @@ namespace handwritelib.UI
             set
             {
                 _sldFillColor = value;
+                this.Invalidate();
             }
         }
 
@@ -243,8 +248,8 @@ namespace handwritelib.UI
                         }
                     }
 
-                    using (var path = GraphicsPathHelper.CreatePath(new Rectangle(e.ClipRectangle.X + wid, e.ClipRectangle.Y + wid,
-                        e.ClipRectangle.Width - wid * 2, e.ClipRectangle.Height - wid * 2), _radius, RoundStyle.All, _drawborder))
+                    using (var path = GraphicsPathHelper.CreatePath(new Rectangle(ClientRectangle.X + wid, ClientRectangle.Y + wid,
+                        ClientRectangle.Width - wid * 2, ClientRectangle.Height - wid * 2), _radius, RoundStyle.All, _drawborder))
                     {
                         using (var _b = new SolidBrush(_fillcolor))
                         {
@@ -271,8 +276,8 @@ namespace handwritelib.UI
                         }
                     }
 
-                    using (var path = GraphicsPathHelper.CreatePath(new Rectangle(e.ClipRectangle.X + wid, e.ClipRectangle.Y + wid,
-                        e.ClipRectangle.Width - wid * 2, e.ClipRectangle.Height - wid * 2), _radius, RoundStyle.All, _drawborder))
+                    using (var path = GraphicsPathHelper.CreatePath(new Rectangle(ClientRectangle.X + wid, ClientRectangle.Y + wid,
+                        ClientRectangle.Width - wid * 2, ClientRectangle.Height - wid * 2), _radius, RoundStyle.All, _drawborder))
                     {
                         using (var _b = new SolidBrush(_fillcolor))
                         {
@@ -284,8 +289,8 @@ namespace handwritelib.UI
                 // The border is stroked after the fill so it lies on top of the fill edge.
                 if (_drawborder)
                 {
-                    using (var path1 = GraphicsPathHelper.CreatePath(new Rectangle(e.ClipRectangle.X + wid, e.ClipRectangle.Y + wid,
-                        e.ClipRectangle.Width - wid * 2, e.ClipRectangle.Height - wid * 2), _radius, RoundStyle.All, false))
+                    using (var path1 = GraphicsPathHelper.CreatePath(new Rectangle(ClientRectangle.X + wid, ClientRectangle.Y + wid,
+                        ClientRectangle.Width - wid * 2, ClientRectangle.Height - wid * 2), _radius, RoundStyle.All, false))
                     {
                         using (var _p = new Pen(_borderColor, _borderWidth))
                         {
