@@ -83,7 +83,7 @@ namespace JalviNo.Dinner.Store.Services.ApiRelate.JalvinoPay
                 };
                 // Blocks on the async post with .Result; any failure, including an aggregate from
                 // the task, lands in the catch below as an error response.
-                return Post(bizContent).Result;
+                return Task.Run(() => Post(bizContent)).Result;
             }
             catch (Exception ex)
             {
