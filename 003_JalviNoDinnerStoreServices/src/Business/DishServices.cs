@@ -360,9 +360,10 @@ namespace JalviNo.Dinner.Store.Services.Business
                     }
                     catch (Exception)
                     {
-                        // The rollback swallows the error, so a failed delete still returns the
-                        // success response built above.
+                        // The rollback is followed by a rethrow, so the outer handler logs the
+                        // error and reports failure.
                         transaction.Rollback();
+                        throw;
                     }
                 }
 
@@ -1313,8 +1314,10 @@ namespace JalviNo.Dinner.Store.Services.Business
             }
             catch (Exception ex)
             {
-                // Only the error is logged; the response still reports success.
+                // The error is logged and the response reports failure.
                 Logger.Error(ex);
+                responseModel.Success = false;
+                responseModel.Message = ex.Message;
             }
 
 
@@ -1445,9 +1448,9 @@ namespace JalviNo.Dinner.Store.Services.Business
                     int result = db.Execute(sql, insertParam, tran);
                     if (result > 0)
                     {
-                        // The new id is read back by code, so it relies on the code being unique
-                        // among this branch's dishes.
-                        sql = @"select top 1 id From Items where TenantId=@TenantId and BranchId=@BranchId and Code=@Code";
+                        // The new id is read back by code, taking the newest row, since stopped or
+                        // deleted dishes may share the code.
+                        sql = @"select top 1 id From Items where TenantId=@TenantId and BranchId=@BranchId and Code=@Code order by id desc";
 
                         var data1 = db.Query(sql, new { TenantId = tenantId, BranchId = branchno, Code = code }, tran);
                         System.Data.DataTable dt1 = data1.ToJson().ToObject<System.Data.DataTable>();
