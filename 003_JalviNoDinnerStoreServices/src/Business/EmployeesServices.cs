@@ -46,10 +46,9 @@ namespace JalviNo.Dinner.Store.Services.Business
                                              From  [dbo].[Operators] AS [Extent1]
                                              INNER JOIN [dbo].[Branchs] AS [Extent2] ON [Extent1].[BranchId] = [Extent2].[Id]
                                              LEFT OUTER JOIN [dbo].[Roles] AS [Extent3] ON [Extent1].[RoleId] = [Extent3].[Id]
-                                             WHERE  [Extent1].[BranchId]=@BranchNo and [Extent2].[TenantId]  = [Extent1].[TenantId]";
-                // Only the branch filters here; tenantId is not bound, so the tenant check rests
-                // on the join condition alone.
-                var result = db.Query<dynamic>(sql, new { BranchNo = branchno });
+                                             WHERE  [Extent1].[BranchId]=@BranchNo and [Extent2].[TenantId]  = [Extent1].[TenantId] and [Extent1].[TenantId]=@TenantId";
+                // The branch and the bound tenantId both filter here.
+                var result = db.Query<dynamic>(sql, new { BranchNo = branchno, TenantId = tenantId });
 
                 // Always an empty list, returned under the name userls.
                 object userls = new List<dynamic>();
@@ -531,8 +530,8 @@ namespace JalviNo.Dinner.Store.Services.Business
                         }
 
                         // Stored as decimal text, matching how the readers parse PosGrant. The
-                        // update is keyed by operator id only.
-                        db.Execute(@"update Operators set PosGrant=@PosGrant where Id=@OperId ", new { PosGrant = ((int)userPermissionValue).ToString(), OperId = operId });
+                        // update is keyed by operator id and tenant.
+                        db.Execute(@"update Operators set PosGrant=@PosGrant where Id=@OperId and TenantId=@TenantId ", new { PosGrant = ((int)userPermissionValue).ToString(), OperId = operId, TenantId = tenantId });
                     }
 
                 }
