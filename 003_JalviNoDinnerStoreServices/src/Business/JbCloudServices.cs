@@ -266,7 +266,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 StringBuilder printContent = new StringBuilder();
                 string isTakeOut = "不打包";
                 // Only the first item's add-ons decide the pack flag for the whole order.
-                if (order.OrderDetailed.itemlist.Count > 0 && order.OrderDetailed.itemlist[0].AttachPropertyItemList.FindIndex(s => s.PropertyItemName == "打包") > -1)
+                if (order.OrderDetailed.itemlist.Count > 0 && order.OrderDetailed.itemlist[0].AttachPropertyItemList != null && order.OrderDetailed.itemlist[0].AttachPropertyItemList.FindIndex(s => s.PropertyItemName == "打包") > -1)
                     isTakeOut = "打包";
 
                 // The cache value under "tenant-branch" is split on '|' as
@@ -980,6 +980,9 @@ namespace JalviNo.Dinner.Store.Services.Business
 
                     wctOrderModel.OrderDetailed.itemlist.ForEach(dish =>
                     {
+                        packageDetailsList = new List<object>();
+                        flavorList = new List<object>();
+                        saleFlowIngredient = new List<object>();
                         if (!string.IsNullOrEmpty(dish.Memo))
                         {
                             // RowNo and ItemId are sent as 8-digit lowercase hex, e.g. 26 becomes
@@ -1042,9 +1045,6 @@ namespace JalviNo.Dinner.Store.Services.Business
                             dish.ChildItems.ForEach(
                                 childItem =>
                                 {
-                                    // packageDetailsList, flavorList and saleFlowIngredient are
-                                    // shared by all dishes, so each saleFlow row carries all lines
-                                    // gathered so far, not just its own.
                                     packageDetailsList.Add(new
                                     {
                                         billid = "",
