@@ -590,7 +590,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 if (devices != null)
                 {
                     // Unlike Print, this filters on branch_code and only keeps devices of type 2.
-                    devices = devices.Where(o => o.statue == 0 && o.branch_code.ToString() == branchno && o.devices_type == 2).ToList();
+                    devices = devices.Where(o => o.statue == 0 && o.branch_code == branchno && o.devices_type == 2).ToList();
                     //转化为打印对象
                     devices.ForEach(item =>
                     {
