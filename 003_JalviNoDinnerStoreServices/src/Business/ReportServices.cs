@@ -220,10 +220,10 @@ namespace JalviNo.Dinner.Store.Services.Business
                 //门店统计
                 //正单总数
                 sqlSb = string.Format(@"select
-								sum(CASE sm.SaleWay WHEN 1 THEN 0 ELSE 1 END) CheckOrderCount,
-								sum(CASE sm.SaleWay WHEN 1 THEN 0 ELSE PayAmt END) CheckOrderAmt,
-								sum(CASE sm.SaleWay WHEN 1 THEN 1 ELSE 0 END) ReturnOrderCount,
-								sum(CASE sm.SaleWay WHEN 1 THEN ABS(PayAmt) ELSE 0 END) ReturnOrderAmt
+								isnull(sum(CASE sm.SaleWay WHEN 1 THEN 0 ELSE 1 END),0) CheckOrderCount,
+								isnull(sum(CASE sm.SaleWay WHEN 1 THEN 0 ELSE PayAmt END),0) CheckOrderAmt,
+								isnull(sum(CASE sm.SaleWay WHEN 1 THEN 1 ELSE 0 END),0) ReturnOrderCount,
+								isnull(sum(CASE sm.SaleWay WHEN 1 THEN ABS(PayAmt) ELSE 0 END),0) ReturnOrderAmt
 						        FROM PayFlowsBak p WITH(NOLOCK)
                                 INNER JOIN SaleMastersBak sm WITH(NOLOCK)ON  P.MasterId = sm.Id  AND p.TenantId = sm.TenantId
                                 LEFT JOIN Payments pm ON  pm.Id = p.PaymentId
@@ -255,8 +255,8 @@ namespace JalviNo.Dinner.Store.Services.Business
                 {
                     if (table.Rows.Count > 0)
                     {
-                        // These sums have no ISNULL, so with no matching rows they come back
-                        // empty. The conversion then throws and the catch returns an empty model.
+                        // These sums are wrapped in ISNULL, so with no matching rows they come back
+                        // as 0 and the conversion succeeds.
                         detailModel.CheckOrderCount = Convert.ToInt32(table.Rows[0]["CheckOrderCount"].ToString());
                         detailModel.CheckOrderAmt = Convert.ToDecimal(table.Rows[0]["CheckOrderAmt"].ToString());
                         detailModel.ReturnOrderCount = Convert.ToInt32(table.Rows[0]["ReturnOrderCount"].ToString());
@@ -800,7 +800,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 #region 实收情况TotalBusinessAmt
                 sqlSb = string.Format(@"SELECT 
                                     TenantId,
-								    SUM(CommonPayment1)+SUM(CommonPayment2)+SUM(CommonPayment3)+SUM(CommonPayment4)+SUM(CommonPayment5)+SUM(CommonPayment6)+SUM(CommonPayment7)+SUM(CommonPayment8)+SUM(CommonPayment9)+SUM(VoucherAmount)+SUM(ItemVoucherAmount) as TotalAmt,
+								    SUM(CommonPayment1)+SUM(CommonPayment2)+SUM(CommonPayment3)+SUM(CommonPayment4)+SUM(CommonPayment5)+SUM(CommonPayment6)+SUM(CommonPayment7)+SUM(CommonPayment8)+SUM(CommonPayment9)+SUM(CommonPaymentother)+SUM(VoucherAmount)+SUM(ItemVoucherAmount) as TotalAmt,
                                     SUM(CommonPayment1) AS CommonPayment1,-- 现金
 									SUM(CommonPayment2) AS CommonPayment2,-- 优惠券
 									SUM(CommonPayment3) AS CommonPayment3,-- 银行卡
@@ -826,6 +826,7 @@ namespace JalviNo.Dinner.Store.Services.Business
 									ISNULL(c.CommonPayment7,0) AS CommonPayment7,
 									ISNULL(c.CommonPayment8,0) AS CommonPayment8,
 									ISNULL(c.CommonPayment9,0) AS CommonPayment9,                                 
+									ISNULL(c.CommonPaymentother, 0) AS CommonPaymentother,
                                     0 AS VoucherAmount,--代金券(待补充)
                                     0 AS ItemVoucherAmount,--菜品劵(待补充)
                                     0 AS ColEnd
@@ -841,6 +842,7 @@ namespace JalviNo.Dinner.Store.Services.Business
 									SUM(CASE WHEN pm.Code='SAV' THEN p.PayAmt ELSE 0 END ) AS CommonPayment6,--储值消费
 									SUM(CASE WHEN pm.Code='SCO' THEN p.PayAmt ELSE 0 END ) AS CommonPayment7,--积分付款
 									SUM(CASE WHEN CHARINDEX('SXP', pm.Code) > 0 THEN p.PayAmt ELSE 0 END ) AS CommonPayment8,--思迅pay支付
+									SUM(CASE WHEN ISNULL(pm.Code,'') NOT IN('CAS','COU','CRD','ZFB','WX','SAV','SCO', 'CANDAO') AND CHARINDEX('SXP', ISNULL(pm.Code,'')) <= 0 THEN p.PayAmt ELSE 0 END) AS CommonPaymentother,
 									SUM(CASE WHEN pm.Code='CANDAO' THEN p.PayAmt ELSE 0 END ) AS CommonPayment9,-- 餐道支付                                 
                                     0 AS ColEnd
                                     FROM   PayFlowsBak p WITH (NOLOCK)
@@ -998,8 +1000,8 @@ namespace JalviNo.Dinner.Store.Services.Business
                         resultModel.PreferentialTotalAmt = Convert.ToDecimal(tableV2.Rows[0]["YouHuiAmount"].ToString());
                     }
                 }
-                // The per-branch averages divide by the number of branches for the tenant. With
-                // one branch selected they divide by 1.
+                // The per-branch average amount divides by the number of branches for the tenant.
+                // With one branch selected it divides by 1.
                 int branchCount = 1;
                 sqlSb = @"select COUNT(1) From Branchs where TenantId=@tenantId";
                 var reader3 = db.ExecuteScalar(sqlSb, new { tenantId });
@@ -1016,14 +1018,8 @@ namespace JalviNo.Dinner.Store.Services.Business
                     resultModel.BrancBothAmt = resultModel.BusinessAmt / branchCount;
                 }
 
-                if (!string.IsNullOrEmpty(branchId) && branchId != "0")
-                {
-                    resultModel.BrancBothProfitsRate = resultModel.ProfitsRate / 1;
-                }
-                else
-                {
-                    resultModel.BrancBothProfitsRate = resultModel.ProfitsRate / branchCount;
-                }
+                // A rate is the same for the average branch as for all of them together.
+                resultModel.BrancBothProfitsRate = resultModel.ProfitsRate;
 
                 #endregion
 
@@ -1598,12 +1594,11 @@ namespace JalviNo.Dinner.Store.Services.Business
                 {
                     filter = " AND  sm.BranchId = @branchId ";
                 }
-                // This assignment replaces the branch filter rather than adding to it. When an
-                // employee is given, the local totals are therefore not limited to a branch. They
-                // include that employee's bills plus bills with OperId 0 or NULL.
+                // This condition is added to the branch filter. When an employee is given, the
+                // local totals include that employee's bills plus bills with OperId 0 or NULL.
                 if (!string.IsNullOrWhiteSpace(empId))
                 {
-                    filter = " AND ( sm.OperId = @empId OR sm.OperId = 0 OR sm.OperId IS NULL )";
+                    filter += " AND ( sm.OperId = @empId OR sm.OperId = 0 OR sm.OperId IS NULL )";
                 }
 
                 var jalvinoList = new List<Middleware.Models.Reprot.PaySummaryModel>();
@@ -1729,7 +1724,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 {
                     // Matching is by PaymentCode only, and Find returns the first local row with
                     // that code. If two platform rows carry the same code, as the fallback "SXP"
-                    // rows can, the second overwrites JalvinoAmount instead of adding to it.
+                    // rows can, their amounts are added together.
                     oldJalvino = list.Find(f => f.PaymentCode == jalvinoPayItem.PaymentCode);
                     if (oldJalvino == null)
                     {
@@ -1739,9 +1734,9 @@ namespace JalviNo.Dinner.Store.Services.Business
                     }
                     else
                     {
-                        // Only the platform amount is copied onto an existing local row; its local
+                        // Only the platform amount is added onto an existing local row; its local
                         // Amount, code and name stay as the local query produced them.
-                        oldJalvino.JalvinoAmount = jalvinoPayItem.JalvinoAmount;
+                        oldJalvino.JalvinoAmount += jalvinoPayItem.JalvinoAmount;
                     }
                 }
                 //去除 Amount=0,sixunamount=0
