@@ -57,7 +57,7 @@ namespace JalviNo.Dinner.Store.Services.Util
 					client.Timeout = new TimeSpan(0, 0, timeout);
 				}
 				var resultBytes = await client.GetByteArrayAsync(url);
-				return System.Text.Encoding.Default.GetString(resultBytes);
+				return System.Text.Encoding.UTF8.GetString(resultBytes);
 			}
 		}
 
