@@ -746,7 +746,7 @@ namespace JalviNo.Dinner.MobileShop.ClientService.ClientController
                             pageDishCount = 3;
                             break;
                         case "4":
-                            pageDishCount = 6;
+                            pageDishCount = 3;
                             break;
                         case "5":
                             pageDishCount = 2;
