@@ -50,13 +50,11 @@ namespace JalviNo.Dinner.Store.Middleware.Entities
             var moneyStr = FormatFloat(job.order_money);
             // FormatFloat splits the amount into single characters separated by '|', e.g. 12.5
             // becomes "1|2|.|5".
-            this.Voice = string.Format($"2005|收|到{moneyStr}元");//动态播报线上支付金额
+            this.Voice = $"2005|收|到|{moneyStr}|元";//动态播报线上支付金额
             this.MsgNo = string.Empty;
             this.Reprint = 0;
             this.Multi = 0;
             this.Times = 1;
-            // This assignment replaces the Voice set above, so the fixed text is what is sent.
-            this.Voice = "2005|收|到|1|0|元";
             this.Token = string.Empty;
 
         }
