@@ -51,9 +51,9 @@ namespace JalviNo.Dinner.Store.Middleware.Models.Printer
         public int? Voice { get { return voice; } set { voice = value; } }
 
         /// <summary>
-        /// The JSON key for this property is "string", not "idempotent".
+        /// The JSON key for this property is "idempotent".
         /// </summary>
-        [JsonProperty("string")]
+        [JsonProperty("idempotent")]
         public string Idempotent { get { return idempotent; } set { idempotent = value; } }
     }
 
