@@ -35,11 +35,11 @@ namespace JalviNo.Dinner.Store.Middleware
     public enum ItemFont : byte
     {
         /// <summary>
-        /// 小字体 and 大字体 share the value 2, so the two cannot be told apart once stored.
+        /// Each font has its own value, so the fonts can be told apart once stored.
         /// </summary>
         标准字体 = 0,
         小字体 = 2,
-        大字体 = 2
+        大字体 = 1
     }
 
     /// <summary>
