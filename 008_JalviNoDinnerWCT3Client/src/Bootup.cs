@@ -397,9 +397,9 @@ namespace JalviNo.Dinner.WCT3.Client
                                         DialogResult dr = MessageBox.Show($"已经存在商户编号{wct.ShopId}，是否确定更新商户编号为{result.Data.Shopid}？", "提示", messButton);
                                         if (dr == DialogResult.OK)
                                         {
+                                            wctConfig.ShopId = result.Data.Shopid;
                                             if (ClientContext.Current.FracnchNo == "00")
                                             {
-                                                wctConfig.ShopId = result.Data.Shopid;
                                                 wctConfigService.SaveWctConfigToDB(wctConfig);
                                                 wctConfigService.SaveHelperAccount(wct.PhoneNo, wct.PassWord, wctConfig.ShopId);
                                             }
@@ -496,13 +496,11 @@ namespace JalviNo.Dinner.WCT3.Client
                                             ClientContext.Current.ProductType = result.Data.ProductType;
 
                                             // The server's shop id is saved to the database and to
-                                            // the helper account before the local object's id is
-                                            // set back to the stored one.
+                                            // the helper account, and the local object keeps it.
                                             wctConfig.ShopId = result.Data.Shopid;
                                             //保存数据库
                                             wctConfigService.SaveWctConfigToDB(wctConfig);
                                             wctConfigService.SaveHelperAccount(wct.PhoneNo, wct.PassWord, wctConfig.ShopId);
-                                            wctConfig.ShopId = wct.ShopId;
 
                                             wait.Close();
                                             wait.Dispose();
