@@ -321,9 +321,9 @@ namespace JalviNo.Dinner.WCT3.ClientService.Services
             List<t_hq_dish_mtq_use> datamodel = new List<t_hq_dish_mtq_use>();
             data.ForEach(t => {
                 // Memo holds comma-separated deal ids; a null memo becomes an empty string and
-                // matches nothing, and an id with surrounding brackets or spaces is not equal to
-                // dealId.
-                string[] arr = t.memo.ToStr("").Split(',');
+                // matches nothing, the enclosing list brackets are removed first, and an id with
+                // surrounding spaces is not equal to dealId.
+                string[] arr = t.memo.ToStr("").Trim('[', ']').Split(',');
                 if (arr.Any(p => p == dealId))
                 {
                     datamodel.Add(t);
