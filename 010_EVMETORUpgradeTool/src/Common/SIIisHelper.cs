@@ -111,12 +111,14 @@ namespace EVMETOR.UpgradeTool.Common
                 StopIIS();
                 bool isexist = IsWebsiteExist(WebSiteName);
                 if (!isexist)
+                {
+                    StartIIS();
                     return "error:该站点不存在.";
+                }
 
                 int iSiteID = 0;
-                // GetWebSiteID matches the name as a regular expression against bindings and
-                // comments. The id it finds can belong to another site whose text contains this
-                // name. If nothing matches, it returns -1.
+                // GetWebSiteID matches the whole name, ignoring case, against bindings and
+                // comments. If nothing matches, it returns -1.
                 iSiteID = GetWebSiteID("localhost", WebSiteName);
                 DirectoryEntry w3svc = new DirectoryEntry("IIS://localhost/W3SVC");
                 try
@@ -135,12 +137,14 @@ namespace EVMETOR.UpgradeTool.Common
                 }
                 catch (Exception)
                 {
+                    StartIIS();
                     return "error:该站点不存在.";
                 }
 
             }
             catch (Exception e)
             {
+                StartIIS();
                 return "error:删除站点失败." + e.Message;
             }
         }
@@ -305,8 +309,8 @@ namespace EVMETOR.UpgradeTool.Common
             }
         }
         /// <summary>
-        /// Always runs the v2.0 aspnet_regiis against the fixed path W3SVC/1/ROOT. The VDir
-        /// argument is not used. Standard output and error are redirected but never read.
+        /// Always runs the v2.0 aspnet_regiis against the metabase path of the VDir argument.
+        /// Standard output and error are redirected but never read.
         /// </summary>
         public static void SetAspnetVersion(DirectoryEntry VDir)
         {
@@ -315,7 +319,7 @@ namespace EVMETOR.UpgradeTool.Common
                 string windir = Environment.GetEnvironmentVariable("windir");
                 string aspnet_regiisPath = windir + "\\Microsoft.NET\\Framework\\v2.0.50727\\aspnet_regiis.exe";
                 ProcessStartInfo p = new System.Diagnostics.ProcessStartInfo(aspnet_regiisPath);
-                string path = "W3SVC/1/ROOT";
+                string path = VDir.Path.Substring(VDir.Path.IndexOf("W3SVC", StringComparison.OrdinalIgnoreCase));
                 p.Arguments = " -s " + path;
                 p.WindowStyle = ProcessWindowStyle.Hidden;
                 p.UseShellExecute = false;
@@ -538,8 +542,8 @@ namespace EVMETOR.UpgradeTool.Common
             return maxName;
         }
         /// <summary>
-        /// The site name is used as a regex pattern, so characters like '.' or '(' change how it
-        /// matches. Bindings are checked before the comment for each site, and the first match
+        /// The whole binding or comment must equal the site name, ignoring case. Bindings are
+        /// checked before the comment for each site, and the first match
         /// wins.
         /// </summary>
         private static int GetWebSiteID(string serverName, string siteName)
@@ -547,7 +551,7 @@ namespace EVMETOR.UpgradeTool.Common
             int retval = -1;
 
             //定义一个匹配IIS6元数据库的正则表达式对象
-            Regex reg = new Regex(siteName, RegexOptions.IgnoreCase);
+            Regex reg = new Regex("^" + Regex.Escape(siteName) + "$", RegexOptions.IgnoreCase);
 
             if (serverName.Length < 1)
                 serverName = "localhost";
@@ -716,7 +720,7 @@ namespace EVMETOR.UpgradeTool.Common
                 foreach (DirectoryEntry deWebsite in deParent.Children)
                 {
 
-                    Regex reg = new Regex(AppPoolName, RegexOptions.IgnoreCase);
+                    Regex reg = new Regex("^" + Regex.Escape(AppPoolName) + "$", RegexOptions.IgnoreCase);
                     if (reg.Match(deWebsite.Name).Success)
                     {
                         isexist = true;
