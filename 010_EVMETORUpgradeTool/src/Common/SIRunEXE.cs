@@ -27,8 +27,8 @@ namespace EVMETOR.UpgradeTool.Common
         }
         /// <summary>
         /// The command is piped into cmd through standard input, followed by "exit", so WaitForExit
-        /// returns once it has run. Output is redirected and never read. A command that prints a
-        /// lot could fill the pipe and block.
+        /// returns once it has run. Output is redirected and read in the background and discarded,
+        /// so a command that prints a lot does not block.
         /// </summary>
         public static void RunCmd(string cmdStr)
         {
@@ -42,6 +42,8 @@ namespace EVMETOR.UpgradeTool.Common
             try
             {
                 Process p = System.Diagnostics.Process.Start(psi);
+                p.BeginOutputReadLine();
+                p.BeginErrorReadLine();
                 p.StandardInput.WriteLine(cmdStr);
                 p.StandardInput.WriteLine("exit");
                 p.WaitForExit();
