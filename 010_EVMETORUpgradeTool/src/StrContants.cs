@@ -69,7 +69,7 @@ namespace EVMETOR.UpgradeTool
                               END
                               ELSE
                               BEGIN
-                                SELECT @SQL = 'ALTER DATABASE [' + @DB_NAME + '] SET COMPATIBILITY_LEVEL = 90'
+                                SELECT @SQL = 'EXEC sp_dbcmptlevel ''' + @DB_NAME + ''', 90'
                               END
                               EXEC(@SQL)
                             END";
