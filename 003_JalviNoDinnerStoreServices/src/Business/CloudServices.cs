@@ -520,7 +520,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                                     //打包属性存在于菜品的备注外
                                     if (order.OrderDetailed.itemlist.Count > 0)
                                     {
-                                        if (order.OrderDetailed.itemlist[0].AttachPropertyItemList.FindIndex(s => s.PropertyItemName == "打包") > -1)
+                                        if (order.OrderDetailed.itemlist[0].AttachPropertyItemList != null && order.OrderDetailed.itemlist[0].AttachPropertyItemList.FindIndex(s => s.PropertyItemName == "打包") > -1)
                                             takeFood = "打包";
                                     }
                                     //打包需优先放在第一个位置，所以需单独处理
@@ -710,7 +710,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                 //打包属性存在于菜品的备注外
                 if (order.OrderDetailed.itemlist.Count > 0)
                 {
-                    if (order.OrderDetailed.itemlist[0].AttachPropertyItemList.FindIndex(s => s.PropertyItemName == "打包") > -1)
+                    if (order.OrderDetailed.itemlist[0].AttachPropertyItemList != null && order.OrderDetailed.itemlist[0].AttachPropertyItemList.FindIndex(s => s.PropertyItemName == "打包") > -1)
                         takeFood = "打包";
                 }
 
@@ -2454,6 +2454,9 @@ namespace JalviNo.Dinner.Store.Services.Business
                     //订单里的菜品
                     orderInfo.OrderDetailed.itemlist.ForEach(dish =>
                     {
+                        flavorList = new List<Object>();
+                        saleFlowIngredient = new List<Object>();
+                        packageDetailsList = new List<Object>();
                         if (!string.IsNullOrEmpty(dish.Memo))
                         {
                             flavorList.Add(new
