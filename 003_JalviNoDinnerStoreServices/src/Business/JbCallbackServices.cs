@@ -432,20 +432,24 @@ namespace JalviNo.Dinner.Store.Services.Business
             string url = Message_Server;
             try
             {
-                HttpClient client = new HttpClient();
-                HttpContent content = new StringContent(JsonConvert.SerializeObject(model));
-                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                content.Headers.ContentType.CharSet = "utf-8";
-                HttpResponseMessage response = await client.PostAsync(url, content);
-                if (response.StatusCode == HttpStatusCode.OK)
+                using (HttpClient client = new HttpClient())
                 {
-                    string result = response.Content.ReadAsStringAsync().Result;
-                    var resultData = JsonConvert.DeserializeObject<APIResult>(result);
-                    return resultData;
-                }
-                else
-                {
-                    return null;
+                    HttpContent content = new StringContent(JsonConvert.SerializeObject(model));
+                    content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                    content.Headers.ContentType.CharSet = "utf-8";
+                    using (HttpResponseMessage response = await client.PostAsync(url, content))
+                    {
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
+                            string result = response.Content.ReadAsStringAsync().Result;
+                            var resultData = JsonConvert.DeserializeObject<APIResult>(result);
+                            return resultData;
+                        }
+                        else
+                        {
+                            return null;
+                        }
+                    }
                 }
             }
             catch (Exception ex)
@@ -463,20 +467,24 @@ namespace JalviNo.Dinner.Store.Services.Business
             string url = Message_Server;
             try
             {
-                HttpClient client = new HttpClient();
-                HttpContent content = new StringContent(JsonConvert.SerializeObject(model));
-                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                content.Headers.ContentType.CharSet = "utf-8";
-                HttpResponseMessage response = client.PostAsync(url, content).Result;
-                if (response.StatusCode == HttpStatusCode.OK)
+                using (HttpClient client = new HttpClient())
                 {
-                    string result = response.Content.ReadAsStringAsync().Result;
-                    var resultData = JsonConvert.DeserializeObject<APIResult>(result);
-                    return resultData;
-                }
-                else
-                {
-                    return null;
+                    HttpContent content = new StringContent(JsonConvert.SerializeObject(model));
+                    content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                    content.Headers.ContentType.CharSet = "utf-8";
+                    using (HttpResponseMessage response = client.PostAsync(url, content).Result)
+                    {
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
+                            string result = response.Content.ReadAsStringAsync().Result;
+                            var resultData = JsonConvert.DeserializeObject<APIResult>(result);
+                            return resultData;
+                        }
+                        else
+                        {
+                            return null;
+                        }
+                    }
                 }
             }
             catch (Exception ex)
