@@ -1138,9 +1138,8 @@ namespace handwritelib.UI
         {
             LabelEx labelEx = sender as LabelEx;
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            // Uses the clip rectangle width as the radius, which gives a round badge when the clip
-            // is square.
-            GraphicsPath gp = GraphicsPathHelper.CreatePath(e.ClipRectangle, e.ClipRectangle.Width,
+            // Uses the badge width as the radius, which gives a round badge when it is square.
+            GraphicsPath gp = GraphicsPathHelper.CreatePath(labelEx.ClientRectangle, labelEx.ClientRectangle.Width,
                 RoundStyle.All, true);
             using (SolidBrush sb = new SolidBrush(Color.FromArgb(47, 187, 255)))
             {
@@ -1149,9 +1148,8 @@ namespace handwritelib.UI
             using (SolidBrush sb = new SolidBrush(Color.White))
             {
                 SizeF sizeF = e.Graphics.MeasureString(labelEx.Text, labelEx.Font);
-                // Centres the text inside the clip rectangle and lifts it by 1 px; the formula
-                // assumes the clip starts at 0,0.
-                e.Graphics.DrawString(labelEx.Text, labelEx.Font, sb, new PointF((float)(e.ClipRectangle.Right - sizeF.Width) / 2, (float)(e.ClipRectangle.Bottom - sizeF.Height) / 2 - 1));
+                // Centres the text inside the badge and lifts it by 1 px.
+                e.Graphics.DrawString(labelEx.Text, labelEx.Font, sb, new PointF((float)(labelEx.ClientRectangle.Right - sizeF.Width) / 2, (float)(labelEx.ClientRectangle.Bottom - sizeF.Height) / 2 - 1));
             }
         }
 
