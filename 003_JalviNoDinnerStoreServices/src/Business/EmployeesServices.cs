@@ -179,10 +179,10 @@ namespace JalviNo.Dinner.Store.Services.Business
                 }
                 else
                 {
-                    // Filtered by operator id only, with no tenant condition. Rows[0] throws if
-                    // the operator is missing.
-                    sql = @"select top 1 PosGrant from Operators where Id=@OperId";
-                    var dr = db.Query<dynamic>(sql, new { OperId = operId });
+                    // Filtered by operator id and tenant. Rows[0] throws if the operator is
+                    // missing.
+                    sql = @"select top 1 PosGrant from Operators where Id=@OperId and TenantId=@TenantId";
+                    var dr = db.Query<dynamic>(sql, new { OperId = operId, TenantId = tenantId });
 
                     var OperPro = dr.ToJson().ToObject<System.Data.DataTable>();
                     parameterId = OperPro.Rows[0]["PosGrant"].ToString();
