@@ -161,6 +161,9 @@ namespace Enterprise.Tests.Privato
             Assert.Equal("1", DlFile(10, "0001 123"));
             Assert.Equal("0", DlFile(10, "0001 999"));
             Assert.Equal("0", DlFile(10, "0009 123"));
+            // a line without a password fails, and the logins after it are still answered
+            Assert.ThrowsAny<ArgumentOutOfRangeException>(() => DlFile(10, "0001"));
+            Assert.Equal("1", DlFile(10, "0001 123"));
         }
 
         [Fact]
@@ -205,6 +208,9 @@ namespace Enterprise.Tests.Privato
             Assert.Contains("\"billno\":\"B0001\"", asked.Single());
             Assert.Contains("\"To\":[{\"tableno\":\"B01\"", asked.Single());
             Assert.Contains("转入餐桌已开台", Send(1, "HT   001", "A03     A04    ")[1]);
+            TestDatabases.Psql(Database, "-c", "delete from cybr_sys_oper_purview");
+            Assert.Contains("没有转台权限", Send(1, "HT   001", "A03     B02    ")[1]);
+            Assert.Single(asked);
         }
 
         [Fact]
@@ -225,6 +231,11 @@ namespace Enterprise.Tests.Privato
             Assert.Equal("", Scalar("select ch_billno from cybr_bt_table where ch_tableno = 'A04'"));
             Assert.Equal("0", Scalar("select ch_state from cybr_u_tmp_table where ch_billno = 'B0002'"));
             Assert.Equal("0", Scalar("select ch_state from cybr_u_master where ch_billno = 'B0002'"));
+            Assert.Contains("存在菜品消费", Send(1, "CT   001", "A03    ")[1]);
+            // without the right no table is cancelled; the system operator needs none
+            TestDatabases.Psql(Database, "-c", "delete from cybr_sys_oper_purview");
+            Assert.Contains("没有撤台权限", Send(1, "CT   001", "A03    ")[1]);
+            Login("0000", "8888");
             Assert.Contains("存在菜品消费", Send(1, "CT   001", "A03    ")[1]);
         }
 

@@ -92,7 +92,7 @@ namespace Enterprise.Tests.StoreServices
             var xinYe = "XY" + NewNumber(13);
             new PrintServices().AddPrinter(new PrinterRequest { tenantId = Tenant, branchNo = branch, Sn = xinYe, Name = "前台", PrintNum = 1, Pagesize = "page58" });
             new CallbackServices().BindCallBack("op" + branch, Tenant, branch, "open" + branch);
-            var orderId = CacheOrder(Tenant, branch);
+            var orderId = CacheOrder(Tenant, branch, dishes: 2, shape: items => items[0]["Memo"] = "少辣");
 
             Assert.Equal("complete", Push(Tenant, branch, orderId));
 
@@ -102,6 +102,8 @@ namespace Enterprise.Tests.StoreServices
             Assert.Equal("54", (string)Messages("op" + branch).Single()["templateNo"]);
             var bill = JArray.Parse(Http("GET", "dxb/api/WAppReport/BillCommitV2?evmetor_mno=" + Tenant + "&evmetor_sno=" + branch)).Single();
             Assert.Contains(orderId, bill.ToString());
+            // each dish's row carries its own flavors only
+            Assert.Equal(new[] { 1, 0 }, bill.SelectTokens("$..FlavorList").Select(f => f.Count()));
             Assert.Equal("4", (string)Messages("cu" + branch).Single()["templateNo"]);
         }
 
