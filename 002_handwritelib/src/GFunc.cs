@@ -6,6 +6,7 @@ using System.Security.Principal;
 using System.Reflection;
 using System.Windows.Forms;
 using EVMETOR;
+using Newtonsoft.Json;
 
 
 namespace handwritelib
@@ -112,11 +113,11 @@ namespace handwritelib
                 // the property set written for each item.
                 T v = Activator.CreateInstance<T>();
                 PropertyInfo[] p = v.GetType().GetProperties();
-                string message = JsonEscape(SISString.TryStr(obj.Message, ""));
+                string message = JsonConvert.ToString(SISString.TryStr(obj.Message, ""));
 
                 // MsgCode is written as a bare number; a code above 0 means success and 0 or below
                 // means failure.
-                string tmp = "{\"MsgCode\":" + obj.MsgCode + ",\"Message\":\"" + message + "\"";
+                string tmp = "{\"MsgCode\":" + obj.MsgCode + ",\"Message\":" + message;
 
                 string tmpData = "";
                 if (obj.Data != null)
@@ -170,11 +171,11 @@ namespace handwritelib
                                     if (tm == "")
                                     {
                                         // All other types are written as quoted ToString() text.
-                                        tm = "\"" + name + "\":\"" + JsonEscape(tobj.ToString()) + "\"";
+                                        tm = "\"" + name + "\":" + JsonConvert.ToString(tobj.ToString());
                                     }
                                     else
                                     {
-                                        tm = tm + ",\"" + name + "\":\"" + JsonEscape(tobj.ToString()) + "\"";
+                                        tm = tm + ",\"" + name + "\":" + JsonConvert.ToString(tobj.ToString());
                                     }
                                 }
 
@@ -219,28 +220,6 @@ namespace handwritelib
                 // data.
                 return "{\"MsgCode\":\"0\",\"Message\":\"序列化返回信息出错！\",\"Data\":null}";
             }
-        }
-
-        private static string JsonEscape(string s)
-        {
-            if (s == null) return s;
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
-            foreach (char c in s)
-            {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    case '\t': sb.Append("\\t"); break;
-                    default:
-                        if (c < 0x20) sb.Append("\\u" + ((int)c).ToString("x4"));
-                        else sb.Append(c);
-                        break;
-                }
-            }
-            return sb.ToString();
         }
     }
 
