@@ -403,7 +403,7 @@ namespace PRIVATO.Serivce
                     var requireSpack = drItemPackage["dcbno"].TryStr().Trim();
                     temp = requireSpack.Trim();
                     // The package code must be 1 or 2 characters and must not start with 0. It is
-                    // padded to 2 wherever it is written.
+                    // padded to 2 here, before it is written.
                     if (string.IsNullOrEmpty(temp) || temp.Length > 2)
                     {
                         faildNum++;
@@ -419,7 +419,7 @@ namespace PRIVATO.Serivce
                     }
 
                     if (temp.Length < 2)
-                        temp = temp.PadLeft(2, '0');
+                        requireSpack = temp.PadLeft(2, '0');
 
                     //菜品套餐表 [数量6]
                     var requireName = drItemPackage["dishname"].TryStr().Trim();
@@ -462,7 +462,7 @@ namespace PRIVATO.Serivce
                         sbDishPackage.Clear();
                         // Every content line starts with the package code, so the device can join
                         // it back to its package.
-                        sbDishPackage.Append(requireSpack.PadLeft(2, '0'));
+                        sbDishPackage.Append(requireSpack);
 
                         //菜类 [5] 
                         temp = drItemPackageCont["dcbno"].TryStr().Trim();
@@ -531,7 +531,7 @@ namespace PRIVATO.Serivce
                     if (faildNum == 0)
                     {
                         count++;
-                        fsw1.WriteLine(string.Format("{0}{1}", requireSpack.PadLeft(2, '0'), requireName));
+                        fsw1.WriteLine(string.Format("{0}{1}", requireSpack, requireName));
                         listPackageContent.ForEach(
                             (s) => fsw2.WriteLine(s)
                             );
