@@ -2443,20 +2443,17 @@ namespace JalviNo.Dinner.Store.Services.Business
 
                     //菜品的销售流水
                     List<Object> saleFlow = new List<Object>();
-                    //菜品口味列表
-                    List<Object> flavorList = new List<Object>();
-                    //菜品的做法列表
-                    List<Object> saleFlowIngredient = new List<Object>();
-                    //菜品所属套餐列表
-                    List<Object> packageDetailsList = new List<Object>();
                     decimal ingredientAmount = 0;
                     decimal tasteAmount = 0;
                     //订单里的菜品
                     orderInfo.OrderDetailed.itemlist.ForEach(dish =>
                     {
-                        flavorList = new List<Object>();
-                        saleFlowIngredient = new List<Object>();
-                        packageDetailsList = new List<Object>();
+                        //菜品口味列表
+                        List<Object> flavorList = new List<Object>();
+                        //菜品的做法列表
+                        List<Object> saleFlowIngredient = new List<Object>();
+                        //菜品所属套餐列表
+                        List<Object> packageDetailsList = new List<Object>();
                         if (!string.IsNullOrEmpty(dish.Memo))
                         {
                             flavorList.Add(new

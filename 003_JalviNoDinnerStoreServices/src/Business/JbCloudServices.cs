@@ -969,20 +969,15 @@ namespace JalviNo.Dinner.Store.Services.Business
                     #region  构造商品支付详情
                     List<object> saleFlow = new List<object>();
 
-                    List<object> flavorList = new List<object>();
-
-                    List<object> saleFlowIngredient = new List<object>();
-                    List<object> packageDetailsList = new List<object>();
-
                     decimal ingredientAmount = 0;
                     decimal tasteAmount = 0;
                     #region 打包
 
                     wctOrderModel.OrderDetailed.itemlist.ForEach(dish =>
                     {
-                        packageDetailsList = new List<object>();
-                        flavorList = new List<object>();
-                        saleFlowIngredient = new List<object>();
+                        List<object> packageDetailsList = new List<object>();
+                        List<object> flavorList = new List<object>();
+                        List<object> saleFlowIngredient = new List<object>();
                         if (!string.IsNullOrEmpty(dish.Memo))
                         {
                             // RowNo and ItemId are sent as 8-digit lowercase hex, e.g. 26 becomes
