@@ -130,8 +130,7 @@ namespace JalviNo.Dinner.Store.Middleware.Extend
         public static Dictionary<string, string> GetDictionaryValue<T>(T oriclass)
         {
             Dictionary<string, string> dic = new Dictionary<string, string>();
-            // The reverse of SetDictionaryValue, but decimal properties are not written, so a
-            // decimal setting does not survive a round trip.
+            // The reverse of SetDictionaryValue.
             Type type = oriclass.GetType();
             if (type.IsClass == false)
             {
@@ -162,11 +161,11 @@ namespace JalviNo.Dinner.Store.Middleware.Extend
                 else if (p.PropertyType == typeof(string))
                 {
                     var antityVal = p.GetValue(oriclass, null);
-                    // A null string property throws here; callers must fill strings before saving.
-                    stringVal = antityVal.ToString();
+                    // A null string property is written as an empty one.
+                    stringVal = Convert.ToString(antityVal);
                     dic.Add(antityDescription, stringVal);
                 }
-                else if (p.PropertyType == typeof(Int32))
+                else if (p.PropertyType == typeof(Int32) || p.PropertyType == typeof(decimal))
                 {
                     var antityVal = p.GetValue(oriclass, null);
                     stringVal = antityVal.ToString();
@@ -196,13 +195,9 @@ namespace JalviNo.Dinner.Store.Middleware.Extend
                 var attr = GetSettingEnabled(p);
                 if (attr != null && !string.IsNullOrEmpty(attr.GroupName) && p.PropertyType == typeof(bool))
                 {
-                    // A flag with no Name is always forced to false here, although
-                    // GetSettingEnabledValue writes the property name for such flags.
-                    if (string.IsNullOrEmpty(attr.Name))
-                    {
-                        p.SetValue(oriclass, false, null);
-                        continue;
-                    }
+                    // A flag with no Name is matched by its property name, as GetSettingEnabledValue
+                    // writes it.
+                    string name = string.IsNullOrEmpty(attr.Name) ? p.Name : attr.Name;
 
                     // If the group key is missing the flag keeps its current value.
                     var antityVal = dic.TryGetValue(attr.GroupName);
@@ -213,7 +208,7 @@ namespace JalviNo.Dinner.Store.Middleware.Extend
 
                     // Wrapping both sides in commas makes the match exact per item, e.g. ",A,B,"
                     // contains ",B," but not ",AB,".
-                    if (("," + antityVal + ",").Contains("," + attr.Name + ","))
+                    if (("," + antityVal + ",").Contains("," + name + ","))
                     {
                         p.SetValue(oriclass, true, null);
                     }
