@@ -254,12 +254,14 @@ namespace Enterprise.Tests.StoreServices
         {
             var branch = NewNumber(4);
             var orderId = CacheOrder(Tenant, branch);
+            // pushed twice: the order has two log rows, and the newest, which the order list shows, is refunded
+            Push(Tenant, branch, orderId);
             Push(Tenant, branch, orderId);
 
             var refunded = new CloudServices().RefundOrder(Tenant, branch, orderId, "1001", "open", "总店");
 
             Assert.True(refunded.Success, refunded.Message);
-            Assert.Equal(-1, Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId", new { orderId }));
+            Assert.Equal(-1, Scalar<int>("select state from yunx_store_orders_log where orderId = @orderId order by Id desc", new { orderId }));
             var bill = JArray.Parse(Http("GET", "dxb/api/WAppReport/BillCommitV2?evmetor_mno=" + Tenant + "&evmetor_sno=" + branch)).Single().ToString();
             Assert.Contains("\"SourceBillNo\": \"" + orderId + "\"", bill);
             var returned = JArray.Parse(Http("GET", "dxb/api/WAppReport/ReturnItemCommitV2?evmetor_mno=" + Tenant + "&evmetor_sno=" + branch)).Single();

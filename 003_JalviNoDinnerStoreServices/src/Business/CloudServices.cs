@@ -1724,7 +1724,7 @@ namespace JalviNo.Dinner.Store.Services.Business
             var result = new WebResponseModel();
             try
             {
-                var currlog = db.QueryFirstOrDefault<YunxStoreOrdersLog>("select *From yunx_store_orders_log \r\n                                                    where orderId=@orderId", new { orderId = orderId });
+                var currlog = db.QueryFirstOrDefault<YunxStoreOrdersLog>("select *From yunx_store_orders_log \r\n                                                    where orderId=@orderId order by Id desc", new { orderId = orderId });
                 WctOrdertResponse<WctOrderModel> rsp = JsonConvert.DeserializeObject<WctOrdertResponse<WctOrderModel>>(currlog.order_cache);
                 var orderinfo = rsp.Data;
 
