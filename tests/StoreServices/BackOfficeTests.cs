@@ -116,10 +116,14 @@ namespace Enterprise.Tests.StoreServices
             dish.Code = (string)added["Code"];
             dish.Price = 26;
             dish.StockQty = 4;
+            dish.DishSpecs = new List<DishSpec> { new DishSpec { SpecName = "大份", AddPrice = 8 } };
             Assert.True(new DishServices().DishAction(OperId, Branch, Tenant, dish).Success);
             var changed = Dishes().Single(d => (string)d["Id"] == dish.Id);
             Assert.Equal(26m, (decimal)changed["Price"]);
             Assert.Equal(4m, (decimal)changed["StockQty"]);
+            // the edit's specs replace the dish's own
+            Assert.Equal(8m, (decimal)changed["DishSpecs"].Single(s => (string)s["SpecName"] == "大份")["AddPrice"]);
+            Assert.DoesNotContain(changed["DishSpecs"], s => (string)s["SpecName"] == "小份");
 
             Assert.True(new DishServices().DeleteDish(OperId, Tenant, Branch, dish.Id).Success);
             Assert.DoesNotContain(Dishes(), d => (string)d["Id"] == dish.Id);

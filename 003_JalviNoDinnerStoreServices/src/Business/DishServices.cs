@@ -404,7 +404,7 @@ namespace JalviNo.Dinner.Store.Services.Business
                     specTmpList = new List<SpecTmp>();
 
                 // Creates any spec names the dish uses that the branch lacks, and returns the
-                // refreshed list. AddDish later looks up spec ids by name in this list.
+                // refreshed list. AddDish and ModifyDish later look up spec ids by name in this list.
                 specTmpList = CheckExitsSpecTmp(tenantId, branchno, dishModel, specTmpList);
 
 
@@ -1609,9 +1609,20 @@ namespace JalviNo.Dinner.Store.Services.Business
                         }
                     }
 
-                    // Specs are not written on modify. Only the Items row and the stock row
-                    // change.
                     int result = db.Execute(sql, param, tran);
+
+                    // The dish's specs are replaced by those sent; DishAction has created any spec names the
+                    // branch lacked.
+                    if (dishModel.DishSpecs != null)
+                    {
+                        db.Execute(@"delete ItemSpecs where TenantId=@TenantId and BranchId=@BranchId and ItemId=@Id", param, tran);
+                        foreach (var item in dishModel.DishSpecs)
+                        {
+                            string specId = specTmpList.FirstOrDefault(o => o.SpecName == item.SpecName).SpecId;
+                            db.Execute(@"insert into ItemSpecs(TenantId,BranchId,ItemId,SpecId,Price)values(@TenantId,@BranchId,@ItemId,@SpecId,@Price)",
+                                new { TenantId = tenantId, BranchId = branchno, ItemId = dishModel.Id, SpecId = specId, Price = item.AddPrice }, tran);
+                        }
+                    }
                     tran.Commit();
                 }
                 catch (Exception ex)
@@ -2175,7 +2186,7 @@ namespace JalviNo.Dinner.Store.Services.Business
         }
 
         /// <summary>
-        /// Instance state shared between DishAction and AddDish. It is replaced on every DishAction
+        /// Instance state shared between DishAction, AddDish and ModifyDish. It is replaced on every DishAction
         /// call.
         /// </summary>
         private List<SpecTmp> specTmpList = new List<SpecTmp>();
